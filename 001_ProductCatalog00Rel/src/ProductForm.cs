@@ -34,7 +34,7 @@ namespace ProductCatalog00Rel
         DataGridView valueGrid;
         DataGridView propertyGrid;
 
-        public ProductForm(MainForm owner)
+        public ProductForm(PCClass.UserControl2 owner)
         {
             #region Инициализация элементов формы
             label1             = new Label();

@@ -26,7 +26,7 @@ namespace ProductCatalog00Rel
         /// </summary>
         internal List<int> selection = new List<int>();
 
-        public PropertiesForm(MainForm owner)
+        public PropertiesForm(PCClass.UserControl2 owner)
         {
             this.grid = new System.Windows.Forms.DataGridView();
             this.addButton = new System.Windows.Forms.Button();

@@ -43,7 +43,7 @@ namespace ProductCatalog00Rel
         /// Copy mode: runs the full control setup first, then loads the source row, so every
         /// control and binding already exists when it is filled in.
         /// </summary>
-        public PropertyForm(MainForm owner, int copiedPropertyId)
+        public PropertyForm(PCClass.UserControl2 owner, int copiedPropertyId)
             : this(owner)
         {
             // The type is fixed for a copy; all type radio buttons are disabled, so only name,
@@ -105,7 +105,7 @@ namespace ProductCatalog00Rel
         /// Builds every control by hand in designer style, binds the quantity and unit lists to
         /// owner.data, and wires the button handlers.
         /// </summary>
-        public PropertyForm(MainForm owner)
+        public PropertyForm(PCClass.UserControl2 owner)
         {
             this.textTypeSetter = new RadioButton();
             this.numberTypeSetter = new RadioButton();

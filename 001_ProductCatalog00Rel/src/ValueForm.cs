@@ -57,7 +57,7 @@ namespace ProductCatalog00Rel
             Width = 500; Height = 300; Text = header;
             Panel p1 = null;
 
-            if (t == PropertyType.Object || t == PropertyType.Number)
+            if (t == PropertyType.Text || t == PropertyType.Number)
             {
                 tb = new TextBox();tb.Multiline = true; tb.Text = promt;
                 tb.Dock = DockStyle.Fill;
@@ -92,7 +92,7 @@ namespace ProductCatalog00Rel
             Controls.Add(b1);
             // Only the filled control needs to go behind the buttons. The checkbox is not docked,
             // so nothing moves.
-            if (t == PropertyType.Object || t == PropertyType.Number)
+            if (t == PropertyType.Text || t == PropertyType.Number)
                 tb.SendToBack();
             else if (t == PropertyType.Check)
                 return;

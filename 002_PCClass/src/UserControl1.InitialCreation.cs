@@ -1623,6 +1623,18 @@ namespace PCClass
                 data.Tables["stdproperties"].Columns["id"],
                 data.Tables["filter"].Columns["propertyid"]);
         }
+        private void FollowProduct(object sender, EventArgs e)
+        {
+            DataRowView product = productSource.Current as DataRowView;
+            productPropetySetSource.Filter = "productset=" + (product == null ? -1 : product["id"]);
+            FollowPropertySet(sender, e);
+        }
+        private void FollowPropertySet(object sender, EventArgs e)
+        {
+            DataRowView set = productPropetySetSource.Current as DataRowView;
+            productPropetyValuesSource.Filter = set == null ? "productset=-1" :
+                "productset=" + set["productset"] + " AND propertyid=" + set["propertyid"];
+        }
         /// <summary>
         /// Sets up proper views on form's DataGridView controls
         /// </summary>
@@ -1640,10 +1652,11 @@ namespace PCClass
 
 			productPropetyValuesSource.DataSource = productPropetySetSource.DataSource = null;
 			productSource.DataSource = data.Tables["productsets"];
-			productPropetySetSource.DataSource = productSource;
-			productPropetySetSource.DataMember = "prod2propset";
-			productPropetyValuesSource.DataSource = productPropetySetSource;
-			productPropetyValuesSource.DataMember = "propval2propset";
+			// Mono has no list over a relation of an empty parent: the child sources filter the
+			// plain tables by the parent's current row (FollowProduct, FollowPropertySet).
+			productPropetySetSource.DataSource = data.Tables["propertysets"];
+			productPropetyValuesSource.DataSource = data.Tables["productpropvalues"];
+			FollowProduct(null, null);
 			propertySource.DataSource = data;
 			propertySource.DataMember = "stdproperties";
             filterSource.DataSource = propertySource;

@@ -39,6 +39,8 @@ namespace PCClass
             DataGridViewCheckBoxColumn excb;
             { // CreateMyForm
                 InitializeComponent();
+                productSource.PositionChanged += FollowProduct;
+                productPropetySetSource.PositionChanged += FollowPropertySet;
 
                 propertyGrid.Columns.Insert(0, new DataGridViewCheckBoxColumn() { Name = "oblic", HeaderText = "обяз." });
                 propertyGrid.Columns.Insert(0, new DataGridViewCheckBoxColumn() { Name = "visic", HeaderText = "показ." });
@@ -46,6 +48,8 @@ namespace PCClass
                 mainGrid.Columns.Add(excb);
                 excb.Name = "export";
                 excb.HeaderText = "Эксп.";
+                // Mono drops a grid's generated columns when its handle is created after binding
+                foreach (Control grid in new Control[] { propertyGrid, valueGrid, mainGrid }) grid.Handle.ToString();
                 // загрузка файла при запуске
                 string[] cmd = Environment.GetCommandLineArgs();
                 if (cmd.Length > 1)
@@ -345,7 +349,7 @@ namespace PCClass
                     f.ShowDialog();
 
                 });
-                System.ComponentModel.ComponentResourceManager resources = new System.ComponentModel.ComponentResourceManager(typeof(UserControl1));
+                System.ComponentModel.ComponentResourceManager resources = new System.ComponentModel.ComponentResourceManager(typeof(UserControl2));
                 справкаToolStripMenuItem1.Click += new EventHandler((e, n) =>
                 {
                     if (справкаToolStripMenuItem1.Checked)

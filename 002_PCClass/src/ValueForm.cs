@@ -70,7 +70,7 @@ namespace PCClass
                     list.Add(grid.Columns[i]);
                 else if (headers[i] == "")
                 {
-                    grid.Columns[i].Width = 0;
+                    grid.Columns[i].Width = grid.Columns[i].MinimumWidth; // .NET clamps 0 to MinimumWidth, Mono throws
                     grid.Columns[i].Resizable = DataGridViewTriState.False;
                 }
                 else
@@ -177,7 +177,7 @@ namespace PCClass
                 this.Text = header;
                 PictureBox pb = null;
                 Panel pan = null;
-                if (t == PropertyType.String || t == PropertyType.Number)
+                if (t == PropertyType.Text || t == PropertyType.Number)
                 {
                     tb = new TextBox();
                     tb.Multiline = true;
@@ -263,7 +263,7 @@ namespace PCClass
                 this.Controls.Add(b1);
                 // The docked fill controls (text box or preview panel) go behind the buttons. The
                 // checkbox is not docked and needs no reordering.
-                if (t == PropertyType.String || t == PropertyType.Number)
+                if (t == PropertyType.Text || t == PropertyType.Number)
                     tb.SendToBack(); 
                 else if (t == PropertyType.Check)
                 { }
