@@ -23,8 +23,10 @@ namespace Tests
                 finally { foreach (Form f in Application.OpenForms.Cast<Form>().ToList()) f.Dispose(); }
             });
             t.SetApartmentState(ApartmentState.STA);
+            t.IsBackground = true;
             t.Start();
-            t.Join();
+            if (!t.Join(60000))
+                throw new TimeoutException("left open: " + string.Join(", ", Application.OpenForms.Cast<Form>().Select(f => f.Text)));
             if (failure != null) throw new Exception("in the UI thread: " + failure.Message, failure);
         }
 
@@ -71,6 +73,22 @@ namespace Tests
                 f.BeginInvoke(new Action(() => answer(f)));
             };
             timer.Start();
+        }
+
+        /// <summary>Answers the message box or dialog with this title by pressing a button.</summary>
+        public static void Press(string title, string button)
+        {
+            WhenOpen(title, f => f.Controls.OfType<Button>().Single(b => b.Text == button).PerformClick());
+        }
+
+        /// <summary>Types a path into Mono's file dialog with this title and presses Save or Open.</summary>
+        public static void ChooseFile(string title, string path)
+        {
+            WhenOpen(title, f =>
+            {
+                f.Controls.OfType<ComboBox>().Single(c => c.GetType() == typeof(ComboBox) && c.DropDownStyle != ComboBoxStyle.DropDownList).Text = path;
+                f.Controls.OfType<Button>().Single(b => b.Text == "Save" || b.Text == "Open").PerformClick();
+            });
         }
     }
 }

@@ -182,6 +182,7 @@ namespace PCClass
                     DataRow dr = data.Tables["agents"].NewRow();
                     dr["uid"] = i["uid"];
                     dr["denomination"] = i["denomination"];
+                    dr["website"] = i["website"];
                     dr["email"] = i["email"];
                     dr["telephone"] = i["telephone"];
                     data.Tables["agents"].Rows.Add(dr);

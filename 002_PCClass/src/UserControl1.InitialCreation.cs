@@ -1625,15 +1625,20 @@ namespace PCClass
         }
         private void FollowProduct(object sender, EventArgs e)
         {
-            DataRowView product = productSource.Current as DataRowView;
+            DataRowView product = CurrentRow(productSource);
             productPropetySetSource.Filter = "productset=" + (product == null ? -1 : product["id"]);
             FollowPropertySet(sender, e);
         }
         private void FollowPropertySet(object sender, EventArgs e)
         {
-            DataRowView set = productPropetySetSource.Current as DataRowView;
+            DataRowView set = CurrentRow(productPropetySetSource);
             productPropetyValuesSource.Filter = set == null ? "productset=-1" :
                 "productset=" + set["productset"] + " AND propertyid=" + set["propertyid"];
+        }
+        /// <summary>Mono's Current throws while a replaced list still has the old position.</summary>
+        private static DataRowView CurrentRow(BindingSource source)
+        {
+            return source.Position >= 0 && source.Position < source.Count ? source[source.Position] as DataRowView : null;
         }
         /// <summary>
         /// Sets up proper views on form's DataGridView controls

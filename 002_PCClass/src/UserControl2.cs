@@ -85,7 +85,7 @@ namespace PCClass
                     catch
                     {
                         MessageBox.Show("Ошибка при чтении файла!", "ProductCatalog", MessageBoxButtons.OK, MessageBoxIcon.Error);
-                        Application.Exit();
+                        Environment.Exit(1);
                     }
                 }
                 else //New Database
@@ -523,6 +523,7 @@ namespace PCClass
                     fileDialog.Filter = "публичные каталоги (*.catalog)|*.catalog";
                     fileDialog.FileOk += new System.ComponentModel.CancelEventHandler((sender, e_) =>
                     {
+                        DataSet previous = data;
                         try
                         {
                             CreateDB();
@@ -568,6 +569,7 @@ namespace PCClass
                         }
                         catch
                         {
+                            data = previous; // the grids still show it
                             MessageBox.Show("Ошибка при чтении файла!", "ProductCatalog", MessageBoxButtons.OK, MessageBoxIcon.Error);
                             e_.Cancel = true;
                         }
@@ -619,6 +621,7 @@ namespace PCClass
                 if (filename.Substring(filename.LastIndexOf('.')) == ".xml")
                 {
                     data.WriteXml(filename);
+                    modified = false;
                     return true;
                 }
                 FileStream fs = new FileStream(filename, FileMode.OpenOrCreate);
