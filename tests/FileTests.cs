@@ -135,5 +135,144 @@ namespace Tests
                 Assert.Equal(bytes, File.ReadAllBytes(file));
             });
         }
+    
+        /// <summary>The window titles on this X display, read with xwininfo.</summary>
+        static string Windows()
+        {
+            using (var p = Process.Start(new ProcessStartInfo("xwininfo", "-root -tree") { RedirectStandardOutput = true, UseShellExecute = false }))
+                return p.StandardOutput.ReadToEnd();
+        }
+
+        static Process Start(string argument)
+        {
+            return Process.Start(new ProcessStartInfo("mono", "\"" + typeof(UserControl2).Assembly.Location + "\" \"" + argument + "\"") { UseShellExecute = false });
+        }
+
+        static bool Within(int seconds, Func<bool> condition)
+        {
+            for (int i = 0; i < seconds * 4; i++, Thread.Sleep(250))
+                if (condition()) return true;
+            return false;
+        }
+
+        [Fact]
+        public void StartWithACatalogueArgument()
+        {
+            string catalog = null;
+            Ui.Run(() => catalog = Catalog(SavedSample(Ui.MainWindow())));
+            using (Process program = Start(catalog))
+            {
+                Assert.True(Within(30, () => Windows().Contains("\"cat.catalog - ProductCatalog\"")));
+                program.Kill();
+            }
+            string text = Path.ChangeExtension(catalog, ".txt");
+            File.WriteAllText(text, "не каталог");
+            using (Process program = Start(text))
+            {
+                Assert.True(Within(30, () => Windows().Contains("\"ProductCatalog\"")));
+                using (Process key = Process.Start("xdotool", "key Return")) key.WaitForExit();
+                Assert.True(program.WaitForExit(10000));
+            }
+        }
+
+        [Fact]
+        public void NewAsksToSaveChanges()
+        {
+            Ui.Run(() =>
+            {
+                var w = Ui.MainWindow();
+                Sample.Fill(w);
+                Ui.Press("Создание нового файла", "Cancel");
+                Ui.Click(w, "Файл", "Создать");
+                Assert.Equal(3, w.data.Tables["productsets"].Rows.Count);
+                Ui.Press("Создание нового файла", "No");
+                Ui.Click(w, "Файл", "Создать");
+                Assert.Equal(0, w.data.Tables["productsets"].Rows.Count);
+                Assert.Equal(17, Ui.Find<DataGridView>(w, "propertyGrid").Rows.Count);
+                Assert.Equal("без имени - ProductCatalog", w.Text);
+            });
+        }
+
+        [Fact]
+        public void ExitAsksToSaveChanges()
+        {
+            Ui.Run(() =>
+            {
+                var w = Ui.MainWindow();
+                Ui.Press("Закрытие программы", "Cancel");
+                Ui.Click(w, "Файл", "Выход");
+                Assert.True(w.Visible);
+                Ui.Press("Закрытие программы", "No");
+                w.Close();
+                Assert.True(w.IsDisposed);
+            });
+        }
+
+        static void Tick(DataGridView grid, int row, string column)
+        {
+            grid.Rows[row].Cells[column].Value = true;
+        }
+
+        [Fact]
+        public void ExportsWriteTheTickedProductsAndVisibleProperties()
+        {
+            Ui.Run(() =>
+            {
+                var w = Ui.MainWindow();
+                Sample.Fill(w);
+                var properties = Ui.Find<DataGridView>(w, "propertyGrid");
+                var result = Ui.Find<DataGridView>(w, "mainGrid");
+                foreach (int id in new[] { Sample.Name, Sample.Mass, Sample.Maker, Sample.Kind })
+                    Tick(properties, properties.Rows.Cast<DataGridViewRow>().Single(r => (int)r.Cells["id"].Value == id).Index, "visic");
+                Tick(result, 0, "export");
+                Tick(result, 1, "export");
+                Assert.True((bool)result.Rows[1].Cells["export"].Value);
+
+                string products = Temp("products.xml"), definitions = Temp("properties.xml");
+                Ui.ChooseFile(SaveTitle, products);
+                Ui.Click(w, "Файл", "Экспортировать выбранные продукты...");
+                Ui.ChooseFile(SaveTitle, definitions);
+                Ui.Click(w, "Файл", "Экспортировать видимые свойства...");
+
+                var read = new DataSet();
+                read.ReadXml(products);
+                Assert.Equal(new[] { "Стол", "Стул" }, read.Tables["productsets"].Rows.Cast<DataRow>().Select(r => r["denomination"]));
+                Assert.Equal(8, read.Tables["propertysets"].Rows.Count);
+                Assert.Equal(8, read.Tables["productpropvalues"].Rows.Count);
+                Assert.Equal("Мебельщик", read.Tables["agents"].Rows.Cast<DataRow>().Single()["denomination"]);
+                Assert.Equal(new[] { "Мебель", "Стулья" }, read.Tables["partorder"].Rows.Cast<DataRow>().Select(r => r["denomination"]));
+                Assert.Equal("килограмм", read.Tables["units"].Rows.Cast<DataRow>().Single()["denomination"]);
+                Assert.Single(read.Tables["quantities"].Rows.Cast<DataRow>());
+
+                read = new DataSet();
+                read.ReadXml(definitions);
+                Assert.Equal(new[] { "Наименование", "Масса нетто", "Производитель", "Категория" }, read.Tables["stdproperties"].Rows.Cast<DataRow>().Select(r => r["denomination"]));
+                Assert.Null(read.Tables["productsets"]);
+                Assert.Equal(2, read.Tables["partorder"].Rows.Count);
+            });
+        }
+
+        [Fact]
+        public void ImportMergesByUidOnce()
+        {
+            Ui.Run(() =>
+            {
+                var w = Ui.MainWindow();
+                string xml = SavedSample(w);
+                string catalog = Catalog(xml);
+                int[] expected = Counts(w.data);
+                Ui.Press("Создание нового файла", "No");
+                Ui.Click(w, "Файл", "Создать");
+
+                Ui.ChooseFile("Импорт каталога продуктов", xml);
+                Ui.Click(w, "Редактор", "Импортировать...");
+                Assert.Equal(expected, Counts(w.data));
+                Assert.Equal("http://furniture.test", w.data.Tables["agents"].Rows[1]["website"]);
+                Ui.ChooseFile("Импорт каталога продуктов", catalog);
+                Ui.Click(w, "Редактор", "Импортировать...");
+                Assert.Equal(expected, Counts(w.data));
+                Assert.True(w.modified);
+            });
+        }
     }
 }
