@@ -12,6 +12,8 @@ namespace Tests
     /// </summary>
     static class Ui
     {
+        [ThreadStatic] static Exception answerFailure;
+
         /// <summary>Runs a test body on a fresh STA thread, as Windows Forms wants, and rethrows its failure.</summary>
         public static void Run(Action body)
         {
@@ -21,6 +23,7 @@ namespace Tests
                 try { body(); }
                 catch (Exception e) { failure = e; }
                 finally { foreach (Form f in Application.OpenForms.Cast<Form>().ToList()) f.Dispose(); }
+                failure = answerFailure ?? failure;
             });
             t.SetApartmentState(ApartmentState.STA);
             t.IsBackground = true;
@@ -70,7 +73,11 @@ namespace Tests
                 if (f == null) return;
                 timer.Stop();
                 timer.Dispose();
-                f.BeginInvoke(new Action(() => answer(f)));
+                f.BeginInvoke(new Action(() =>
+                {
+                    try { answer(f); }
+                    catch (Exception failure) { answerFailure = answerFailure ?? failure; f.Close(); }
+                }));
             };
             timer.Start();
         }
@@ -78,7 +85,57 @@ namespace Tests
         /// <summary>Answers the message box or dialog with this title by pressing a button.</summary>
         public static void Press(string title, string button)
         {
-            WhenOpen(title, f => f.Controls.OfType<Button>().Single(b => b.Text == button).PerformClick());
+            WhenOpen(title, f => Press(f, button));
+        }
+
+        public static void Press(Form f, string button)
+        {
+            Controls(f).OfType<Button>().Single(b => b.Text == button).PerformClick();
+        }
+
+        static System.Collections.Generic.IEnumerable<Control> Controls(Control c)
+        {
+            return c.Controls.Cast<Control>().SelectMany(k => new[] { k }.Concat(Controls(k)));
+        }
+
+        /// <summary>Answers a ValueForm with this title: types the text, or ticks the check box, and presses Принять.</summary>
+        public static void Type(string title, string text)
+        {
+            WhenOpen(title, f =>
+            {
+                foreach (TextBox t in f.Controls.OfType<TextBox>()) t.Text = text;
+                foreach (CheckBox c in f.Controls.OfType<CheckBox>()) c.Checked = text == "да";
+                Press(f, "Принять");
+            });
+        }
+
+        /// <summary>Answers a ValueForm with a grid or a tree: selects the row or node that shows this text and presses Принять.</summary>
+        public static void Pick(string title, string text)
+        {
+            WhenOpen(title, f =>
+            {
+                foreach (DataGridView g in f.Controls.OfType<DataGridView>())
+                {
+                    g.ClearSelection();
+                    g.Rows.Cast<DataGridViewRow>().SelectMany(r => r.Cells.Cast<DataGridViewCell>()).First(c => text.Equals(c.Value)).Selected = true;
+                }
+                foreach (TreeView t in f.Controls.OfType<TreeView>())
+                    t.SelectedNode = All(t.Nodes).First(n => n.Text == text);
+                Press(f, "Принять");
+            });
+        }
+
+        static System.Collections.Generic.IEnumerable<TreeNode> All(TreeNodeCollection nodes)
+        {
+            return nodes.Cast<TreeNode>().SelectMany(n => new[] { n }.Concat(All(n.Nodes)));
+        }
+
+        /// <summary>Selects the grid's row whose cell in this column holds the value, as a click does.</summary>
+        public static void Select(DataGridView grid, string column, object value)
+        {
+            DataGridViewRow row = grid.Rows.Cast<DataGridViewRow>().First(r => value.Equals(r.Cells[column].Value));
+            grid.CurrentCell = row.Cells.Cast<DataGridViewCell>().First(c => c.Visible);
+            Application.DoEvents();
         }
 
         /// <summary>Types a path into Mono's file dialog with this title and presses Save or Open.</summary>

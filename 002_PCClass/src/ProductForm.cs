@@ -406,6 +406,8 @@ namespace PCClass
             this.ResumeLayout(false);
 
             // Наполняем содержимым управляющие элементы
+            // Mono drops a grid's generated columns when its handle is created after binding
+            foreach (Control grid in new Control[] { productGrid, propertyGrid, valueGrid }) grid.Handle.ToString();
             productGrid.DataSource = owner.productSource;
 
             // Список продуктов
@@ -458,6 +460,8 @@ namespace PCClass
                 // applies.
                 PropertyType itemtype = (PropertyType)owner.data.Tables["stdproperties"].Select("id=" + itemid)[0]["type"];
                 valueGrid.AutoGenerateColumns = true;
+                valueGrid.DataSource = null; // Mono regenerates the columns only on a new source
+                valueGrid.DataSource = owner.productPropetyValuesSource;
                 valueGrid.AutoGenerateColumns = false;
                 // Only the position of the "Значение" title changes: position 4 for Number,
                 // position 5 for Check, and position 3 for every other type.

@@ -96,6 +96,7 @@ namespace PCClass
             grid = new DataGridView();
             grid.Dock = DockStyle.Fill;
             this.Controls.Add(grid);
+            grid.Handle.ToString(); // Mono drops the generated columns when the handle comes after binding
             grid.DataSource = tab;
             // Columns are generated when DataSource is assigned above. Turning generation off
             // afterwards keeps that set, so SetupGridHeader's removals and captions stay in place.
