@@ -62,5 +62,95 @@ namespace Tests
                 Assert.Equal(3, Ui.Find<DataGridView>(w, "mainGrid").Rows.Count);
             });
         }
+    
+        static void AddProperty(Form f, string property, Action answerValue)
+        {
+            Ui.Pick("Добавление свойства", property);
+            answerValue();
+            Ui.Find<Button>(f, "addPropertyButton").PerformClick();
+        }
+
+        [Fact]
+        public void ValuesByType()
+        {
+            string picture = FileTests.Temp("photo.png");
+            using (var image = new Bitmap(3, 2)) image.Save(picture, ImageFormat.Png);
+            Ui.Run(() =>
+            {
+                var w = Ui.MainWindow();
+                Sample.Fill(w);
+                int id = 0;
+                Edit(w, f =>
+                {
+                    AddProduct(f, "Кресло");
+                    id = (int)w.data.Tables["productsets"].Select("denomination='Кресло'")[0]["id"];
+                    var properties = Ui.Find<DataGridView>(f, "propertyGrid");
+                    var values = Ui.Find<DataGridView>(f, "valueGrid");
+                    Ui.Select(Ui.Find<DataGridView>(f, "productGrid"), "id", id);
+                    AddProperty(f, "Обозначение", () => Ui.Type("Значение свойства Обозначение", "КР-1"));
+                    AddProperty(f, "Масса нетто", () => Ui.Type("Значение свойства Масса нетто", "7"));
+                    AddProperty(f, "Сертифицирован", () => Ui.Type("Значение свойства Сертифицирован", "да"));
+                    AddProperty(f, "Фото", () => Ui.Type("Значение свойства Фото", picture));
+                    AddProperty(f, "Категория", () => Ui.Pick("Значение свойства Категория", "Стулья"));
+                    AddProperty(f, "Производитель", () => Ui.Pick("Значение свойства Производитель", "Мебельщик"));
+
+                    Ui.Select(properties, "propertyname", "Масса нетто");
+                    Assert.Equal("Значение", values.Columns["decvalue"].HeaderText);
+                    Ui.Type("Значение свойства Масса нетто", "8");
+                    Ui.Find<Button>(f, "addValueButton").PerformClick();
+                    Assert.Equal(2, values.Rows.Count);
+                    Ui.Select(properties, "propertyname", "Сертифицирован");
+                    Assert.Equal("Значение", values.Columns["boolvalue"].HeaderText);
+                    Ui.Select(properties, "propertyname", "Категория");
+                    Assert.Equal("Значение", values.Columns["stringvalue"].HeaderText);
+                    Ui.Select(properties, "propertyname", "Фото");
+                    Ui.Select(values, "stringvalue", picture);
+                    Assert.Equal(new Size(3, 2), ((ProductForm)f).pictureBox.Image.Size);
+                    Ui.Press(f, "Принять");
+                });
+                Func<int, string, object> value = (property, column) => w.data.Tables["productpropvalues"].Select("productset=" + id + " AND propertyid=" + property)[0][column];
+                Assert.Equal("КР-1", value(1, "stringvalue"));
+                Assert.Equal(new object[] { 7m, 8m }, w.data.Tables["productpropvalues"].Select("productset=" + id + " AND propertyid=" + Sample.Mass).Select(r => r["decvalue"]));
+                Assert.Equal(true, value(Sample.Check, "boolvalue"));
+                Assert.Equal(picture, value(Sample.File, "stringvalue"));
+                Assert.Equal(Sample.Chairs, value(Sample.Kind, "refvalue"));
+                Assert.Equal("Стулья", value(Sample.Kind, "stringvalue"));
+                Assert.Equal(Sample.Vendor, value(Sample.Maker, "refvalue"));
+                Assert.Equal("Мебельщик", value(Sample.Maker, "stringvalue"));
+            });
+        }
+
+        [Fact]
+        public void CancelRollsBackAndEachChangeLocksTheOther()
+        {
+            Ui.Run(() =>
+            {
+                var w = Ui.MainWindow();
+                Sample.Fill(w);
+                w.modified = false;
+                Edit(w, f =>
+                {
+                    var products = Ui.Find<DataGridView>(f, "productGrid");
+                    Ui.Select(products, "denomination", "Стол");
+                    Ui.Find<Button>(f, "deleteProductButton").PerformClick();
+                    Assert.Equal(new[] { "Стул", "Табурет" }, Products(w));
+                    Application.RaiseIdle(EventArgs.Empty);
+                    Assert.False(Ui.Find<Button>(f, "addProductButton").Enabled);
+                    Assert.False(Ui.Find<Button>(f, "addPropertyButton").Enabled);
+                    Ui.Press(f, "Отменить");
+                });
+                Assert.Equal(new[] { "Стол", "Стул", "Табурет" }, Products(w));
+                Assert.Equal(19, w.data.Tables["productpropvalues"].Rows.Count);
+                Edit(w, f =>
+                {
+                    AddProduct(f, "Шкаф");
+                    Application.RaiseIdle(EventArgs.Empty);
+                    Assert.False(Ui.Find<Button>(f, "deletePropertyButton").Enabled);
+                    Ui.Press(f, "Отменить");
+                });
+                Assert.Equal(new[] { "Стол", "Стул", "Табурет" }, Products(w));
+                Assert.False(w.modified);
+            });
+        }
     }
 }

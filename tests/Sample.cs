@@ -29,6 +29,7 @@ namespace Tests
             Product(d, "Стол", 12.5m, true, Furniture, "table.png");
             Product(d, "Стул", 4m, false, Chairs, "chair.png");
             Value(d, Product(d, "Табурет", 2m, false, Chairs, "stool.png"), Mass, 2.5m);
+            d.AcceptChanges(); // as a catalogue that was opened
         }
 
         static int Property(DataSet d, string name, PropertyType type, Guid? subtype)

@@ -115,10 +115,7 @@ namespace Tests
             WhenOpen(title, f =>
             {
                 foreach (DataGridView g in f.Controls.OfType<DataGridView>())
-                {
-                    g.ClearSelection();
-                    g.Rows.Cast<DataGridViewRow>().SelectMany(r => r.Cells.Cast<DataGridViewCell>()).First(c => text.Equals(c.Value)).Selected = true;
-                }
+                    g.CurrentCell = g.Rows.Cast<DataGridViewRow>().SelectMany(r => r.Cells.Cast<DataGridViewCell>()).First(c => text.Equals(c.Value));
                 foreach (TreeView t in f.Controls.OfType<TreeView>())
                     t.SelectedNode = All(t.Nodes).First(n => n.Text == text);
                 Press(f, "Принять");

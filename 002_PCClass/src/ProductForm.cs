@@ -449,6 +449,8 @@ namespace PCClass
                 // SelectionChanged also fires when the grid is cleared or rebound. The count check
                 // skips those moments, when no row is selected.
                 if (propertyGrid.SelectedCells.Count == 0) return;
+                // Mono moves the selection onto rows of the bound list that a cascade is deleting
+                if (!(propertyGrid.Rows[propertyGrid.SelectedCells[0].RowIndex].Cells["id"].Value is int)) return;
                 // The id is the propertysets row id, not the stdproperties id. The next line maps
                 // one to the other.
                 int id = (int)propertyGrid.Rows[propertyGrid.SelectedCells[0].RowIndex].Cells["id"].Value;
@@ -485,6 +487,8 @@ namespace PCClass
                 // This handler runs whenever the value selection moves. It updates the preview
                 // from the newly selected row.
                 if (valueGrid.SelectedCells.Count == 0) return;
+                // Mono moves the selection onto rows of the bound list that a cascade is deleting
+                if (!(valueGrid.Rows[valueGrid.SelectedCells[0].RowIndex].Cells["id"].Value is int)) return;
                 int id = (int)valueGrid.Rows[valueGrid.SelectedCells[0].RowIndex].Cells["id"].Value;
                 // The value row's propertyid leads to the stdproperties row, which decides whether
                 // this value is shown as an image.
@@ -623,7 +627,7 @@ namespace PCClass
                 {
                     // Removing a row from the bound grid removes the row behind it through the
                     // owner's product source. This change is pending until Accept or Cancel.
-                    productGrid.Rows.Remove(r);
+                    ((DataRowView)r.DataBoundItem).Delete(); // as .NET deletes a bound row; Mono drops only the grid row
                 }
                 // After a deletion, adding products and properties stays disabled until the dialog
                 // closes.
@@ -746,7 +750,7 @@ namespace PCClass
                 {
                     // Only the selected property links are removed here. Their value rows in
                     // productpropvalues are not touched by this handler.
-                    propertyGrid.Rows.Remove(r);
+                    ((DataRowView)r.DataBoundItem).Delete(); // as .NET deletes a bound row; Mono drops only the grid row
                 }
                 // Deleting a property also disables the Add buttons until the dialog closes.
                 canAdd = false;
@@ -820,7 +824,7 @@ namespace PCClass
                 {
                     // The removal goes through the value source into productpropvalues and stays
                     // pending until Accept or Cancel.
-                    valueGrid.Rows.Remove(r);
+                    ((DataRowView)r.DataBoundItem).Delete(); // as .NET deletes a bound row; Mono drops only the grid row
                 }
             };
 

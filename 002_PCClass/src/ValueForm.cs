@@ -57,6 +57,8 @@ namespace PCClass
             // The tree fills the client area, so it is sent behind the buttons to keep them
             // visible over it.
             tree.SendToBack();
+            // Mono destroys a closed dialog's handles, and the tree forgets its selected node with its own
+            FormClosed += (sender, e) => Controls.Remove(tree);
         }
         internal static void SetupGridHeader(DataGridView grid, string[] headers, bool[] readonl)
         {
