@@ -90,7 +90,13 @@ namespace Tests
                     AddProperty(f, "Обозначение", () => Ui.Type("Значение свойства Обозначение", "КР-1"));
                     AddProperty(f, "Масса нетто", () => Ui.Type("Значение свойства Масса нетто", "7"));
                     AddProperty(f, "Сертифицирован", () => Ui.Type("Значение свойства Сертифицирован", "да"));
-                    AddProperty(f, "Фото", () => Ui.Type("Значение свойства Фото", picture));
+                    AddProperty(f, "Фото", () => Ui.WhenOpen("Значение свойства Фото", v =>
+                    {
+                        Ui.ChooseFile("Open", picture);
+                        Ui.Press(v, "Файл");
+                        Assert.Equal(new Size(3, 2), Ui.Controls(v).OfType<PictureBox>().Single().Image.Size);
+                        Ui.Press(v, "Принять");
+                    }));
                     AddProperty(f, "Категория", () => Ui.Pick("Значение свойства Категория", "Стулья"));
                     AddProperty(f, "Производитель", () => Ui.Pick("Значение свойства Производитель", "Мебельщик"));
 

@@ -93,7 +93,7 @@ namespace Tests
             Controls(f).OfType<Button>().Single(b => b.Text == button).PerformClick();
         }
 
-        static System.Collections.Generic.IEnumerable<Control> Controls(Control c)
+        public static System.Collections.Generic.IEnumerable<Control> Controls(Control c)
         {
             return c.Controls.Cast<Control>().SelectMany(k => new[] { k }.Concat(Controls(k)));
         }
