@@ -127,6 +127,16 @@ namespace Tests
             return nodes.Cast<TreeNode>().SelectMany(n => new[] { n }.Concat(All(n.Nodes)));
         }
 
+        /// <summary>Types a value into a grid's cell as the user does: the cell made current, edited and left.</summary>
+        public static void Edit(DataGridView grid, int row, string column, string text)
+        {
+            grid.CurrentCell = grid.Rows[row].Cells[column];
+            grid.BeginEdit(false);
+            grid.EditingControl.Text = text;
+            grid.EndEdit();
+            Application.DoEvents();
+        }
+
         /// <summary>Selects the grid's row whose cell in this column holds the value, as a click does.</summary>
         public static void Select(DataGridView grid, string column, object value)
         {

@@ -146,6 +146,7 @@ namespace PCClass
             // and the grid is bound to the owner's DataSet.
             Icon = owner.Icon;
             ShowInTaskbar = false;
+            grid.Handle.ToString(); // Mono drops the generated columns when the handle comes after binding
             grid.DataSource = owner.data;
             grid.DataMember = "stdproperties";
             // Rows can only be added through PropertyForm and only deleted with the Delete button,
@@ -187,7 +188,7 @@ namespace PCClass
                         list.Add(grid.Rows[v.RowIndex]);
                 }
                 foreach (DataGridViewRow v in list)
-                    grid.Rows.Remove(v);
+                    ((System.Data.DataRowView)v.DataBoundItem).Delete(); // as .NET deletes a bound row; Mono drops only the grid row
             };
             acceptButton.Click += (e, n) =>
             {

@@ -477,7 +477,9 @@ namespace PCClass {
 			// Chaining a second BindingSource on the first through the quant2unit relation makes
 			// the grid show only the units of the quantity selected in the combo box. The grid
 			// follows whenever that selection moves.
-			unitGrid.DataSource = new BindingSource(quantitySelector.DataSource, "quant2unit");
+			unitGrid.Handle.ToString(); // Mono drops the generated columns when the handle comes after binding
+			// set through the properties: Mono's constructor does not follow the parent's current row
+			unitGrid.DataSource = new BindingSource { DataSource = quantitySelector.DataSource, DataMember = "quant2unit" };
 			unitGrid.AutoGenerateColumns = false;
 			// All six radio buttons share TypeChange, which tells them apart by the sender
 			// reference.
@@ -550,7 +552,7 @@ namespace PCClass {
 					if(!selectedRows.Contains(f.grid.Rows[c.RowIndex])) selectedRows.Add(f.grid.Rows[c.RowIndex]);
 				}
 				foreach(DataGridViewRow c in selectedRows) {
-					f.grid.Rows.Remove(c);
+					((DataRowView) c.DataBoundItem).Delete(); // as .NET deletes a bound row; Mono drops only the grid row
 				}
 			};
 			// Adding a unit asks for the name, ratio, Russian symbol and international symbol, and
@@ -601,7 +603,7 @@ namespace PCClass {
 					if(!selectedRows.Contains(unitGrid.Rows[c.RowIndex])) selectedRows.Add(unitGrid.Rows[c.RowIndex]);
 				}
 				foreach(DataGridViewRow c in selectedRows) {
-					unitGrid.Rows.Remove(c);
+					((DataRowView) c.DataBoundItem).Delete(); // as .NET deletes a bound row; Mono drops only the grid row
 				}
 			};
 			// The tree root is created on first use with a fresh Guid tag and no partorder row;
@@ -708,7 +710,7 @@ namespace PCClass {
 		/// row deletions stay pending, so accept or cancel decides whether they last.
 		/// </summary>
 		private void DeleteNode(TreeNode n, DataTable t) {
-			foreach(TreeNode cn in n.Nodes) {
+			foreach(TreeNode cn in new System.Collections.ArrayList(n.Nodes)) { // a copy: the loop removes the nodes
 				DeleteNode(cn, t);
 			}
 			t.Select("uid='" + (Guid) n.Tag + "'")[0].Delete();
