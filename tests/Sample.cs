@@ -14,6 +14,7 @@ namespace Tests
         public const int Name = 0, Mass = 3, Maker = 9;
         public static int Check, File, Kind;
         public static Guid Furniture, Chairs, Vendor;
+        public const string NameUid = "066841a1-24ca-4e8b-84cf-34cfb9b0fe82"; // the column of "Наименование" in the result grid
 
         public static void Fill(UserControl2 w)
         {

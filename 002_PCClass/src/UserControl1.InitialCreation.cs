@@ -1635,6 +1635,12 @@ namespace PCClass
             productPropetyValuesSource.Filter = set == null ? "productset=-1" :
                 "productset=" + set["productset"] + " AND propertyid=" + set["propertyid"];
         }
+        private void FollowProperty(object sender, EventArgs e)
+        {
+            DataRowView property = CurrentRow(propertySource);
+            data.Tables["filter"].Columns["propertyid"].DefaultValue = property == null ? -1 : property["id"];
+            filterSource.Filter = "propertyid=" + data.Tables["filter"].Columns["propertyid"].DefaultValue;
+        }
         /// <summary>Mono's Current throws while a replaced list still has the old position.</summary>
         private static DataRowView CurrentRow(BindingSource source)
         {
@@ -1657,15 +1663,16 @@ namespace PCClass
 
 			productPropetyValuesSource.DataSource = productPropetySetSource.DataSource = null;
 			productSource.DataSource = data.Tables["productsets"];
-			// Mono has no list over a relation of an empty parent: the child sources filter the
-			// plain tables by the parent's current row (FollowProduct, FollowPropertySet).
+			// Mono has no list over a relation of an empty parent and loses its position when a
+			// chained list changes: the child sources filter the plain tables by the parent's
+			// current row (FollowProduct, FollowPropertySet, FollowProperty).
 			productPropetySetSource.DataSource = data.Tables["propertysets"];
 			productPropetyValuesSource.DataSource = data.Tables["productpropvalues"];
 			FollowProduct(null, null);
 			propertySource.DataSource = data;
 			propertySource.DataMember = "stdproperties";
-            filterSource.DataSource = propertySource;
-            filterSource.DataMember = "prop2filter";
+            filterSource.DataSource = data.Tables["filter"]; // filtered by FollowProperty, as above
+            FollowProperty(null, null);
             propertyGrid.DataSource = propertySource;
 			propertyGrid.AllowUserToAddRows = propertyGrid.AllowUserToDeleteRows = false;
 			propertyGrid.AutoGenerateColumns = true;

@@ -41,6 +41,7 @@ namespace PCClass
                 InitializeComponent();
                 productSource.PositionChanged += FollowProduct;
                 productPropetySetSource.PositionChanged += FollowPropertySet;
+                propertySource.PositionChanged += FollowProperty;
 
                 propertyGrid.Columns.Insert(0, new DataGridViewCheckBoxColumn() { Name = "oblic", HeaderText = "обяз." });
                 propertyGrid.Columns.Insert(0, new DataGridViewCheckBoxColumn() { Name = "visic", HeaderText = "показ." });
@@ -170,6 +171,8 @@ namespace PCClass
                             valueGrid.Columns.Clear();
                             valueGrid.AllowUserToAddRows = valueGrid.AllowUserToDeleteRows = false;
                             valueGrid.AutoGenerateColumns = true;
+                            valueGrid.DataSource = null; // Mono regenerates the columns only on a new source
+                            valueGrid.DataSource = data.Tables["agents"];
                             valueGrid.AutoGenerateColumns = false;
                             cb = new DataGridViewCheckBoxColumn();
                             cb.Name = "check";
@@ -195,6 +198,8 @@ namespace PCClass
                             valueGrid.DataSource = filterSource;
                             valueGrid.AllowUserToAddRows = valueGrid.AllowUserToDeleteRows = true;
                             valueGrid.AutoGenerateColumns = true;
+                            valueGrid.DataSource = null; // Mono regenerates the columns only on a new source
+                            valueGrid.DataSource = filterSource;
                             valueGrid.AutoGenerateColumns = false;
 
                             List<DataGridViewColumn> todelete = new List<DataGridViewColumn>();

@@ -1,0 +1,131 @@
+using System;
+using System.Data;
+using System.Drawing;
+using System.Drawing.Imaging;
+using System.Linq;
+using System.Windows.Forms;
+using Xunit;
+using PCClass;
+
+namespace Tests
+{
+    public class FilterTests
+    {
+        static UserControl2 Window(out DataGridView properties, out DataGridView result)
+        {
+            var w = Ui.MainWindow();
+            Sample.Fill(w);
+            properties = Ui.Find<DataGridView>(w, "propertyGrid");
+            result = Ui.Find<DataGridView>(w, "mainGrid");
+            Tick(properties, "Наименование", "visic", true);
+            return w;
+        }
+
+        static void Tick(DataGridView properties, string property, string column, bool on)
+        {
+            properties.Rows.Cast<DataGridViewRow>().Single(r => (string)r.Cells["denomination"].Value == property).Cells[column].Value = on;
+            Application.DoEvents();
+        }
+
+        static string[] Names(DataGridView result)
+        {
+            string name = Sample.NameUid;
+            return result.Rows.Cast<DataGridViewRow>().Select(r => (string)r.Cells[name].Value).ToArray();
+        }
+
+        [Fact]
+        public void ShownAndObligatoryProperties()
+        {
+            Ui.Run(() =>
+            {
+                DataGridView properties, result;
+                var w = Window(out properties, out result);
+                Tick(properties, "Масса нетто", "visic", true);
+                Assert.Equal(new[] { "Эксп.", "№", "Наименование", "Масса нетто" }, result.Columns.Cast<DataGridViewColumn>().Select(c => c.HeaderText));
+                Assert.Equal(new[] { "Стол", "Стул", "Табурет", "Табурет" }, Names(result));
+                Assert.Equal(new object[] { 12.5m, 4m, 2m, 2.5m }, result.Rows.Cast<DataGridViewRow>().Select(r => r.Cells[3].Value));
+                result.Rows[1].Cells["export"].Value = true;
+                Tick(properties, "Масса нетто", "visic", false);
+                Assert.Equal(3, result.Columns.Count);
+                Assert.Equal(true, result.Rows[1].Cells["export"].Value);
+                Tick(properties, "Обозначение", "oblic", true);
+                Assert.Empty(Names(result));
+                Tick(properties, "Обозначение", "oblic", false);
+                Assert.Equal(4, result.Rows.Count);
+            });
+        }
+    
+        static void Select(DataGridView properties, string property)
+        {
+            Ui.Select(properties, "denomination", property);
+        }
+
+        /// <summary>A filter row as the filter grid's new row adds it, for the selected property.</summary>
+        static DataRowView Filter(UserControl2 w, string column, object value)
+        {
+            var row = (DataRowView)w.filterSource.AddNew();
+            row[column] = value;
+            row.EndEdit();
+            Application.DoEvents();
+            return row;
+        }
+
+        [Fact]
+        public void FiltersByType()
+        {
+            Ui.Run(() =>
+            {
+                DataGridView properties, result;
+                var w = Window(out properties, out result);
+                var values = Ui.Find<DataGridView>(w, "valueGrid");
+                var tree = Ui.Find<TreeView>(w, "filterTree");
+
+                Select(properties, "Наименование");
+                Assert.Equal(new[] { "stringvalue" }, values.Columns.Cast<DataGridViewColumn>().Select(c => c.Name));
+                Ui.Edit(values, values.NewRowIndex, "stringvalue", "Ст");
+                values.CurrentCell = values.Rows[0].Cells[0];
+                Assert.Equal(new[] { "Стол", "Стул" }, Names(result));
+                foreach (DataRow r in w.data.Tables["filter"].Select("stringvalue IS NOT NULL")) r["stringvalue"] = "";
+                Assert.Equal(4, result.Rows.Count);
+
+                Select(properties, "Масса нетто");
+                Assert.Equal(new[] { "lvalue", "rvalue" }, values.Columns.Cast<DataGridViewColumn>().Select(c => c.Name));
+                DataRowView range = Filter(w, "lvalue", 2.5m);
+                Assert.Equal(new[] { "Стол", "Стул", "Табурет" }, Names(result));
+                range["rvalue"] = 10m;
+                Assert.Equal(new[] { "Стул", "Табурет" }, Names(result));
+                range["lvalue"] = DBNull.Value;
+                Assert.Equal(new[] { "Стул", "Табурет", "Табурет" }, Names(result));
+                range.Delete();
+                Assert.Equal(4, result.Rows.Count);
+
+                Select(properties, "Сертифицирован");
+                Assert.Equal(new[] { "boolvalue" }, values.Columns.Cast<DataGridViewColumn>().Select(c => c.Name));
+                DataRowView yes = Filter(w, "boolvalue", true);
+                Assert.Equal(new[] { "Стол" }, Names(result));
+                DataRowView no = Filter(w, "boolvalue", false);
+                Assert.Equal(4, result.Rows.Count);
+                yes.Delete();
+                Assert.Equal(new[] { "Стул", "Табурет", "Табурет" }, Names(result));
+                no.Delete();
+
+                Select(properties, "Категория");
+                Assert.True(tree.Visible);
+                TreeNode furniture = tree.Nodes.Cast<TreeNode>().Single();
+                furniture.Nodes[0].Checked = true;
+                Assert.Equal(new[] { "Стул", "Табурет", "Табурет" }, Names(result));
+                furniture.Checked = true;
+                Assert.Equal(4, result.Rows.Count);
+
+                Select(properties, "Производитель");
+                Assert.False(tree.Visible);
+                Assert.Equal(new[] { "Выбор", "Наименование (Имя)" }, values.Columns.Cast<DataGridViewColumn>().Where(c => c.Visible && c.Width > 5).Select(c => c.HeaderText));
+                values.Rows.Cast<DataGridViewRow>().Single(r => (string)r.Cells["denomination"].Value == "Example Vendor,Llc.").Cells["check"].Value = true;
+                Application.DoEvents();
+                Assert.Empty(Names(result));
+                values.Rows.Cast<DataGridViewRow>().Single(r => (string)r.Cells["denomination"].Value == "Мебельщик").Cells["check"].Value = true;
+                Assert.Equal(4, result.Rows.Count);
+            });
+        }
+    }
+}
