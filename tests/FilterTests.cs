@@ -127,5 +127,56 @@ namespace Tests
                 Assert.Equal(4, result.Rows.Count);
             });
         }
+    
+        [Fact]
+        public void FileColumnLinksOpenThePicture()
+        {
+            string picture = System.IO.Path.Combine(System.IO.Path.GetTempPath(), "table.png");
+            using (var image = new Bitmap(5, 4)) image.Save(picture, ImageFormat.Png);
+            Ui.Run(() =>
+            {
+                DataGridView properties, result;
+                var w = Window(out properties, out result);
+                Tick(properties, "Фото", "visic", true);
+                var links = result.Columns.OfType<DataGridViewLinkColumn>().Single();
+                Assert.Equal("Фото", links.HeaderText);
+                var click = typeof(DataGridView).GetMethod("OnCellContentClick", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance);
+                click.Invoke(result, new object[] { new DataGridViewCellEventArgs(links.Index, 0) });
+                Form viewer = Application.OpenForms.Cast<Form>().Single(o => o.Text == picture);
+                Assert.Equal(new Size(5, 4), viewer.Controls.OfType<PictureBox>().Single().Image.Size);
+                bool missing = false;
+                Ui.WhenOpen("Ошибка", box => { missing = true; Ui.Press(box, "OK"); });
+                click.Invoke(result, new object[] { new DataGridViewCellEventArgs(links.Index, 1) });
+                Assert.True(missing);
+            });
+        }
+
+        [Fact]
+        public void HelpMenu()
+        {
+            Ui.Run(() =>
+            {
+                var w = Ui.MainWindow();
+                Ui.Click(w, "Справка", "Справка");
+                var help = (ToolStripMenuItem)((ToolStripMenuItem)w.MainMenuStrip.Items[2]).DropDownItems[0];
+                Assert.True(help.Checked);
+                Form page = Application.OpenForms.Cast<Form>().Single(o => o.Text == "Справка");
+                Assert.Single(page.Controls.OfType<WebBrowser>()); // Mono's has no engine here and gives no text back
+                string resource = (string)new System.ComponentModel.ComponentResourceManager(typeof(UserControl2)).GetObject("Help");
+                Assert.Contains("Экспортировать выбранные продукты", resource);
+                page.Close();
+                Application.DoEvents();
+                Assert.False(help.Checked);
+
+                Ui.WhenOpen("О программе", about =>
+                {
+                    Assert.Equal(new[] { "ProductCatalog   Версия 1.01 Light", "©ООО «Образец», 2010" }, about.Controls.OfType<Label>().Select(l => l.Text));
+                    Assert.NotNull(about.Controls.OfType<PictureBox>().Single().Image);
+                    Ui.Press(about, "OK");
+                });
+                Ui.Click(w, "Справка", "О программе...");
+                Assert.DoesNotContain(Application.OpenForms.Cast<Form>(), o => o.Text == "О программе");
+            });
+        }
     }
 }
