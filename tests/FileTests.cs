@@ -127,7 +127,7 @@ namespace Tests
                 Ui.WhenOpen(SaveTitle, dialog =>
                 {
                     Ui.Press("Сохранение файла", "Cancel");
-                    Ui.WhenOpen(SaveTitle, again => again.Controls.OfType<Button>().Single(b => b.Text == "Cancel").PerformClick());
+                    Ui.Press(SaveTitle, "Cancel");
                     Ui.ChooseFile(SaveTitle, file);
                 });
                 Ui.Click(w, "Файл", "Сохранить как...");
