@@ -124,15 +124,20 @@ namespace Tests
 
                 long length = bytes.Length;
                 w.modified = true;
-                Ui.WhenOpen(SaveTitle, dialog =>
-                {
-                    Ui.Press("Сохранение файла", "Cancel");
-                    Ui.Press(SaveTitle, "Cancel");
-                    Ui.ChooseFile(SaveTitle, file);
-                });
+                Ui.Press("Save", "OK"); // Mono's own overwrite prompt, then the program's
+                Ui.WhenOpen("Сохранение файла", box => { Ui.Press(box, "Cancel"); Ui.Press(SaveTitle, "Cancel"); });
+                Ui.ChooseFile(SaveTitle, file);
                 Ui.Click(w, "Файл", "Сохранить как...");
                 Assert.True(w.modified);
                 Assert.Equal(bytes, File.ReadAllBytes(file));
+
+                Ui.Press("Создание нового файла", "No");
+                Ui.Click(w, "Файл", "Создать");
+                Ui.Press("Save", "OK");
+                Ui.Press("Сохранение файла", "OK");
+                Ui.ChooseFile(SaveTitle, file);
+                Ui.Click(w, "Файл", "Сохранить как...");
+                Assert.True(new FileInfo(file).Length < length); // no tail of the longer file
             });
         }
     
@@ -148,7 +153,7 @@ namespace Tests
             return Process.Start(new ProcessStartInfo("mono", "\"" + typeof(UserControl2).Assembly.Location + "\" \"" + argument + "\"") { UseShellExecute = false });
         }
 
-        static bool Within(int seconds, Func<bool> condition)
+        public static bool Within(int seconds, Func<bool> condition)
         {
             for (int i = 0; i < seconds * 4; i++, Thread.Sleep(250))
                 if (condition()) return true;
@@ -182,14 +187,28 @@ namespace Tests
             {
                 var w = Ui.MainWindow();
                 Sample.Fill(w);
+                var properties = Ui.Find<DataGridView>(w, "propertyGrid");
+                var result = Ui.Find<DataGridView>(w, "mainGrid");
+                Tick(properties, 0, "visic");
+                Tick(result, 0, "export");
                 Ui.Press("Создание нового файла", "Cancel");
                 Ui.Click(w, "Файл", "Создать");
                 Assert.Equal(3, w.data.Tables["productsets"].Rows.Count);
                 Ui.Press("Создание нового файла", "No");
                 Ui.Click(w, "Файл", "Создать");
                 Assert.Equal(0, w.data.Tables["productsets"].Rows.Count);
-                Assert.Equal(17, Ui.Find<DataGridView>(w, "propertyGrid").Rows.Count);
+                Assert.Equal(17, properties.Rows.Count);
+                Assert.Equal("Наименование", properties.Rows[0].Cells["denomination"].Value);
                 Assert.Equal("без имени - ProductCatalog", w.Text);
+
+                // the ticks of the replaced catalogue are gone
+                Assert.Equal(new[] { "Эксп.", "№" }, result.Columns.Cast<DataGridViewColumn>().Select(c => c.HeaderText));
+                string products = Temp("products.xml");
+                Ui.ChooseFile(SaveTitle, products);
+                Ui.Click(w, "Файл", "Экспортировать выбранные продукты...");
+                var read = new DataSet();
+                read.ReadXml(products);
+                Assert.Null(read.Tables["productsets"]);
             });
         }
 
@@ -249,6 +268,16 @@ namespace Tests
                 Assert.Equal(new[] { "Наименование", "Масса нетто", "Производитель", "Категория" }, read.Tables["stdproperties"].Rows.Cast<DataRow>().Select(r => r["denomination"]));
                 Assert.Null(read.Tables["productsets"]);
                 Assert.Equal(2, read.Tables["partorder"].Rows.Count);
+
+                foreach (DataGridViewRow r in properties.Rows) r.Cells["visic"].Value = false;
+                string alone = Temp("alone.xml");
+                Ui.ChooseFile(SaveTitle, alone);
+                Ui.Click(w, "Файл", "Экспортировать выбранные продукты...");
+                read = new DataSet();
+                read.ReadXml(alone);
+                Assert.Equal(new[] { "Стол", "Стул" }, read.Tables["productsets"].Rows.Cast<DataRow>().Select(r => r["denomination"])); // no property shown: the products alone
+                Assert.Null(read.Tables["propertysets"]);
+                Assert.True(w.modified); // an export is no save
             });
         }
 

@@ -176,6 +176,14 @@ namespace Tests
                 });
                 Ui.Click(w, "Справка", "О программе...");
                 Assert.DoesNotContain(Application.OpenForms.Cast<Form>(), o => o.Text == "О программе");
+
+                // the system's opener, here a stand-in first on PATH that writes down the address
+                string opener = FileTests.Temp("xdg-open"), address = opener + ".address";
+                System.IO.File.WriteAllText(opener, "#!/bin/sh\necho \"$1\" > \"$0.address\"\n");
+                System.Diagnostics.Process.Start("chmod", "+x " + opener).WaitForExit();
+                Environment.SetEnvironmentVariable("PATH", System.IO.Path.GetDirectoryName(opener) + ":" + Environment.GetEnvironmentVariable("PATH"));
+                Ui.Click(w, "Справка", "Страница в Интернет");
+                Assert.True(FileTests.Within(10, () => System.IO.File.Exists(address) && System.IO.File.ReadAllText(address) == "http://vendor.example\n"));
             });
         }
     }

@@ -20,6 +20,7 @@ namespace Tests
                 Assert.Equal(new[] { "показ.", "обяз." }, properties.Columns.Cast<DataGridViewColumn>().Take(2).Select(c => c.HeaderText));
                 Assert.Equal("Наименование", properties.Columns["denomination"].HeaderText);
                 Assert.Equal("Наименование", properties.Rows[0].Cells["denomination"].Value);
+                Assert.Equal(new[] { "stringvalue" }, Ui.Find<DataGridView>(w, "valueGrid").Columns.Cast<DataGridViewColumn>().Select(c => c.Name)); // the filter of the selected text property
                 var result = Ui.Find<DataGridView>(w, "mainGrid");
                 Assert.NotNull(result.Columns["id"]);
                 Assert.Equal("Эксп.", result.Columns["export"].HeaderText);

@@ -75,7 +75,7 @@ namespace PCClass
             foreach (int i in exportProds)
             {
                 Copy(data.Tables["productsets"].Select("id="+i)[0],res.Tables["productsets"]);
-                DataRow[] ps = data.Tables["propertysets"].Select("productset=" + i + " AND propertyid IN (" + props.Substring(1) + ")");
+                DataRow[] ps = props == "" ? new DataRow[0] : data.Tables["propertysets"].Select("productset=" + i + " AND propertyid IN (" + props.Substring(1) + ")");
                 for (int j = 0; j < ps.Length; j++)
                 {
                     DataRow p = ps[j];

@@ -1660,6 +1660,7 @@ namespace PCClass
 			data.Tables["propertysets"].AcceptChanges();
 			data.Tables["productpropvalues"].AcceptChanges();
             data.Tables["filter"].AcceptChanges();
+            visibleProps.Clear(); obligatoryProps.Clear(); exportProds.Clear(); // choices of the replaced catalogue
 
 			productPropetyValuesSource.DataSource = productPropetySetSource.DataSource = null;
 			productSource.DataSource = data.Tables["productsets"];
@@ -1676,6 +1677,8 @@ namespace PCClass
             propertyGrid.DataSource = propertySource;
 			propertyGrid.AllowUserToAddRows = propertyGrid.AllowUserToDeleteRows = false;
 			propertyGrid.AutoGenerateColumns = true;
+			propertyGrid.DataSource = null; // Mono regenerates the columns only on a new source
+			propertyGrid.DataSource = propertySource;
 			propertyGrid.AutoGenerateColumns = false;
 			propertyGrid.SelectionMode = DataGridViewSelectionMode.FullRowSelect;
 			propertyGrid.MultiSelect = false;

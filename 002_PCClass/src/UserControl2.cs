@@ -250,6 +250,9 @@ namespace PCClass
                                 valueGrid.Columns.Remove(i); break;
                     }
                 });
+                // Mono selected the first row when the early handle was bound, before this handler existed
+                propertyGrid.ClearSelection();
+                if (propertyGrid.CurrentRow != null) propertyGrid.CurrentRow.Selected = true;
                 mainGrid.CellValueChanged += new DataGridViewCellEventHandler((sender, e) =>
                 {
                     if (blockMainGridCellValueChanged) return;
@@ -320,7 +323,10 @@ namespace PCClass
                 });
                 страницаВИнтернетToolStripMenuItem.Click += new EventHandler((e, n) =>
                 {
-                    System.Diagnostics.Process.Start("http://vendor.example");
+                    if (Environment.OSVersion.Platform == PlatformID.Unix) // Mono 6 hands no web address to the desktop
+                        System.Diagnostics.Process.Start("xdg-open", "http://vendor.example");
+                    else
+                        System.Diagnostics.Process.Start("http://vendor.example");
                 });
                 оПрограммеToolStripMenuItem.Click += new EventHandler((e, n) =>
                 {
@@ -626,12 +632,13 @@ namespace PCClass
                 if (filename.Substring(filename.LastIndexOf('.')) == ".xml")
                 {
                     data.WriteXml(filename);
-                    modified = false;
+                    if (data == this.data) modified = false; // an export leaves the catalogue unsaved
                     return true;
                 }
                 FileStream fs = new FileStream(filename, FileMode.OpenOrCreate);
                 if (filename.Substring(filename.LastIndexOf('.')) == ".xcatalog")
                 {
+                    fs.SetLength(0); // replaces the file, longer or not
                     // Write identification header
                     fs.WriteByte((byte)'P');
                     fs.WriteByte((byte)'C');
@@ -645,7 +652,7 @@ namespace PCClass
 
                     fs.Close();
 
-                    modified = false;
+                    if (data == this.data) modified = false; // an export leaves the catalogue unsaved
                     return true;
                 }
                 throw new Exception("File Extension error!");
