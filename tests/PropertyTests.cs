@@ -49,11 +49,14 @@ namespace Tests
                     Assert.Equal("Масса, кг", grid.Rows[3].Cells["typedenom"].Value);
                     Ui.Select(grid, "denomination", "Обозначение");
                     Ui.Press(f, "Удалить");
+                    Ui.WhenOpen(NewTitle, p => { Name(p, "Артикул"); Ui.Press(p, "Принять"); }); // after a deletion
+                    Ui.Press(f, "Добавить");
                     grid.Rows[0].Cells["comment"].Value = "главное";
                     Ui.Press(f, "Принять");
                 });
                 Ui.Click(w, "Редактор", "Определение свойств");
-                Assert.Equal(16, Ui.Find<DataGridView>(w, "propertyGrid").Rows.Count);
+                Assert.Equal(17, Ui.Find<DataGridView>(w, "propertyGrid").Rows.Count);
+                Assert.Equal("текст", Property(w, "Артикул")["typedenom"]);
                 Assert.Equal("главное", Property(w, "Наименование")["comment"]);
                 Assert.True(w.modified);
 
@@ -64,7 +67,7 @@ namespace Tests
                     Ui.Press(f, "Отменить");
                 });
                 Ui.Click(w, "Редактор", "Определение свойств");
-                Assert.Equal(16, w.data.Tables["stdproperties"].Rows.Count);
+                Assert.Equal(17, w.data.Tables["stdproperties"].Rows.Count);
             });
         }
 
@@ -244,10 +247,12 @@ namespace Tests
                     Assert.Equal(new[] { "Наименование (Имя)", "Вэб-сайт", "Эл. почта", "Телефоны" }, grid.Columns.Cast<DataGridViewColumn>().Skip(1).Select(c => c.HeaderText));
                     Ui.Edit(grid, 0, "telephone", "555-01");
                     Ui.Edit(grid, 0, "email", picture);
+                    Ui.Edit(grid, grid.NewRowIndex, "denomination", "Поставщик");
                     Ui.Press(f, "Принять");
                 });
                 Ui.Click(w, "Редактор", "Организации/люди");
-                Assert.Equal("555-01", agents.Rows[0]["telephone"]);
+                Assert.Equal("555-01", agents.Rows[0]["telephone"]); // kept when the user moved into the new row
+                Assert.Single(agents.Select("denomination='Поставщик'"));
                 Assert.True(w.modified);
 
                 Ui.WhenOpen("Организации и люди", f =>

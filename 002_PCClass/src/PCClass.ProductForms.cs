@@ -9,7 +9,7 @@ namespace PCClass
     {
         internal void FillPropertyTypeDenominations()
         {
-            foreach (DataRow i in data.Tables["stdproperties"].Rows)
+            foreach (DataRow i in data.Tables["stdproperties"].Select()) // deleted rows left out
                 switch ((PropertyType)i["type"])
                 {
                     case PropertyType.Text:

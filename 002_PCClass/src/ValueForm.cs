@@ -100,6 +100,7 @@ namespace PCClass
             this.Controls.Add(grid);
             grid.Handle.ToString(); // Mono drops the generated columns when the handle comes after binding
             grid.DataSource = tab;
+            grid.RowLeave += (sender, e) => grid.BindingContext[tab].EndCurrentEdit(); // as .NET does; Mono loses the edit when the new row is entered
             // Columns are generated when DataSource is assigned above. Turning generation off
             // afterwards keeps that set, so SetupGridHeader's removals and captions stay in place.
             grid.AutoGenerateColumns = false;
