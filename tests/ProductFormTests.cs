@@ -40,25 +40,27 @@ namespace Tests
                 w.modified = false;
                 Edit(w, f =>
                 {
-                    AddProduct(f, "Шкаф");
-                    AddProduct(f, "Полка");
-                    var products = Ui.Find<DataGridView>(f, "productGrid");
-                    Ui.Select(products, "denomination", "Шкаф");
-                    Ui.Pick("Добавление свойства", "Масса нетто");
-                    Ui.Type("Значение свойства Масса нетто", "12");
-                    Ui.Find<Button>(f, "addPropertyButton").PerformClick();
+                    AddProduct(f, "Шкаф"); // then at once, with no click, a property with its value, and a copy
+                    AddProperty(f, "Масса нетто", () => Ui.Type("Значение свойства Масса нетто", "12"));
                     Ui.Type("Наименование нового продукта", "Шкаф 2");
                     Ui.Find<Button>(f, "copyProductButton").PerformClick();
+                    AddProduct(f, "Полка");
+                    var products = Ui.Find<DataGridView>(f, "productGrid");
+                    products.Sort(products.Columns["denomination"], System.ComponentModel.ListSortDirection.Descending);
+                    Ui.Select(products, "denomination", "Полка");
+                    AddProperty(f, "Обозначение", () => Ui.Type("Значение свойства Обозначение", "П-1"));
                     Application.RaiseIdle(EventArgs.Empty);
                     Assert.False(Ui.Find<Button>(f, "deleteProductButton").Enabled);
                     Ui.Press(f, "Принять");
                 });
                 Assert.True(w.modified);
-                Assert.Equal(new[] { "Шкаф", "Полка", "Шкаф 2" }, Products(w));
+                Assert.Equal(new[] { "Шкаф", "Шкаф 2", "Полка" }, Products(w));
                 var values = w.data.Tables["productpropvalues"];
                 Assert.Equal(new object[] { "Шкаф", 12m }, values.Select("productset=0").Select(r => r["propertyid"].Equals(0) ? r["stringvalue"] : r["decvalue"]));
-                Assert.Equal(new object[] { "Шкаф 2", 12m }, values.Select("productset=2").Select(r => r["propertyid"].Equals(0) ? r["stringvalue"] : r["decvalue"]));
-                Assert.Equal(2, w.data.Tables["propertysets"].Select("productset=2").Length);
+                Assert.Equal(new object[] { "Шкаф 2", 12m }, values.Select("productset=1").Select(r => r["propertyid"].Equals(0) ? r["stringvalue"] : r["decvalue"]));
+                Assert.Equal(2, w.data.Tables["propertysets"].Select("productset=1").Length);
+                Assert.Equal("П-1", values.Select("propertyid=1").Single()["stringvalue"]); // to the selected product of the sorted list
+                Assert.Equal(2, values.Select("propertyid=1").Single()["productset"]);
                 Assert.Equal(3, Ui.Find<DataGridView>(w, "mainGrid").Rows.Count);
             });
         }
@@ -137,12 +139,19 @@ namespace Tests
                 Edit(w, f =>
                 {
                     var products = Ui.Find<DataGridView>(f, "productGrid");
-                    Ui.Select(products, "denomination", "Стол");
+                    var properties = Ui.Find<DataGridView>(f, "propertyGrid");
+                    Assert.Equal("Значение", Ui.Find<DataGridView>(f, "valueGrid").Columns["stringvalue"].HeaderText); // the current property's values
+                    Ui.Select(products, "denomination", "Табурет");
                     Ui.Find<Button>(f, "deleteProductButton").PerformClick();
-                    Assert.Equal(new[] { "Стул", "Табурет" }, Products(w));
+                    Assert.Equal(new[] { "Стол", "Стул" }, Products(w));
+                    Assert.Equal(6, properties.Rows.Count); // of the product now current
                     Application.RaiseIdle(EventArgs.Empty);
                     Assert.False(Ui.Find<Button>(f, "addProductButton").Enabled);
+                    Assert.False(Ui.Find<Button>(f, "copyProductButton").Enabled);
                     Assert.False(Ui.Find<Button>(f, "addPropertyButton").Enabled);
+                    Ui.Select(properties, "propertyname", "Масса нетто");
+                    Ui.Type("Значение свойства Масса нетто", "5");
+                    Ui.Find<Button>(f, "addValueButton").PerformClick();
                     Ui.Press(f, "Отменить");
                 });
                 Assert.Equal(new[] { "Стол", "Стул", "Табурет" }, Products(w));

@@ -413,7 +413,6 @@ namespace PCClass
             // Список продуктов
             productGrid.AllowUserToAddRows = productGrid.AllowUserToDeleteRows = false;
             // Full-row selection with MultiSelect off means at most one product row is selected.
-            // The Copy handler relies on that when it reads SelectedRows[0].
             productGrid.SelectionMode = DataGridViewSelectionMode.FullRowSelect;
             productGrid.AutoGenerateColumns = false;
             productGrid.MultiSelect = false;
@@ -513,6 +512,9 @@ namespace PCClass
                 }
                 else pictureBox.Image = null;
             };
+            // Mono selected the current property when the early handle was bound, before these handlers existed
+            propertyGrid.ClearSelection();
+            if (propertyGrid.CurrentRow != null) propertyGrid.CurrentRow.Selected = true;
 
             // Добавление продукта
             addProductButton.Click += delegate
@@ -559,10 +561,9 @@ namespace PCClass
             // Копирование продукта
             copyProductButton.Click += delegate
             {
-                // Needs a selected product row. Without one, SelectedRows[0] throws. The current
-                // name is then read from the value with propertyid 0, and Select(...)[0] throws if
-                // the product has no such value.
-                int id = (int)productGrid.SelectedRows[0].Cells["id"].Value;
+                // Copies the current product of the list. Its name is read from the value with
+                // propertyid 0, and Select(...)[0] throws if the product has no such value.
+                int id = (int)UserControl2.CurrentRow(owner.productSource)["id"];
 
                 // Cохранить бывшее наименование
                 ValueForm dlg = new ValueForm("Наименование нового продукта", PropertyType.Text,
@@ -653,14 +654,12 @@ namespace PCClass
                     foreach (DataGridViewCell c in dlg1.grid.SelectedCells)
                     {
                         // Добавить только те свойства, которые отсутствуют у этого элемента
-                        if (owner.data.Tables["propertysets"].Select("productset=" + owner.data.Tables["productsets"].Rows[productGrid.SelectedCells[0].RowIndex]["id"] + " AND propertyid=" + (int)c.OwningRow.Cells["id"].Value).Length == 0)
+                        if (owner.data.Tables["propertysets"].Select("productset=" + UserControl2.CurrentRow(owner.productSource)["id"] + " AND propertyid=" + (int)c.OwningRow.Cells["id"].Value).Length == 0)
                         {
                             DataRow row = owner.data.Tables["propertysets"].NewRow();
 
-                            // The product's grid row index is used directly as an index into
-                            // productsets.Rows. This depends on the grid listing the table's rows
-                            // in their stored order.
-                            row["productset"] = owner.data.Tables["productsets"].Rows[productGrid.SelectedCells[0].RowIndex]["id"];
+                            // The property goes to the current product of the list, however it is sorted.
+                            row["productset"] = UserControl2.CurrentRow(owner.productSource)["id"];
                             row["propertyid"] = c.OwningRow.Cells["id"].Value;
                             owner.data.Tables["propertysets"].Rows.Add(row);
 
@@ -782,9 +781,8 @@ namespace PCClass
                 if (dlg.ShowDialog() == DialogResult.OK)
                 {
                     DataRow row = owner.data.Tables["productpropvalues"].NewRow();
-                    // The product id again comes from the product grid's row index, used as an
-                    // index into productsets.Rows.
-                    row["productset"] = owner.data.Tables["productsets"].Rows[productGrid.SelectedCells[0].RowIndex]["id"];
+                    // The product id again comes from the current product of the list.
+                    row["productset"] = UserControl2.CurrentRow(owner.productSource)["id"];
                     row["propertyid"] = itemid;
                     // Each type is stored in its own column, the same mapping the Add Property
                     // handler uses. decimal.Parse throws on text that is not a number.
@@ -865,7 +863,7 @@ namespace PCClass
             {
                 // Idle fires whenever the message queue empties, so the buttons reflect the flags
                 // right after each handler runs, without separate update calls.
-                addProductButton.Enabled = addPropertyButton.Enabled = canAdd;
+                addProductButton.Enabled = copyProductButton.Enabled = addPropertyButton.Enabled = canAdd;
                 deleteProductButton.Enabled = deletePropertyButton.Enabled = canDelete;
             };
 

@@ -661,7 +661,7 @@ namespace PCClass
         }
         internal T CellValue<T>(DataTable table, int id, string col)
         {
-            foreach (DataRow i in table.Rows)
+            foreach (DataRow i in table.Select()) // deleted rows left out
                 if ((int)i["id"] == id)
                     return (T)i[col];
             return default(T);

@@ -1642,7 +1642,7 @@ namespace PCClass
             filterSource.Filter = "propertyid=" + data.Tables["filter"].Columns["propertyid"].DefaultValue;
         }
         /// <summary>Mono's Current throws while a replaced list still has the old position.</summary>
-        private static DataRowView CurrentRow(BindingSource source)
+        internal static DataRowView CurrentRow(BindingSource source)
         {
             return source.Position >= 0 && source.Position < source.Count ? source[source.Position] as DataRowView : null;
         }

@@ -41,6 +41,9 @@ namespace PCClass
                 InitializeComponent();
                 productSource.PositionChanged += FollowProduct;
                 productPropetySetSource.PositionChanged += FollowPropertySet;
+                // Mono raises no PositionChanged when a deletion moves the current row
+                productSource.ListChanged += FollowProduct;
+                productPropetySetSource.ListChanged += FollowPropertySet;
                 propertySource.PositionChanged += FollowProperty;
 
                 propertyGrid.Columns.Insert(0, new DataGridViewCheckBoxColumn() { Name = "oblic", HeaderText = "обяз." });
