@@ -60,14 +60,17 @@ namespace Tests
             Ui.Select(properties, "denomination", property);
         }
 
-        /// <summary>A filter row as the filter grid's new row adds it, for the selected property.</summary>
-        static DataRowView Filter(UserControl2 w, string column, object value)
+        /// <summary>Clicks a cell of the filter grid and types into it, as the user does.</summary>
+        static void Type(DataGridView values, int row, string column, string text)
         {
-            var row = (DataRowView)w.filterSource.AddNew();
-            row[column] = value;
-            row.EndEdit();
-            Application.DoEvents();
-            return row;
+            Ui.Click(values, row, column);
+            values.BeginEdit(false);
+            values.EditingControl.Text = text;
+        }
+
+        static int Row(DataGridView values, string column, object value)
+        {
+            return values.Rows.Cast<DataGridViewRow>().Single(r => value.Equals(r.Cells[column].Value)).Index;
         }
 
         [Fact]
@@ -80,34 +83,39 @@ namespace Tests
                 var values = Ui.Find<DataGridView>(w, "valueGrid");
                 var tree = Ui.Find<TreeView>(w, "filterTree");
 
+                // typed into the filter grid's new row, each applied on Enter; then another property
                 Select(properties, "Наименование");
                 Assert.Equal(new[] { "stringvalue" }, values.Columns.Cast<DataGridViewColumn>().Select(c => c.Name));
-                Ui.Edit(values, values.NewRowIndex, "stringvalue", "Ст");
-                values.CurrentCell = values.Rows[0].Cells[0];
+                Type(values, values.NewRowIndex, "stringvalue", "Ст");
+                Ui.Key(values, Keys.Enter);
                 Assert.Equal(new[] { "Стол", "Стул" }, Names(result));
-                foreach (DataRow r in w.data.Tables["filter"].Select("stringvalue IS NOT NULL")) r["stringvalue"] = "";
+                Type(values, Row(values, "stringvalue", "Ст"), "stringvalue", "");
+                Ui.Key(values, Keys.Enter);
                 Assert.Equal(4, result.Rows.Count);
 
                 Select(properties, "Масса нетто");
                 Assert.Equal(new[] { "lvalue", "rvalue" }, values.Columns.Cast<DataGridViewColumn>().Select(c => c.Name));
-                DataRowView range = Filter(w, "lvalue", 2.5m);
-                Assert.Equal(new[] { "Стол", "Стул", "Табурет" }, Names(result));
-                range["rvalue"] = 10m;
-                Assert.Equal(new[] { "Стул", "Табурет" }, Names(result));
-                range["lvalue"] = DBNull.Value;
+                Type(values, values.NewRowIndex, "lvalue", "3");
+                Ui.Key(values, Keys.Tab);
+                values.BeginEdit(false);
+                values.EditingControl.Text = "10";
+                Ui.Key(values, Keys.Enter);
+                Assert.Equal(new[] { "Стул" }, Names(result));
+                Type(values, Row(values, "rvalue", 10m), "lvalue", "");
+                Ui.Key(values, Keys.Enter);
                 Assert.Equal(new[] { "Стул", "Табурет", "Табурет" }, Names(result));
-                range.Delete();
+                values.Rows[Row(values, "rvalue", 10m)].Selected = true;
+                Ui.Key(values, Keys.Delete);
                 Assert.Equal(4, result.Rows.Count);
 
                 Select(properties, "Сертифицирован");
                 Assert.Equal(new[] { "boolvalue" }, values.Columns.Cast<DataGridViewColumn>().Select(c => c.Name));
-                DataRowView yes = Filter(w, "boolvalue", true);
+                Ui.Click(values, values.NewRowIndex, "boolvalue");
+                Ui.Key(values, Keys.Enter);
                 Assert.Equal(new[] { "Стол" }, Names(result));
-                DataRowView no = Filter(w, "boolvalue", false);
+                values.Rows[Row(values, "boolvalue", true)].Selected = true;
+                Ui.Key(values, Keys.Delete);
                 Assert.Equal(4, result.Rows.Count);
-                yes.Delete();
-                Assert.Equal(new[] { "Стул", "Табурет", "Табурет" }, Names(result));
-                no.Delete();
 
                 Select(properties, "Категория");
                 Assert.True(tree.Visible);

@@ -137,6 +137,29 @@ namespace Tests
             Application.DoEvents();
         }
 
+        /// <summary>Presses a key as the focused control hands it to this one (Enter, Tab, Escape), or as a key down (Delete).</summary>
+        public static void Key(Control control, Keys key)
+        {
+            Protected(control, key == Keys.Delete ? "OnKeyDown" : "ProcessDialogKey", key == Keys.Delete ? (object)new KeyEventArgs(key) : key);
+        }
+
+        /// <summary>Clicks the middle of a grid's cell with the left button, as the mouse does.</summary>
+        public static void Click(DataGridView grid, int row, string column)
+        {
+            System.Drawing.Rectangle r = grid.GetCellDisplayRectangle(grid.Columns[column].Index, row, false);
+            MouseEventArgs e = new MouseEventArgs(MouseButtons.Left, 1, r.X + r.Width / 2, r.Y + r.Height / 2, 0);
+            Protected(grid, "OnMouseDown", e);
+            Protected(grid, "OnMouseUp", e);
+            Protected(grid, "OnMouseClick", e);
+        }
+
+        static void Protected(Control control, string method, object argument)
+        {
+            try { control.GetType().GetMethod(method, System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).Invoke(control, new[] { argument }); }
+            catch (System.Reflection.TargetInvocationException e) { throw e.InnerException; }
+            Application.DoEvents();
+        }
+
         /// <summary>Selects the grid's row whose cell in this column holds the value, as a click does.</summary>
         public static void Select(DataGridView grid, string column, object value)
         {

@@ -1637,9 +1637,19 @@ namespace PCClass
         }
         private void FollowProperty(object sender, EventArgs e)
         {
+            EndFilterEdit();
             DataRowView property = CurrentRow(propertySource);
             data.Tables["filter"].Columns["propertyid"].DefaultValue = property == null ? -1 : property["id"];
             filterSource.Filter = "propertyid=" + data.Tables["filter"].Columns["propertyid"].DefaultValue;
+        }
+        /// <summary>
+        /// Commits the filter row being typed, as .NET does when Enter or another property leaves it.
+        /// Mono's grid keeps its new-row flag after the list changes, and then shows no new row.
+        /// </summary>
+        private void EndFilterEdit()
+        {
+            filterSource.EndEdit();
+            typeof(DataGridView).GetField("new_row_editing", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance)?.SetValue(valueGrid, false);
         }
         /// <summary>Mono's Current throws while a replaced list still has the old position.</summary>
         internal static DataRowView CurrentRow(BindingSource source)

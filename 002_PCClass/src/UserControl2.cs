@@ -141,6 +141,37 @@ namespace PCClass
                         drs[0]["stringvalue"] = (strg == "") ? "" : strg.Substring(1);
                 });
                 DataGridViewCheckBoxColumn cb = null;
+                Action filterRowDone = () => // Mono's grid keeps stale rows after one is added or deleted: set up anew
+                {
+                    EndFilterEdit();
+                    propertyGrid.ClearSelection();
+                    propertyGrid.CurrentRow.Selected = true;
+                };
+                valueGrid.CellEndEdit += (sender, e) => BeginInvoke(new Action(() => // once Mono's grid has left the cell
+                {
+                    if (valueGrid.CurrentCell == null || valueGrid.CurrentCell.RowIndex != e.RowIndex) filterRowDone();
+                }));
+                valueGrid.KeyDown += (sender, e) => // Mono keeps a deleted current cell, and the next move throws: rows go off it
+                {
+                    if (e.KeyCode != Keys.Delete || !valueGrid.AllowUserToDeleteRows) return;
+                    List<DataGridViewRow> rows = new List<DataGridViewRow>();
+                    foreach (DataGridViewRow r in valueGrid.SelectedRows) if (!r.IsNewRow) rows.Add(r);
+                    valueGrid.CurrentCell = null;
+                    foreach (DataGridViewRow r in rows) ((DataRowView)r.DataBoundItem).Delete();
+                    BeginInvoke(filterRowDone);
+                };
+                valueGrid.CellContentClick += (sender, e) => // Mono adds the new row again under a click: its tick goes to the row being added
+                {
+                    DataGridViewCheckBoxCell added = valueGrid.CurrentCell as DataGridViewCheckBoxCell;
+                    if (added != null && e.RowIndex < added.RowIndex)
+                        added.EditingCellFormattedValue = ((DataGridViewCheckBoxCell)valueGrid[e.ColumnIndex, e.RowIndex]).EditingCellFormattedValue;
+                };
+                valueGrid.DataError += (sender, e) => // Mono parses no emptied cell to DBNull, as .NET does
+                {
+                    if (!valueGrid.IsCurrentCellInEditMode || valueGrid.EditingControl.Text != "") return;
+                    valueGrid.CurrentCell.Value = DBNull.Value;
+                    valueGrid.CancelEdit();
+                };
                 valueGrid.CellValueChanged += new DataGridViewCellEventHandler((sender, e) =>
                 {
                     if (cb == null || e.ColumnIndex != valueGrid.Columns.IndexOf(cb)) return;
