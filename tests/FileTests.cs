@@ -189,8 +189,9 @@ namespace Tests
                 Sample.Fill(w);
                 var properties = Ui.Find<DataGridView>(w, "propertyGrid");
                 var result = Ui.Find<DataGridView>(w, "mainGrid");
-                Tick(properties, 0, "visic");
+                Tick(properties, 1, "visic");
                 Tick(result, 0, "export");
+                Ui.Click(properties, 0, "visic"); // pending in the cell till the grid is left
                 Ui.Press("Создание нового файла", "Cancel");
                 Ui.Click(w, "Файл", "Создать");
                 Assert.Equal(3, w.data.Tables["productsets"].Rows.Count);

@@ -1670,7 +1670,6 @@ namespace PCClass
 			data.Tables["propertysets"].AcceptChanges();
 			data.Tables["productpropvalues"].AcceptChanges();
             data.Tables["filter"].AcceptChanges();
-            visibleProps.Clear(); obligatoryProps.Clear(); exportProds.Clear(); // choices of the replaced catalogue
 
 			productPropetyValuesSource.DataSource = productPropetySetSource.DataSource = null;
 			productSource.DataSource = data.Tables["productsets"];
@@ -1703,6 +1702,7 @@ namespace PCClass
             data.Tables["filter"].RowDeleted += new DataRowChangeEventHandler(
                 (e, n) => { GetResultTable(); });
             mainGrid.RowHeadersWidth = 25;
+            visibleProps.Clear(); obligatoryProps.Clear(); exportProds.Clear(); // choices of the replaced catalogue, a pending tick included
             GetResultTable();
         }
     }
