@@ -42,6 +42,8 @@ namespace Tests
                 {
                     AddProduct(f, "Шкаф"); // then at once, with no click, a property with its value, and a copy
                     AddProperty(f, "Масса нетто", () => Ui.Type("Значение свойства Масса нетто", "12"));
+                    Ui.Type("Значение свойства Наименование", "Шкаф-купе");
+                    Ui.Find<Button>(f, "addValueButton").PerformClick(); // to the current property, Наименование
                     Ui.Type("Наименование нового продукта", "Шкаф 2");
                     Ui.Find<Button>(f, "copyProductButton").PerformClick();
                     AddProduct(f, "Полка");
@@ -56,12 +58,12 @@ namespace Tests
                 Assert.True(w.modified);
                 Assert.Equal(new[] { "Шкаф", "Шкаф 2", "Полка" }, Products(w));
                 var values = w.data.Tables["productpropvalues"];
-                Assert.Equal(new object[] { "Шкаф", 12m }, values.Select("productset=0").Select(r => r["propertyid"].Equals(0) ? r["stringvalue"] : r["decvalue"]));
-                Assert.Equal(new object[] { "Шкаф 2", 12m }, values.Select("productset=1").Select(r => r["propertyid"].Equals(0) ? r["stringvalue"] : r["decvalue"]));
+                Assert.Equal(new object[] { "Шкаф", 12m, "Шкаф-купе" }, values.Select("productset=0").Select(r => r["propertyid"].Equals(0) ? r["stringvalue"] : r["decvalue"]));
+                Assert.Equal(new object[] { "Шкаф 2", 12m, "Шкаф 2" }, values.Select("productset=1").Select(r => r["propertyid"].Equals(0) ? r["stringvalue"] : r["decvalue"]));
                 Assert.Equal(2, w.data.Tables["propertysets"].Select("productset=1").Length);
                 Assert.Equal("П-1", values.Select("propertyid=1").Single()["stringvalue"]); // to the selected product of the sorted list
                 Assert.Equal(2, values.Select("propertyid=1").Single()["productset"]);
-                Assert.Equal(3, Ui.Find<DataGridView>(w, "mainGrid").Rows.Count);
+                Assert.Equal(5, Ui.Find<DataGridView>(w, "mainGrid").Rows.Count); // two names of Шкаф and of its copy give two rows each
             });
         }
     

@@ -758,8 +758,8 @@ namespace PCClass
             // Добавить значение
             addValueButton.Click += delegate
             {
-                // Requires a selected property. The id taken here is that propertysets row's id.
-                int id = (int)propertyGrid.Rows[propertyGrid.SelectedCells[0].RowIndex].Cells["id"].Value;
+                // The current property of the product, selected or not. The id is that propertysets row's id.
+                int id = (int)UserControl2.CurrentRow(owner.productPropetySetSource)["id"];
                 // Maps the link row to its stdproperties id. CellValue is then used with that id
                 // to read the type and the name.
                 int itemid = owner.CellValue<int>(owner.data.Tables["propertysets"], id, "propertyid");
