@@ -148,13 +148,12 @@ namespace Tests
                 Tick(properties, "Фото", "visic", true);
                 var links = result.Columns.OfType<DataGridViewLinkColumn>().Single();
                 Assert.Equal("Фото", links.HeaderText);
-                var click = typeof(DataGridView).GetMethod("OnCellContentClick", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance);
-                click.Invoke(result, new object[] { new DataGridViewCellEventArgs(links.Index, 0) });
+                Ui.Protected(result, "OnCellContentClick", new DataGridViewCellEventArgs(links.Index, 0));
                 Form viewer = Application.OpenForms.Cast<Form>().Single(o => o.Text == picture);
                 Assert.Equal(new Size(5, 4), viewer.Controls.OfType<PictureBox>().Single().Image.Size);
                 bool missing = false;
                 Ui.WhenOpen("Ошибка", box => { missing = true; Ui.Press(box, "OK"); });
-                click.Invoke(result, new object[] { new DataGridViewCellEventArgs(links.Index, 1) });
+                Ui.Protected(result, "OnCellContentClick", new DataGridViewCellEventArgs(links.Index, 1));
                 Assert.True(missing);
             });
         }

@@ -258,8 +258,7 @@ namespace Tests
                 Ui.WhenOpen("Организации и люди", f =>
                 {
                     var grid = f.Controls.OfType<DataGridView>().Single();
-                    typeof(DataGridView).GetMethod("OnCellDoubleClick", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance)
-                        .Invoke(grid, new object[] { new DataGridViewCellEventArgs(grid.Columns["email"].Index, 0) });
+                    Ui.Protected(grid, "OnCellDoubleClick", new DataGridViewCellEventArgs(grid.Columns["email"].Index, 0));
                     Form viewer = Application.OpenForms.Cast<Form>().Single(o => o.Text == picture);
                     Assert.Equal(new System.Drawing.Size(4, 3), viewer.Controls.OfType<PictureBox>().Single().Image.Size);
                     viewer.Close();

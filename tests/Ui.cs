@@ -153,7 +153,8 @@ namespace Tests
             Protected(grid, "OnMouseClick", e);
         }
 
-        static void Protected(Control control, string method, object argument)
+        /// <summary>Calls a control's protected handler, as the message loop does, and rethrows what it throws.</summary>
+        public static void Protected(Control control, string method, object argument)
         {
             try { control.GetType().GetMethod(method, System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).Invoke(control, new[] { argument }); }
             catch (System.Reflection.TargetInvocationException e) { throw e.InnerException; }
