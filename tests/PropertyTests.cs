@@ -80,6 +80,8 @@ namespace Tests
                 bool refused = false;
                 Define(w, "Добавить", f =>
                 {
+                    Assert.False(Ui.Find<DataGridView>(f, "unitGrid").Visible); // the panels of текст, checked at start
+                    Assert.False(Ui.Find<TreeView>(f, "classificationSetter").Visible);
                     Ui.WhenOpen("Ошибка", box => { refused = true; Ui.Press(box, "OK"); });
                     Ui.Press(f, "Принять");
                     Assert.True(f.Visible);
@@ -156,6 +158,12 @@ namespace Tests
                 });
                 Assert.Equal(quantityCount, quantities.Rows.Count);
                 Assert.Equal(unitCount, units.Rows.Count);
+
+                // the standard units: how many base units each one is
+                foreach (var unit in new[] { Tuple.Create("киловатт", 1e3), Tuple.Create("мегаватт", 1e6), Tuple.Create("килоньютон", 1e3), Tuple.Create("паскаль", 1.0),
+                    Tuple.Create("литр в секунду", 1e-3), Tuple.Create("литр в минуту", 1e-3 / 60), Tuple.Create("литр в час", 1e-3 / 3600), Tuple.Create("литр в сутки", 1e-3 / 86400),
+                    Tuple.Create("оборот в секунду", 2 * Math.PI), Tuple.Create("оборот на секунду в квадрате", 2 * Math.PI) })
+                    Assert.Equal(unit.Item2, (double)(decimal)units.Select("denomination='" + unit.Item1 + "'").Single()["times"], unit.Item2 / 1e9);
             });
         }
 
@@ -191,6 +199,18 @@ namespace Tests
                     Assert.Equal(new[] { "Столы" }, tree.Nodes[0].Nodes.Cast<TreeNode>().Select(n => n.Text));
                     Ui.Press(f, "Принять");
                 });
+                Define(w, "Добавить", f =>
+                {
+                    Name(f, "Сорт");
+                    Ui.Find<RadioButton>(f, "classificationTypeSetter").PerformClick();
+                    AddNode(f, null, "Первый");
+                    var tree = Ui.Find<TreeView>(f, "classificationSetter");
+                    tree.SelectedNode = tree.Nodes[0]; // the root, with no row of its own
+                    Ui.Find<Button>(f, "deleteClassButton").PerformClick();
+                    Assert.Empty(tree.Nodes);
+                    Ui.Press(f, "Принять"); // with no class at all
+                });
+                Assert.Equal((int)PropertyType.Classification, Property(w, "Сорт")["type"]);
                 var partorder = w.data.Tables["partorder"];
                 Assert.Equal(new[] { "Столы" }, partorder.Rows.Cast<DataRow>().Select(r => r["denomination"]));
                 Assert.Equal(Property(w, "Вид")["subtype"], partorder.Rows[0]["parentid"]);

@@ -489,6 +489,7 @@ namespace PCClass {
 			imageTypeSetter.Click += new EventHandler(TypeChange);
 			classificationTypeSetter.Click += new EventHandler(TypeChange);
 			agentTypeSelector.Click += new EventHandler(TypeChange);
+			TypeChange(textTypeSetter, null); // the panels of the type checked at start
 
 			// Full-row selection lets the accept handler read SelectedRows[0] for the chosen unit.
 			// Editing is programmatic only and the grid cannot add or delete rows itself, so units
@@ -678,7 +679,7 @@ namespace PCClass {
 					// A classification property points at the tree root's Guid. This branch
 					// commits the partorder rows built in this dialog and returns early, skipping
 					// the rejection below.
-					d["subtype"] = (Guid) classificationSetter.Nodes[0].Tag;
+					d["subtype"] = classificationSetter.Nodes.Count == 0 ? Guid.NewGuid() : (Guid) classificationSetter.Nodes[0].Tag; // a root with no classes yet
 					owner.data.Tables["stdproperties"].Rows.Add(d);
 					owner.data.Tables["partorder"].AcceptChanges();
 					this.DialogResult = DialogResult.OK;
@@ -713,7 +714,7 @@ namespace PCClass {
 			foreach(TreeNode cn in new System.Collections.ArrayList(n.Nodes)) { // a copy: the loop removes the nodes
 				DeleteNode(cn, t);
 			}
-			t.Select("uid='" + (Guid) n.Tag + "'")[0].Delete();
+			foreach(DataRow r in t.Select("uid='" + (Guid) n.Tag + "'")) r.Delete(); // the root has no row
 			n.Remove();
 		}
 

@@ -501,7 +501,7 @@ namespace PCClass
                 data.Tables["quantities"].Rows[data.Tables["quantities"].Rows.Count - 1]["uid"] = new Guid("440D88A6-B081-43D3-8C84-0A582D072E5A");
                 temp = (int)data.Tables["quantities"].Rows[data.Tables["quantities"].Rows.Count - 1]["id"];
                 //1     радиан в секунду        рад/с       rad/s   C200628A-700D-4868-89F7-0D86E1A6D051
-                //0.3183098861838     оборот в секунду            об/с        r/s 1D1FEE1D-F9FF-48C3-852E-DC1CFB856698
+                //6.283185307180      оборот в секунду            об/с        r/s 1D1FEE1D-F9FF-48C3-852E-DC1CFB856698
                 data.Tables["units"].Rows.Add(data.Tables["units"].NewRow());
                 DataRow r = data.Tables["units"].Rows[data.Tables["units"].Rows.Count - 1];
                 r["quantity"] = temp;
@@ -513,7 +513,7 @@ namespace PCClass
                 data.Tables["units"].Rows.Add(data.Tables["units"].NewRow());
                 r = data.Tables["units"].Rows[data.Tables["units"].Rows.Count - 1];
                 r["quantity"] = temp;
-                r["times"] = 0.3183098861838;
+                r["times"] = 6.283185307180;
                 r["denomination"] = "оборот в секунду";
                 r["ruConditionalSymbol"] = "об/с";
                 r["conditionalSymbol"] = "r/s";
@@ -525,7 +525,7 @@ namespace PCClass
                 data.Tables["quantities"].Rows[data.Tables["quantities"].Rows.Count - 1]["uid"] = new Guid("F2714FD9-9259-489F-81DD-A89F55B9D862");
                 temp = (int)data.Tables["quantities"].Rows[data.Tables["quantities"].Rows.Count - 1]["id"];
                 //1     радиан на секунду в квадрате          рад/с²       rad/s²   A62841EC-B4E0-473F-B5E1-C048527A9480
-                //0.3183098861838     оборот на секунду в квадрате            об/с²        r/s² 333A5CFA-F407-4B22-87D9-05E064DDAE95
+                //6.283185307180      оборот на секунду в квадрате            об/с²        r/s² 333A5CFA-F407-4B22-87D9-05E064DDAE95
                 data.Tables["units"].Rows.Add(data.Tables["units"].NewRow());
                 DataRow r = data.Tables["units"].Rows[data.Tables["units"].Rows.Count - 1];
                 r["quantity"] = temp;
@@ -537,7 +537,7 @@ namespace PCClass
                 data.Tables["units"].Rows.Add(data.Tables["units"].NewRow());
                 r = data.Tables["units"].Rows[data.Tables["units"].Rows.Count - 1];
                 r["quantity"] = temp;
-                r["times"] = 0.3183098861838;
+                r["times"] = 6.283185307180;
                 r["denomination"] = "оборот на секунду в квадрате";
                 r["ruConditionalSymbol"] = "об/с²";
                 r["conditionalSymbol"] = "r/s²";
@@ -552,10 +552,10 @@ namespace PCClass
                 //0.01666666666667     кубометр в минуту   м³/мин       m³/min  090C152B-D65F-4CDB-8EF4-9CA10DDFA924
                 //0.0002777777777778  кубометр в час       м³/ч     m³/h    C8193CAF-57B9-4131-960F-EE9AE651E500
                 //0.00001157407407407 кубометр в сутки    м³/сут   m³/d    1991A3E1-3396-4B31-8FA3-D2F7222665FE
-                //1 000     литр в секунду      л/с     l/s     6ABD68C1-A861-44A0-AC81-4F39F7862960
-                //16.66666666667  литр в минуту       л/мин       l/min   0F07214E-95C0-4290-9E53-1A8D8207D712
-                //0.2777777777778 литр в час          л/ч     l/h     020B8039-9A65-44D5-B73A-4002FC69F593
-                //0.01157407407407    литр в сутки        л/сут   l/d     5AC2BD09-0688-4D1A-9A18-29EAAAD9E915
+                //0.001     литр в секунду      л/с     l/s     6ABD68C1-A861-44A0-AC81-4F39F7862960
+                //0.00001666666666667  литр в минуту       л/мин       l/min   0F07214E-95C0-4290-9E53-1A8D8207D712
+                //0.0000002777777777778 литр в час          л/ч     l/h     020B8039-9A65-44D5-B73A-4002FC69F593
+                //0.00000001157407407407    литр в сутки        л/сут   l/d     5AC2BD09-0688-4D1A-9A18-29EAAAD9E915
                 data.Tables["units"].Rows.Add(data.Tables["units"].NewRow());
                 DataRow r = data.Tables["units"].Rows[data.Tables["units"].Rows.Count - 1];
                 r["quantity"] = temp;
@@ -591,7 +591,7 @@ namespace PCClass
                 data.Tables["units"].Rows.Add(data.Tables["units"].NewRow());
                 r = data.Tables["units"].Rows[data.Tables["units"].Rows.Count - 1];
                 r["quantity"] = temp;
-                r["times"] = 1000;
+                r["times"] = 0.001;
                 r["denomination"] = "литр в секунду";
                 r["ruConditionalSymbol"] = "л/с";
                 r["conditionalSymbol"] = "l/s";
@@ -599,7 +599,7 @@ namespace PCClass
                 data.Tables["units"].Rows.Add(data.Tables["units"].NewRow());
                 r = data.Tables["units"].Rows[data.Tables["units"].Rows.Count - 1];
                 r["quantity"] = temp;
-                r["times"] = 16.66666666667;
+                r["times"] = 0.00001666666666667;
                 r["denomination"] = "литр в минуту";
                 r["ruConditionalSymbol"] = "л/мин";
                 r["conditionalSymbol"] = "l/min";
@@ -607,7 +607,7 @@ namespace PCClass
                 data.Tables["units"].Rows.Add(data.Tables["units"].NewRow());
                 r = data.Tables["units"].Rows[data.Tables["units"].Rows.Count - 1];
                 r["quantity"] = temp;
-                r["times"] = 0.2777777777778;
+                r["times"] = 0.0000002777777777778;
                 r["denomination"] = "литр в час";
                 r["ruConditionalSymbol"] = "л/ч";
                 r["conditionalSymbol"] = "l/h";
@@ -615,7 +615,7 @@ namespace PCClass
                 data.Tables["units"].Rows.Add(data.Tables["units"].NewRow());
                 r = data.Tables["units"].Rows[data.Tables["units"].Rows.Count - 1];
                 r["quantity"] = temp;
-                r["times"] = 0.01157407407407;
+                r["times"] = 0.00000001157407407407;
                 r["denomination"] = "литр в сутки";
                 r["ruConditionalSymbol"] = "л/сут";
                 r["conditionalSymbol"] = "l/d";
@@ -744,7 +744,7 @@ namespace PCClass
                 data.Tables["quantities"].Rows[data.Tables["quantities"].Rows.Count - 1]["uid"] = new Guid("4D9011C3-7134-4A3D-9674-BCA590E95285");
                 temp = (int)data.Tables["quantities"].Rows[data.Tables["quantities"].Rows.Count - 1]["id"];
                 //1     ньютон      Н       N   240FC2CC-A165-47B5-8F32-2212250BB94E
-                //1         килоньютон  кН      kN  7B32E76F-26C8-4AD8-9772-5904C54B19F8
+                //1 000     килоньютон  кН      kN  7B32E76F-26C8-4AD8-9772-5904C54B19F8
                 data.Tables["units"].Rows.Add(data.Tables["units"].NewRow());
                 DataRow r = data.Tables["units"].Rows[data.Tables["units"].Rows.Count - 1];
                 r["quantity"] = temp;
@@ -756,7 +756,7 @@ namespace PCClass
                 data.Tables["units"].Rows.Add(data.Tables["units"].NewRow());
                 r = data.Tables["units"].Rows[data.Tables["units"].Rows.Count - 1];
                 r["quantity"] = temp;
-                r["times"] = 1;
+                r["times"] = 1000;
                 r["denomination"] = "килоньютон";
                 r["ruConditionalSymbol"] = "кН";
                 r["conditionalSymbol"] = "kN";
@@ -850,7 +850,7 @@ namespace PCClass
                 data.Tables["units"].Rows.Add(data.Tables["units"].NewRow());
                 r = data.Tables["units"].Rows[data.Tables["units"].Rows.Count - 1];
                 r["quantity"] = temp;
-                r["times"] = 1;
+                r["times"] = 1000;
                 r["denomination"] = "киловатт";
                 r["ruConditionalSymbol"] = "кВт";
                 r["conditionalSymbol"] = "kW";
@@ -858,7 +858,7 @@ namespace PCClass
                 data.Tables["units"].Rows.Add(data.Tables["units"].NewRow());
                 r = data.Tables["units"].Rows[data.Tables["units"].Rows.Count - 1];
                 r["quantity"] = temp;
-                r["times"] = 1000;
+                r["times"] = 1000000;
                 r["denomination"] = "мегаватт";
                 r["ruConditionalSymbol"] = "МВт";
                 r["conditionalSymbol"] = "MW";
@@ -899,14 +899,14 @@ namespace PCClass
                 data.Tables["quantities"].Rows[data.Tables["quantities"].Rows.Count - 1]["denomination"] = "Давление";
                 data.Tables["quantities"].Rows[data.Tables["quantities"].Rows.Count - 1]["uid"] = new Guid("EE64784C-CAEE-4312-B58E-B3E324236B8B");
                 temp = (int)data.Tables["quantities"].Rows[data.Tables["quantities"].Rows.Count - 1]["id"];
-                //1 000 000     паскаль     Па      Pa  F0E24909-4153-4690-BC03-C1FA432B0CAD
+                //1     паскаль     Па      Pa  F0E24909-4153-4690-BC03-C1FA432B0CAD
                 //1 000     килопаскаль     кПа     kPa     78BA8780-7263-4B5E-A1E7-3F13FA625C1D
                 //1 000 000     мегапаскаль     МПа     MPa     1716886B-6CC4-4A3C-88C8-7CBC4AAECA92
                 //100 000   бар     бар     bar     26BF44CD-BC48-4F7C-8CF8-C6029A6864B0
                 data.Tables["units"].Rows.Add(data.Tables["units"].NewRow());
                 DataRow r = data.Tables["units"].Rows[data.Tables["units"].Rows.Count - 1];
                 r["quantity"] = temp;
-                r["times"] = 1000000;
+                r["times"] = 1;
                 r["denomination"] = "паскаль";
                 r["ruConditionalSymbol"] = "Па";
                 r["conditionalSymbol"] = "Pa";
