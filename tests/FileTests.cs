@@ -242,7 +242,9 @@ namespace Tests
                 Sample.Fill(w);
                 var properties = Ui.Find<DataGridView>(w, "propertyGrid");
                 var result = Ui.Find<DataGridView>(w, "mainGrid");
-                foreach (int id in new[] { Sample.Name, Sample.Mass, Sample.Maker, Sample.Kind })
+                int sameTree = (int)w.data.Tables["stdproperties"].Rows.Add(null, Guid.NewGuid(), "Подкатегория", (int)PropertyType.Classification,
+                    w.data.Tables["stdproperties"].Select("id=" + Sample.Kind)[0]["subtype"], null, "тест")["id"];
+                foreach (int id in new[] { Sample.Name, Sample.Mass, Sample.Maker, Sample.Kind, sameTree })
                     Tick(properties, properties.Rows.Cast<DataGridViewRow>().Single(r => (int)r.Cells["id"].Value == id).Index, "visic");
                 Tick(result, 0, "export");
                 Tick(result, 1, "export");
@@ -266,9 +268,9 @@ namespace Tests
 
                 read = new DataSet();
                 read.ReadXml(definitions);
-                Assert.Equal(new[] { "Наименование", "Масса нетто", "Производитель", "Категория" }, read.Tables["stdproperties"].Rows.Cast<DataRow>().Select(r => r["denomination"]));
+                Assert.Equal(new[] { "Наименование", "Масса нетто", "Производитель", "Категория", "Подкатегория" }, read.Tables["stdproperties"].Rows.Cast<DataRow>().Select(r => r["denomination"]));
                 Assert.Null(read.Tables["productsets"]);
-                Assert.Equal(2, read.Tables["partorder"].Rows.Count);
+                Assert.Equal(2, read.Tables["partorder"].Rows.Count); // the tree of both, once
 
                 foreach (DataGridViewRow r in properties.Rows) r.Cells["visic"].Value = false;
                 string alone = Temp("alone.xml");

@@ -52,6 +52,9 @@ namespace Tests
                 Assert.Empty(Names(result));
                 Tick(properties, "Обозначение", "oblic", false);
                 Assert.Equal(4, result.Rows.Count);
+                w.data.Tables["agents"].Select("uid='" + Sample.Vendor + "'")[0].Delete(); // the organisation of all three
+                Tick(properties, "Производитель", "visic", true);
+                Assert.Empty(Names(result)); // a value whose organisation is gone is no value
             });
         }
     

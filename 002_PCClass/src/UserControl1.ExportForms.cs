@@ -41,7 +41,7 @@ namespace PCClass
                             break;
                         case PropertyType.Classification:
                             {
-                                DataRow[] drs = res.Tables["partorder"].Select("uid='" + (Guid)i["subtype"] + "'");
+                                DataRow[] drs = res.Tables["partorder"].Select("parentid='" + (Guid)i["subtype"] + "'"); // the root has no row: its classes
                                 if (drs.Length == 0)
                                 {
                                     List<Guid> stage1 = new List<Guid>();
@@ -107,7 +107,7 @@ namespace PCClass
                                                     fi.Name + (a == 0 ? "" : "[" + a + "]");
                                                 a++;
                                             }
-                                            while (System.IO.File.Exists(b));
+                                            while (System.IO.File.Exists(b) || res.Tables["productpropvalues"].Rows.Cast<DataRow>().Any(r => b.Equals(r["stringvalue"])));
                                             System.Windows.Forms.MessageBox.Show("New: " + b);
                                             Copy(pv, res.Tables["productpropvalues"])["stringvalue"] = b;
                                         }
@@ -121,7 +121,7 @@ namespace PCClass
                                                     (a == 0 ? "" : "[" + a + "]") + fi.Extension;
                                                 a++;
                                             }
-                                            while (System.IO.File.Exists(b));
+                                            while (System.IO.File.Exists(b) || res.Tables["productpropvalues"].Rows.Cast<DataRow>().Any(r => b.Equals(r["stringvalue"])));
                                             System.Windows.Forms.MessageBox.Show("New: " + b);
                                             Copy(pv, res.Tables["productpropvalues"])["stringvalue"] = b;
                                         }
@@ -141,7 +141,7 @@ namespace PCClass
                                                     fi.Name + (a == 0 ? "" : "[" + a + "]");
                                                 a++;
                                             }
-                                            while (System.IO.Directory.Exists(b));
+                                            while (System.IO.Directory.Exists(b) || res.Tables["productpropvalues"].Rows.Cast<DataRow>().Any(r => b.Equals(r["stringvalue"])));
                                             System.Windows.Forms.MessageBox.Show("New: " + b);
                                             Copy(pv, res.Tables["productpropvalues"])["stringvalue"] = b;
                                         }
@@ -155,7 +155,7 @@ namespace PCClass
                                                     (a == 0 ? "" : "[" + a + "]") + fi.Extension;
                                                 a++;
                                             }
-                                            while (System.IO.File.Exists(b));
+                                            while (System.IO.Directory.Exists(b) || res.Tables["productpropvalues"].Rows.Cast<DataRow>().Any(r => b.Equals(r["stringvalue"])));
                                             System.Windows.Forms.MessageBox.Show("New: " + b);
                                             Copy(pv, res.Tables["productpropvalues"])["stringvalue"] = b;
                                         }
@@ -563,9 +563,8 @@ namespace PCClass
                                         foreach (DataRow k in data.Tables["productpropvalues"].Select("productset=" + productset + " AND propertyid=" +
                                             pid + (extraConditions.ContainsKey(pid) ? extraConditions[pid] : "")))
                                         {
-                                            propsetsS[propsetsS.Count - 1].Add(UID);
-
                                             propsets[propsets.Count - 1].Add(data.Tables["agents"].Select("uid='" + k["refvalue"] + "'")[0]["denomination"]);
+                                            propsetsS[propsetsS.Count - 1].Add(UID); // after the value, which throws for a missing agent
                                         }
                                     }
                                     catch (Exception) { }
