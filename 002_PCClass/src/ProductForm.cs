@@ -493,6 +493,7 @@ namespace PCClass
                 // this value is shown as an image.
                 int itemid = (int)owner.data.Tables["productpropvalues"].Select("id=" + id)[0]["propertyid"];
                 PropertyType itemtype = (PropertyType)owner.data.Tables["stdproperties"].Select("id=" + itemid)[0]["type"];
+                if (pictureBox.Image != null) pictureBox.Image.Dispose(); // frees the file shown before
                 if (itemtype == PropertyType.File)
                 {
                     // The row is looked up again in the table by id rather than read from the grid
@@ -556,6 +557,7 @@ namespace PCClass
                     // dialog closes.
                     canDelete = false;
                 }
+                dlg.Dispose();
             };
 
             // Копирование продукта
@@ -611,6 +613,7 @@ namespace PCClass
                     // for the rest of the session.
                     canDelete = false;
                 }
+                dlg.Dispose();
             };
 
             // Удаление продукта
@@ -730,9 +733,11 @@ namespace PCClass
                                 // holding only productset and propertyid.
                                 owner.data.Tables["productpropvalues"].Rows.Add(row);
                             }
+                            dlg2.Dispose();
                         }
                     }
                 }
+                dlg1.Dispose();
             };
 
             // Удаление свойства продукта
@@ -806,6 +811,7 @@ namespace PCClass
                     // so a property can end up with several possible values.
                     owner.data.Tables["productpropvalues"].Rows.Add(row);
                 }
+                dlg.Dispose();
             };
 
             // Удалить значение
@@ -859,13 +865,15 @@ namespace PCClass
             };
 
             // Перезаполнение разрешений
-            Application.Idle += delegate
+            EventHandler permissions = delegate
             {
                 // Idle fires whenever the message queue empties, so the buttons reflect the flags
                 // right after each handler runs, without separate update calls.
                 addProductButton.Enabled = copyProductButton.Enabled = addPropertyButton.Enabled = canAdd;
                 deleteProductButton.Enabled = deletePropertyButton.Enabled = canDelete;
             };
+            Application.Idle += permissions;
+            FormClosed += delegate { Application.Idle -= permissions; }; // the closed dialog is not shown again
 
         }
 

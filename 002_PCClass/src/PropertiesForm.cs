@@ -162,6 +162,7 @@ namespace PCClass
             {
                 PropertyForm pf = new PropertyForm(owner);
                 pf.ShowDialog();
+                pf.Dispose();
                 // PropertyForm may have added rows to the owner's data, so the owner's type names
                 // are rebuilt after the dialog closes, whatever its result.
                 owner.FillPropertyTypeDenominations();
@@ -174,6 +175,7 @@ namespace PCClass
                     return;
                 PropertyForm pf = new PropertyForm(owner, (int)grid.SelectedRows[0].Cells["id"].Value);
                 pf.ShowDialog();
+                pf.Dispose();
                 owner.FillPropertyTypeDenominations();
             };
             deleteButton.Click += (e, n) =>

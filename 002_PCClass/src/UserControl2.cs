@@ -62,22 +62,22 @@ namespace PCClass
                     {
                         CreateDB();
 
-                        FileStream fs = new FileStream(cmd[1], FileMode.OpenOrCreate);
-                        if (cmd[1].Substring(cmd[1].LastIndexOf('.')) == ".catalog")
-                        {
-                            byte[] d = new byte[16];
-                            fs.Read(d, 0, 3);
-                            fs.Read(d, 0, 16);
-                            fs.Read(d, 0, 16);
-                            DeflateStream z = new DeflateStream(fs, CompressionMode.Decompress, true);
-                            DeflateStream z2 = new DeflateStream(z, CompressionMode.Decompress, true);
-                            data.ReadXml(XmlReader.Create(z2, new XmlReaderSettings { DtdProcessing = DtdProcessing.Prohibit }));
-                            z2.Close();
-                            z.Close();
-                            fs.Close();
-                        }
-                        else
-                            throw new Exception("File Extension error!");
+                        using (FileStream fs = new FileStream(cmd[1], FileMode.Open)) // closed on an error too, and no file is made
+                            if (cmd[1].Substring(cmd[1].LastIndexOf('.')) == ".catalog")
+                            {
+                                byte[] d = new byte[16];
+                                fs.Read(d, 0, 3);
+                                fs.Read(d, 0, 16);
+                                fs.Read(d, 0, 16);
+                                DeflateStream z = new DeflateStream(fs, CompressionMode.Decompress, true);
+                                DeflateStream z2 = new DeflateStream(z, CompressionMode.Decompress, true);
+                                data.ReadXml(XmlReader.Create(z2, new XmlReaderSettings { DtdProcessing = DtdProcessing.Prohibit }));
+                                z2.Close();
+                                z.Close();
+                                fs.Close();
+                            }
+                            else
+                                throw new Exception("File Extension error!");
 
                         filename = cmd[1];
                         FillPropertyTypeDenominations();
@@ -134,7 +134,7 @@ namespace PCClass
                     {
                         DataRow i = data.Tables["filter"].NewRow();
                         i["propertyid"] = pid;
-                        i["stringvalue"] = strg.Substring(1);
+                        i["stringvalue"] = (strg == "") ? "" : strg.Substring(1);
                         data.Tables["filter"].Rows.Add(i);
                     }
                     else
@@ -311,7 +311,9 @@ namespace PCClass
                         PictureBox p = new PictureBox();
                         p.Image = new Bitmap((String)v);
                         p.AutoSize = true;
-                        new Form { Controls = { p }, AutoScroll = true, Text = (String)v }.Show();
+                        Form viewer = new Form { Controls = { p }, AutoScroll = true, Text = (String)v };
+                        viewer.FormClosed += (s, a) => p.Image.Dispose(); // frees the file
+                        viewer.Show();
                     }
                     catch
                     {
@@ -508,22 +510,22 @@ namespace PCClass
                             }
                             else
                             {
-                                FileStream fs = new FileStream(fileDialog.FileName, FileMode.OpenOrCreate);
-                                if (fileDialog.FileName.Substring(fileDialog.FileName.LastIndexOf('.')) == ".catalog")
-                                {
-                                    byte[] d = new byte[16];
-                                    fs.Read(d, 0, 3);
-                                    fs.Read(d, 0, 16);
-                                    fs.Read(d, 0, 16);
-                                    DeflateStream z = new DeflateStream(fs, CompressionMode.Decompress, true);
-                                    DeflateStream z2 = new DeflateStream(z, CompressionMode.Decompress, true);
-                                    data_.ReadXml(XmlReader.Create(z2, new XmlReaderSettings { DtdProcessing = DtdProcessing.Prohibit }));
-                                    z2.Close();
-                                    z.Close();
-                                    fs.Close();
-                                }
-                                else
-                                    throw new Exception("File Extension error!");
+                                using (FileStream fs = new FileStream(fileDialog.FileName, FileMode.Open)) // closed on an error too
+                                    if (fileDialog.FileName.Substring(fileDialog.FileName.LastIndexOf('.')) == ".catalog")
+                                    {
+                                        byte[] d = new byte[16];
+                                        fs.Read(d, 0, 3);
+                                        fs.Read(d, 0, 16);
+                                        fs.Read(d, 0, 16);
+                                        DeflateStream z = new DeflateStream(fs, CompressionMode.Decompress, true);
+                                        DeflateStream z2 = new DeflateStream(z, CompressionMode.Decompress, true);
+                                        data_.ReadXml(XmlReader.Create(z2, new XmlReaderSettings { DtdProcessing = DtdProcessing.Prohibit }));
+                                        z2.Close();
+                                        z.Close();
+                                        fs.Close();
+                                    }
+                                    else
+                                        throw new Exception("File Extension error!");
 
                                 MergeWithFile(data_);
                                 FillPropertyTypeDenominations();
@@ -585,22 +587,22 @@ namespace PCClass
                             }
                             else
                             {
-                                FileStream fs = new FileStream(fileDialog.FileName, FileMode.OpenOrCreate);
-                                if (fileDialog.FileName.Substring(fileDialog.FileName.LastIndexOf('.')) == ".catalog")
-                                {
-                                    byte[] d = new byte[16];
-                                    fs.Read(d, 0, 3);
-                                    fs.Read(d, 0, 16);
-                                    fs.Read(d, 0, 16);
-                                    DeflateStream z = new DeflateStream(fs, CompressionMode.Decompress, true);
-                                    DeflateStream z2 = new DeflateStream(z, CompressionMode.Decompress, true);
-                                    data.ReadXml(XmlReader.Create(z2, new XmlReaderSettings { DtdProcessing = DtdProcessing.Prohibit }));
-                                    z2.Close();
-                                    z.Close();
-                                    fs.Close();
-                                }
-                                else
-                                    throw new Exception("File Extension error!");
+                                using (FileStream fs = new FileStream(fileDialog.FileName, FileMode.Open)) // closed on an error too
+                                    if (fileDialog.FileName.Substring(fileDialog.FileName.LastIndexOf('.')) == ".catalog")
+                                    {
+                                        byte[] d = new byte[16];
+                                        fs.Read(d, 0, 3);
+                                        fs.Read(d, 0, 16);
+                                        fs.Read(d, 0, 16);
+                                        DeflateStream z = new DeflateStream(fs, CompressionMode.Decompress, true);
+                                        DeflateStream z2 = new DeflateStream(z, CompressionMode.Decompress, true);
+                                        data.ReadXml(XmlReader.Create(z2, new XmlReaderSettings { DtdProcessing = DtdProcessing.Prohibit }));
+                                        z2.Close();
+                                        z.Close();
+                                        fs.Close();
+                                    }
+                                    else
+                                        throw new Exception("File Extension error!");
 
                                 filename = fileDialog.FileName;
                                 FillPropertyTypeDenominations();
@@ -669,26 +671,26 @@ namespace PCClass
                     if (data == this.data) modified = false; // an export leaves the catalogue unsaved
                     return true;
                 }
-                FileStream fs = new FileStream(filename, FileMode.OpenOrCreate);
-                if (filename.Substring(filename.LastIndexOf('.')) == ".xcatalog")
-                {
-                    fs.SetLength(0); // replaces the file, longer or not
-                    // Write identification header
-                    fs.WriteByte((byte)'P');
-                    fs.WriteByte((byte)'C');
-                    fs.WriteByte(0);
-                    fs.Write(Guid.NewGuid().ToByteArray(), 0, 16);
-                    fs.Write(Guid.NewGuid().ToByteArray(), 0, 16);
-                    // Write zipped data to file
-                    DeflateStream z = new DeflateStream(fs, CompressionMode.Compress, true);
-                    data.WriteXml(z);
-                    z.Close();
+                using (FileStream fs = new FileStream(filename, FileMode.OpenOrCreate)) // closed on an error too
+                    if (filename.Substring(filename.LastIndexOf('.')) == ".xcatalog")
+                    {
+                        fs.SetLength(0); // replaces the file, longer or not
+                        // Write identification header
+                        fs.WriteByte((byte)'P');
+                        fs.WriteByte((byte)'C');
+                        fs.WriteByte(0);
+                        fs.Write(Guid.NewGuid().ToByteArray(), 0, 16);
+                        fs.Write(Guid.NewGuid().ToByteArray(), 0, 16);
+                        // Write zipped data to file
+                        DeflateStream z = new DeflateStream(fs, CompressionMode.Compress, true);
+                        data.WriteXml(z);
+                        z.Close();
 
-                    fs.Close();
+                        fs.Close();
 
-                    if (data == this.data) modified = false; // an export leaves the catalogue unsaved
-                    return true;
-                }
+                        if (data == this.data) modified = false; // an export leaves the catalogue unsaved
+                        return true;
+                    }
                 throw new Exception("File Extension error!");
             }
             catch

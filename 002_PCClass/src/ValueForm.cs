@@ -146,6 +146,7 @@ namespace PCClass
                         pb.Image = new Bitmap((string)value);
                         pb.AutoSize = true;
                         var f = new Form() {Controls={pb}, AutoScroll=true, Text=(string)value};
+                        f.FormClosed += (s, a) => pb.Image.Dispose(); // frees the file
                         f.Show();
                     }
                     catch
@@ -156,7 +157,7 @@ namespace PCClass
                         }
                         catch
                         {
-                            if (!File.Exists((string)value))
+                            if (!File.Exists(value as string)) // a number or a date is no file either
                             {
                                 MessageBox.Show("Файл не существует!", "Ошибка", MessageBoxButtons.OK, MessageBoxIcon.Error);
                                 return;
@@ -224,6 +225,7 @@ namespace PCClass
                         if (ofd.ShowDialog() == DialogResult.OK)
                         {
                             tb.Text = ofd.FileName;
+                            if (pb.Image != null) pb.Image.Dispose(); // frees the file chosen before
                             // A file that is not a readable image clears the preview instead of
                             // failing; the path is still kept in tb.
                             try
@@ -247,6 +249,7 @@ namespace PCClass
                         if (ofd.ShowDialog() == DialogResult.OK)
                         {
                             tb.Text = ofd.SelectedPath;
+                            if (pb.Image != null) pb.Image.Dispose();
                             // A folder has no preview, so any image left from an earlier file
                             // choice is cleared.
                             pb.Image = null;
