@@ -704,11 +704,16 @@ namespace PCClass
                                 row = owner.data.Tables["productpropvalues"].NewRow();
                                 row["productset"] = itemid;
                                 row["propertyid"] = propertyid;
-                                // Text values go to stringvalue. Number values are parsed with
-                                // decimal.Parse under the current culture, which throws on text
-                                // that is not a number. Check values go to boolvalue.
+                                // Text values go to stringvalue. Number values are parsed under
+                                // the current culture; text that is not a number adds no value,
+                                // as when the dialog is cancelled. Check values go to boolvalue.
                                 if ((int)t == (int)PropertyType.Text) row["stringvalue"] = dlg2.tb.Text;
-                                else if (t == PropertyType.Number) row["decvalue"] = decimal.Parse(dlg2.tb.Text);
+                                else if (t == PropertyType.Number)
+                                {
+                                    decimal number;
+                                    if (!decimal.TryParse(dlg2.tb.Text, out number)) { MessageBox.Show("Значение не является числом!", "Ошибка", MessageBoxButtons.OK, MessageBoxIcon.Error); dlg2.Dispose(); continue; }
+                                    row["decvalue"] = number;
+                                }
                                 else if (t == PropertyType.Check) row["boolvalue"] = dlg2.cb.Checked;
                                 else if (t == PropertyType.Classification)
                                 {
@@ -790,9 +795,14 @@ namespace PCClass
                     row["productset"] = UserControl2.CurrentRow(owner.productSource)["id"];
                     row["propertyid"] = itemid;
                     // Each type is stored in its own column, the same mapping the Add Property
-                    // handler uses. decimal.Parse throws on text that is not a number.
+                    // handler uses. Text that is not a number adds no value.
                     if ((int)t == (int)PropertyType.Text) row["stringvalue"] = dlg.tb.Text;
-                    else if (t == PropertyType.Number) row["decvalue"] = decimal.Parse(dlg.tb.Text);
+                    else if (t == PropertyType.Number)
+                    {
+                        decimal number;
+                        if (!decimal.TryParse(dlg.tb.Text, out number)) { MessageBox.Show("Значение не является числом!", "Ошибка", MessageBoxButtons.OK, MessageBoxIcon.Error); dlg.Dispose(); return; }
+                        row["decvalue"] = number;
+                    }
                     else if (t == PropertyType.Check) row["boolvalue"] = dlg.cb.Checked;
                     else if (t == PropertyType.Classification)
                     {

@@ -569,10 +569,13 @@ namespace PCClass {
 				if(f.ShowDialog() != DialogResult.OK) {
 					return;
 				}
-				// Decimal.Parse uses the current culture, so the typed decimal separator must
-				// match it. Text that is not a number throws FormatException here, before any row
-				// is made.
-				decimal unitTimes = Decimal.Parse(f.tb.Text);
+				// Parsed with the current culture, so the typed decimal separator must match it.
+				// Text that is not a number makes no row.
+				decimal unitTimes;
+				if(!Decimal.TryParse(f.tb.Text, out unitTimes)) {
+					MessageBox.Show("Значение не является числом!", "Ошибка", MessageBoxButtons.OK, MessageBoxIcon.Error);
+					return;
+				}
 				f = new ValueForm("Российское обозначение ед. измер.", PropertyType.Text, "");
 				if(f.ShowDialog() != DialogResult.OK) {
 					return;
