@@ -106,6 +106,10 @@ namespace Tests
 
                     Ui.Select(properties, "propertyname", "Масса нетто");
                     Assert.Equal("Значение", values.Columns["decvalue"].HeaderText);
+                    Ui.Type("Значение свойства Масса нетто", "восемь");
+                    Ui.Press("Ошибка", "OK");
+                    Ui.Find<Button>(f, "addValueButton").PerformClick(); // not a number: no value
+                    Assert.Equal(1, values.Rows.Count);
                     Ui.Type("Значение свойства Масса нетто", "8");
                     Ui.Find<Button>(f, "addValueButton").PerformClick();
                     Assert.Equal(2, values.Rows.Count);
@@ -167,6 +171,48 @@ namespace Tests
                 });
                 Assert.Equal(new[] { "Стол", "Стул", "Табурет" }, Products(w));
                 Assert.False(w.modified);
+            });
+        }
+
+        /// <summary>The products form of the other part, ProductCatalog00Rel.</summary>
+        [Fact]
+        public void OtherPartsFormAddsCopiesAndLocks()
+        {
+            Ui.Run(() =>
+            {
+                var w = Ui.MainWindow();
+                Sample.Fill(w);
+                DataTable sets = w.data.Tables["propertysets"], values = w.data.Tables["productpropvalues"];
+                Ui.WhenOpen(Title, f =>
+                {
+                    var products = Ui.Find<DataGridView>(f, "productGrid");
+                    var properties = Ui.Find<DataGridView>(f, "propertyGrid");
+                    Application.RaiseIdle(EventArgs.Empty);
+                    Assert.True(Ui.Find<Button>(f, "deleteProductButton").Enabled);
+                    Assert.NotNull(Ui.Find<DataGridView>(f, "valueGrid").Columns["stringvalue"]);
+                    products.Sort(products.Columns["denomination"], System.ComponentModel.ListSortDirection.Descending);
+                    Ui.Select(products, "denomination", "Стул");
+                    Ui.Type("Наименование нового продукта", "Стул 2");
+                    Ui.Find<Button>(f, "copyProductButton").PerformClick(); // a cell selected, not its row
+                    Ui.Select(products, "denomination", "Стул");
+                    Ui.Press("Ошибка", "OK");
+                    AddProperty(f, "Масса брутто", () => Ui.Type("Значение свойства Масса брутто", "семь"));
+                    Ui.Select(properties, "propertyid", 4); // Масса брутто
+                    Ui.Type("Значение свойства Масса брутто", "7");
+                    Ui.Find<Button>(f, "addValueButton").PerformClick();
+                    AddProduct(f, "Шкаф");
+                    Application.RaiseIdle(EventArgs.Empty);
+                    Assert.False(Ui.Find<Button>(f, "deleteProductButton").Enabled); // adding locks deleting
+                    Ui.Press(f, "Принять");
+                });
+                new ProductCatalog00Rel.ProductForm(w).ShowDialog();
+                int copy = (int)w.data.Tables["productsets"].Select("denomination='Стул 2'").Single()["id"];
+                Assert.Equal(6, sets.Select("productset=" + copy).Length);
+                Assert.Equal("Стул 2", values.Select("productset=" + copy + " AND propertyid=0").Single()["stringvalue"]);
+                Assert.Equal(1, sets.Select("productset=1 AND propertyid=4").Single()["productset"]); // to Стул of the sorted list
+                Assert.Equal(7m, values.Select("propertyid=4").Single()["decvalue"]);
+                int added = (int)w.data.Tables["productsets"].Select("denomination='Шкаф'").Single()["id"];
+                Assert.Single(sets.Select("productset=" + added + " AND propertyid=0"));
             });
         }
     }

@@ -136,6 +136,11 @@ namespace Tests
                     Ui.Type("Международное обозначение ед. измер.", "sazh");
                     Ui.Find<Button>(f, "addUnitButton").PerformClick();
                     Assert.Equal(2, unitGrid.Rows.Count);
+                    Ui.Type("Наименование единицы измерения", "пядь");
+                    Ui.Type("Кратность к основной ед. измер.", "много");
+                    Ui.Press("Ошибка", "OK");
+                    Ui.Find<Button>(f, "addUnitButton").PerformClick(); // not a number: no unit
+                    Assert.Equal(2, unitGrid.Rows.Count);
                     Ui.Select(unitGrid, "denomination", "сажень");
                     Assert.Equal(500m, unitGrid.SelectedRows[0].Cells["times"].Value);
                     Ui.Find<Button>(f, "deleteUnitButton").PerformClick();
@@ -251,6 +256,48 @@ namespace Tests
             });
         }
     
+        /// <summary>The property forms of the other part, ProductCatalog00Rel.</summary>
+        [Fact]
+        public void OtherPartsFormsCopyNothingUnselectedAndKeepTheType()
+        {
+            Ui.Run(() =>
+            {
+                var w = Ui.MainWindow();
+                Ui.WhenOpen(ListTitle, list =>
+                {
+                    var grid = Ui.Find<DataGridView>(list, "grid");
+                    Assert.Equal(17, grid.Rows.Count);
+                    grid.ClearSelection();
+                    Ui.Press(list, "Копировать"); // no row selected: nothing to copy
+                    foreach (string type in new[] { "imageTypeSetter", "classificationTypeSetter", "numberTypeSetter" })
+                    {
+                        Ui.WhenOpen(NewTitle, f =>
+                        {
+                            Name(f, type);
+                            Ui.Find<RadioButton>(f, type).PerformClick();
+                            if (type == "numberTypeSetter")
+                            {
+                                Ui.Type("Наименование единицы измерения", "миг");
+                                Ui.Type("Кратность к основной ед. измер.", "много");
+                                Ui.Press("Ошибка", "OK");
+                                Ui.Find<Button>(f, "addUnitButton").PerformClick(); // not a number: no unit
+                                Ui.Select(Ui.Find<DataGridView>(f, "unitGrid"), "denomination", "минута");
+                            }
+                            Ui.Press(f, "Принять");
+                        });
+                        Ui.Press(list, "Добавить");
+                    }
+                    Ui.Press(list, "Принять");
+                });
+                new ProductCatalog00Rel.PropertiesForm(w).ShowDialog();
+                Assert.Equal((int)PropertyType.File, Property(w, "imageTypeSetter")["type"]);
+                Assert.Equal((int)PropertyType.Classification, Property(w, "classificationTypeSetter")["type"]);
+                Assert.Equal((int)PropertyType.Number, Property(w, "numberTypeSetter")["type"]);
+                Assert.Equal(w.data.Tables["units"].Select("denomination='минута'").Single()["uid"], Property(w, "numberTypeSetter")["subtype"]);
+                Assert.Empty(w.data.Tables["units"].Select("denomination='миг'"));
+            });
+        }
+
         [Fact]
         public void OrganisationsAcceptCancelAndOpenAPicture()
         {

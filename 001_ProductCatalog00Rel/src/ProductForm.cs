@@ -33,6 +33,8 @@ namespace ProductCatalog00Rel
         DataGridView productGrid;
         DataGridView valueGrid;
         DataGridView propertyGrid;
+        /// <summary>Cleared by a deletion, and by an addition: the Idle handler then disables the other buttons.</summary>
+        bool canAdd = true, canDelete = true;
 
         public ProductForm(PCClass.UserControl2 owner)
         {
@@ -146,15 +148,16 @@ namespace ProductCatalog00Rel
             productGrid.DataSource               = owner.productSource;
             // Rows are added and removed only through the buttons, so the grids never create blank
             // rows of their own.
+            propertyGrid.DataSource              = owner.productPropetySetSource;
             propertyGrid.AllowUserToAddRows      = propertyGrid.AllowUserToDeleteRows = false;
-            // Columns are not generated from the source, so propertyGrid shows only columns
-            // defined for it; the delete and add-value handlers read a column named "id".
-            propertyGrid.AutoGenerateColumns     = false;
+            // Columns are generated from the source once the grid is on the form; the delete and
+            // add-value handlers read a column named "id".
+            propertyGrid.AutoGenerateColumns     = true;
             propertyGrid.MultiSelect             = false;
             propertyGrid.SelectionMode           = DataGridViewSelectionMode.FullRowSelect;
             valueGrid.DataSource                 = owner.productPropetyValuesSource;
             valueGrid.AllowUserToAddRows         = valueGrid.AllowUserToDeleteRows = false;
-            valueGrid.AutoGenerateColumns        = false;
+            valueGrid.AutoGenerateColumns        = true; // the values' columns, as above
             // 
             // addProductButton
             // 
@@ -183,15 +186,15 @@ namespace ProductCatalog00Rel
                     dr["denomination"] = v.tb.Text.ToString();
                     owner.data.Tables["productsets"].Rows.Add(dr);
                     dr = owner.data.Tables["propertysets"].NewRow();
-                    // The propertysets row gets no productset, so it is not tied to the new
-                    // product; only the value row below carries productsetId.
                     dr["propertyid"] = 0; // крайне спорное решение: typeid для псевдосвойства Наименование появлется там случайно :)
+                    dr["productset"] = productsetId;
                     owner.data.Tables["propertysets"].Rows.Add(dr);
                     dr = owner.data.Tables["productpropvalues"].NewRow();
                     dr["stringvalue"] = v.tb.Text.ToString();
                     dr["propertyid"] = 0; // крайне спорное решение, см выше
                     dr["productset"] = productsetId;
                     owner.data.Tables["productpropvalues"].Rows.Add(dr);
+                    canDelete = false;
                 }
             };
             // 
@@ -206,10 +209,8 @@ namespace ProductCatalog00Rel
             copyProductButton.UseVisualStyleBackColor = true;
             copyProductButton.Click += delegate (object e, EventArgs p)
             {
-                // Takes the first selected row, so copying needs a whole row selected in
-                // productGrid; with only a cell selected SelectedRows is empty and indexing
-                // throws.
-                int productset  = (int)productGrid.SelectedRows[0].Cells["id"].Value;
+                // Copies the current product of the list, selected or not.
+                int productset  = (int)PCClass.UserControl2.CurrentRow(owner.productSource)["id"];
                 // Prefills the dialog with the existing name from the propertyid 0 value row; a
                 // product without that row makes Select return an empty array and [0] throws.
                 ValueForm v = new ValueForm("Наименование нового продукта", PropertyType.Text, (string)owner.data.Tables["productpropvalues"].Select("productset=" + productset + " AND propertyid=0")[0]["stringvalue"]);
@@ -217,17 +218,24 @@ namespace ProductCatalog00Rel
                 {
                     DataRow dr;
                     dr = owner.data.Tables["productsets"].NewRow();
+                    int copyId = (int)dr["id"];
                     dr["denomination"] = v.tb.Text;
                     owner.data.Tables["productsets"].Rows.Add(dr);
-                    // Copies only the property ids, not the values, and the new propertysets rows
-                    // get no productset; the name is stored only as denomination, with no
-                    // propertyid 0 value row.
+                    // Copies the property ids, not the values; the name gets its propertyid 0
+                    // value row, as a product added with Добавить.
                     foreach (DataRow drt in owner.data.Tables["propertysets"].Select("productset=" + productset))
                     {
                         dr = owner.data.Tables["propertysets"].NewRow();
                         dr["propertyid"] = drt["propertyid"];
+                        dr["productset"] = copyId;
                         owner.data.Tables["propertysets"].Rows.Add(dr);
                     }
+                    dr = owner.data.Tables["productpropvalues"].NewRow();
+                    dr["stringvalue"] = v.tb.Text;
+                    dr["propertyid"] = 0;
+                    dr["productset"] = copyId;
+                    owner.data.Tables["productpropvalues"].Rows.Add(dr);
+                    canDelete = false;
                 }
             };
             // 
@@ -258,6 +266,7 @@ namespace ProductCatalog00Rel
                     // related propertysets and productpropvalues rows are not touched here.
                     productGrid.Rows.Remove(row);
                 }
+                canAdd = false;
             };
             // 
             // addPropertyButton
@@ -289,14 +298,16 @@ namespace ProductCatalog00Rel
                     {
                         if (owner.data.Tables["propertysets"].
                             Select("productset="
-                                   + owner.data.Tables["productsets"].Rows[productGrid.SelectedCells[0].RowIndex]["id"]+
+                                   + PCClass.UserControl2.CurrentRow(owner.productSource)["id"]+
                                    " AND propertyid="
                                    + (int)cell.OwningRow.Cells["id"].Value).Length == 0)
                         {
                             DataRow dr = owner.data.Tables["propertysets"].NewRow();
-                            dr["productset"] = owner.data.Tables["productsets"].Rows[productGrid.SelectedCells[0].RowIndex]["id"];
+                            // The current product of the list, however it is sorted.
+                            dr["productset"] = PCClass.UserControl2.CurrentRow(owner.productSource)["id"];
                             dr["propertyid"] = (int)cell.OwningRow.Cells["id"].Value;
                             owner.data.Tables["propertysets"].Rows.Add(dr);
+                            canDelete = false;
                             int psid = (int)dr["productset"];
                             int pid  = (int)dr["propertyid"];
                             // Type and caption come from stdproperties keyed by the property id,
@@ -341,10 +352,11 @@ namespace ProductCatalog00Rel
                                 }
                                 else if (pt == PropertyType.Number)
                                 {
-                                    // decimal.Parse uses the current culture and throws on empty
-                                    // or non-numeric text, aborting the handler after the
-                                    // propertysets row is already added.
-                                    dr["decvalue"] = decimal.Parse(vlf.tb.Text);
+                                    // Parsed with the current culture; text that is not a number
+                                    // adds no value, as when the dialog is cancelled.
+                                    decimal number;
+                                    if (!decimal.TryParse(vlf.tb.Text, out number)) { MessageBox.Show("Значение не является числом!", "Ошибка", MessageBoxButtons.OK, MessageBoxIcon.Error); continue; }
+                                    dr["decvalue"] = number;
                                 }
                                 else if (pt == PropertyType.Check)
                                 {
@@ -394,6 +406,7 @@ namespace ProductCatalog00Rel
                 {
                     propertyGrid.Rows.Remove(row);
                 }
+                canAdd = false;
             };
             // 
             // addValueButton
@@ -437,9 +450,8 @@ namespace ProductCatalog00Rel
                 if (vlf.ShowDialog() == DialogResult.OK)
                 {
                     DataRow dr = owner.data.Tables["productpropvalues"].NewRow();
-                    // Same row-index lookup into productsets as when adding a property, with the
-                    // same dependence on unsorted, unfiltered grid order.
-                    dr["productset"] = owner.data.Tables["productsets"].Rows[productGrid.SelectedCells[0].RowIndex]["id"];
+                    // The current product of the list, as when adding a property.
+                    dr["productset"] = PCClass.UserControl2.CurrentRow(owner.productSource)["id"];
                     // Stores the standard property id (typeId), not the propertysets id read from
                     // the grid.
                     dr["propertyid"] = typeId;
@@ -449,9 +461,10 @@ namespace ProductCatalog00Rel
                     }
                     else if (pt == PropertyType.Number)
                     {
-                        // Parsed with the current culture; bad or empty input throws before any
-                        // row is added.
-                        dr["decvalue"] = decimal.Parse(vlf.tb.Text);
+                        // Parsed with the current culture; text that is not a number adds no row.
+                        decimal number;
+                        if (!decimal.TryParse(vlf.tb.Text, out number)) { MessageBox.Show("Значение не является числом!", "Ошибка", MessageBoxButtons.OK, MessageBoxIcon.Error); return; }
+                        dr["decvalue"] = number;
                     }
                     else if (pt == PropertyType.Check)
                     {
@@ -603,15 +616,15 @@ namespace ProductCatalog00Rel
             splitContainer3.ResumeLayout(false);
             ResumeLayout(false);
             #endregion
-            // Runs on every idle tick for the life of the application, so any Enabled state set
-            // elsewhere on these four buttons is overwritten almost at once. Add buttons always
-            // end up enabled and the product and property delete buttons always disabled. The
-            // handler is never removed, so it keeps holding this form after it closes.
-            Application.Idle += delegate (object e, EventArgs p)
+            // Runs on every idle tick while the form is open: adding locks deleting and the other
+            // way round until the form closes.
+            EventHandler permissions = delegate (object e, EventArgs p)
             {
-                addProductButton.Enabled    = addPropertyButton.Enabled = true;
-                deleteProductButton.Enabled = deletePropertyButton.Enabled = false;
+                addProductButton.Enabled    = addPropertyButton.Enabled = canAdd;
+                deleteProductButton.Enabled = deletePropertyButton.Enabled = canDelete;
             };
+            Application.Idle += permissions;
+            FormClosed += delegate { Application.Idle -= permissions; };
         }
     }
 }

@@ -48,9 +48,10 @@ namespace ProductCatalog00Rel
             this.grid.Size = new System.Drawing.Size(382, 233);
             this.grid.TabIndex = 0;
             grid.DataSource = owner.data;
+            grid.DataMember = "stdproperties";
             // Rows can be added or removed only through the buttons below.
             grid.AllowUserToAddRows = grid.AllowUserToDeleteRows = false;
-            grid.AutoGenerateColumns = false;
+            grid.AutoGenerateColumns = true; // the columns of the definitions, "id" among them
             // Clicking any cell selects its whole row, which the copy button relies on through
             // SelectedRows.
             grid.SelectionMode = DataGridViewSelectionMode.FullRowSelect;
@@ -65,7 +66,7 @@ namespace ProductCatalog00Rel
             this.addButton.UseVisualStyleBackColor = true;
             // Type names are refreshed after the modal add dialog closes, whether it was confirmed
             // or not.
-            this.addButton.Click += (e, p) => { PropertyForm form = new PropertyForm(owner); form.ShowDialog(); owner.FillPropertyTypeDenominations(); };
+            this.addButton.Click += (e, p) => { PropertyForm form = new PropertyForm(owner); form.ShowDialog(); form.Dispose(); owner.FillPropertyTypeDenominations(); };
             // 
             // deleteButton
             // 
@@ -89,9 +90,9 @@ namespace ProductCatalog00Rel
             this.acceptButton.TabIndex = 3;
             this.acceptButton.Text = "Принять";
             this.acceptButton.UseVisualStyleBackColor = true;
-            // Only accepting and selecting set owner.modified. Cancel just refreshes the type
-            // names.
-            acceptButton.Click += (e, p) => { owner.FillPropertyTypeDenominations(); owner.modified = true; };
+            // Only accepting and selecting set owner.modified. Accepting keeps the deletions,
+            // Cancel brings them back and refreshes the type names.
+            acceptButton.Click += (e, p) => { owner.data.Tables["stdproperties"].AcceptChanges(); owner.FillPropertyTypeDenominations(); owner.modified = true; };
             // 
             // cancelButton
             // 
@@ -102,7 +103,7 @@ namespace ProductCatalog00Rel
             this.cancelButton.TabIndex = 4;
             this.cancelButton.Text = "Отменить";
             this.cancelButton.UseVisualStyleBackColor = true;
-            cancelButton.Click += (e, p) => { owner.FillPropertyTypeDenominations(); };
+            cancelButton.Click += (e, p) => { owner.data.Tables["stdproperties"].RejectChanges(); owner.FillPropertyTypeDenominations(); };
             // 
             // dataGridView1
             // 
@@ -132,8 +133,9 @@ namespace ProductCatalog00Rel
             this.copyButton.TabIndex = 7;
             this.copyButton.Text = "Копировать";
             this.copyButton.UseVisualStyleBackColor = true;
-            // Only the first selected row is copied, and PropertyForm receives its id.
-            this.copyButton.Click += (e, p) => { PropertyForm form = new PropertyForm(owner, (int)grid.SelectedRows[0].Cells["id"].Value); form.ShowDialog(); owner.FillPropertyTypeDenominations(); };
+            // Only the first selected row is copied, and PropertyForm receives its id; with no row
+            // selected nothing is copied.
+            this.copyButton.Click += (e, p) => { if (grid.SelectedRows.Count == 0) return; PropertyForm form = new PropertyForm(owner, (int)grid.SelectedRows[0].Cells["id"].Value); form.ShowDialog(); form.Dispose(); owner.FillPropertyTypeDenominations(); };
             // 
             // PropertiesForm
             // 

@@ -321,7 +321,7 @@ namespace ProductCatalog00Rel
 
             // грид 
 
-            this.unitGrid.AutoGenerateColumns = false;
+            this.unitGrid.AutoGenerateColumns = true; // the units' columns, "uid" among them, once bound below
             // Whole-row selection is required because accept reads SelectedRows[0]; with cell
             // selection SelectedRows would be empty.
             this.unitGrid.SelectionMode = DataGridViewSelectionMode.FullRowSelect;
@@ -394,11 +394,13 @@ namespace ProductCatalog00Rel
                 // column producing its value (e.g. auto-increment) in NewRow; a null id would make
                 // this cast throw.
                 int quantId = (int)dr["id"];
+                dr["uid"] = Guid.NewGuid(); // each uid is unique
                 dr["denomination"] = quant;
                 // The quantity row must be added before the unit row, so that the unit's reference
                 // to quantId resolves when the unit row is added.
                 owner.data.Tables["quantities"].Rows.Add(dr);
                 dr = owner.data.Tables["units"].NewRow();
+                dr["uid"] = Guid.NewGuid();
                 dr["quantity"] = quantId;
                 dr["denomination"] = unit;
                 // The first unit of a new quantity is its base unit, so its multiple is 1.
@@ -432,9 +434,10 @@ namespace ProductCatalog00Rel
                 string unit = vf.tb.Text;
                 vf = new ValueForm("Кратность к основной ед. измер.", PropertyType.Text, "");
                 if (vf.ShowDialog() != DialogResult.OK) return;
-                // decimal.Parse uses the current culture and throws FormatException on empty or
-                // malformed input, e.g. "1000" is accepted but "1 000" may not be.
-                decimal times = decimal.Parse(vf.tb.Text);
+                // Parsed with the current culture, e.g. "1000" is accepted but "1 000" may not be;
+                // text that is not a number adds no unit.
+                decimal times;
+                if (!decimal.TryParse(vf.tb.Text, out times)) { MessageBox.Show("Значение не является числом!", "Ошибка", MessageBoxButtons.OK, MessageBoxIcon.Error); return; }
                 vf = new ValueForm("Российское обозначение ед. измер.", PropertyType.Text, "");
                 if (vf.ShowDialog() != DialogResult.OK) return;
                 string runit = vf.tb.Text;
@@ -445,6 +448,7 @@ namespace ProductCatalog00Rel
                 // index only while the bound list keeps table order.
                 int quantId = (int)owner.data.Tables["quantities"].Rows[quantitySelector.SelectedIndex]["id"];
                 DataRow dr = owner.data.Tables["units"].NewRow();
+                dr["uid"] = Guid.NewGuid();
                 dr["quantity"] = quantId;
                 dr["denomination"] = unit;
                 dr["times"] = 1;
@@ -494,6 +498,7 @@ namespace ProductCatalog00Rel
                 // this handler leaves the owner flagged as changed.
                 owner.modified = true;
                 DataRow n = owner.data.Tables["stdproperties"].NewRow();
+                n["uid"] = Guid.NewGuid();
                 n["denomination"] = this.denominationSetter.Text;
                 n["comment"] = this.commentSetter.Text;
                 if (textTypeSetter.Checked) n["type"] = PropertyType.Text;
@@ -508,12 +513,18 @@ namespace ProductCatalog00Rel
                 {
                     n["type"] = PropertyType.Check;
                 }
+                else if (imageTypeSetter.Checked)
+                {
+                    n["type"] = PropertyType.File;
+                }
+                else if (classificationTypeSetter.Checked)
+                {
+                    n["type"] = PropertyType.Classification;
+                }
                 else if (agentTypeSelector.Checked)
                 {
                     n["type"] = PropertyType.Agent;
                 }
-                // The row is added even when no type branch matched, so "type" then keeps the
-                // column's default value.
                 owner.data.Tables["stdproperties"].Rows.Add(n);
                 this.DialogResult = DialogResult.OK;
                 this.Close();
@@ -521,5 +532,5 @@ namespace ProductCatalog00Rel
         }
     }
 
-    enum PropertyType { Text=0, Agent=1, Number=2,Check=3,File=4}
+    enum PropertyType { Text=0, Number=1, Check=2, File=3, Classification=4, Agent=5 } // the codes stored in stdproperties
 }

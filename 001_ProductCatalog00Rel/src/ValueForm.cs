@@ -40,7 +40,7 @@ namespace ProductCatalog00Rel
             // Column-header clicks (row -1) and the first two columns are ignored. Later cells are
             // read as an image file path, and an empty DBNull cell does nothing. Each double-click
             // opens a separate non-modal window.
-            grid = new DataGridView(); grid.Dock = DockStyle.Fill; grid.DataSource = tab; grid.CellDoubleClick += (e, ce) => { if (1 < ce.ColumnIndex && ce.RowIndex != -1) { object o = grid.Rows[ce.RowIndex].Cells[ce.ColumnIndex].Value; if (o is DBNull) { return; } PictureBox p = new PictureBox(); p.Image = new Bitmap((string)o); p.AutoSize = true; Form f = new Form() { Controls = { p }, AutoScroll = true, Text = (string)o }; f.Show(); } };
+            grid = new DataGridView(); grid.Dock = DockStyle.Fill; grid.DataSource = tab; grid.CellDoubleClick += (e, ce) => { if (1 < ce.ColumnIndex && ce.RowIndex != -1) { object o = grid.Rows[ce.RowIndex].Cells[ce.ColumnIndex].Value; if (o is DBNull) { return; } PictureBox p = new PictureBox(); p.Image = new Bitmap((string)o); p.AutoSize = true; Form f = new Form() { Controls = { p }, AutoScroll = true, Text = (string)o }; f.FormClosed += (s, a) => p.Image.Dispose(); f.Show(); } };
             Controls.Add(grid);
             Button b = new Button(); b.Location = new Point(Width - b.Width * 3, Height - b.Height * 3); b.Text = "Принять"; b.Anchor = AnchorStyles.Bottom | AnchorStyles.Right; b.DialogResult = DialogResult.OK;
             Controls.Add(b);
