@@ -88,8 +88,12 @@ namespace Tests
                 bool errorShown = false;
                 Ui.WhenOpen(OpenTitle, dialog =>
                 {
-                    Ui.ChooseFile(OpenTitle, catalog);
-                    Ui.WhenOpen("ProductCatalog", box => { errorShown = true; box.Controls.OfType<Button>().Single().PerformClick(); });
+                    Ui.WhenOpen("ProductCatalog", box =>
+                    {
+                        errorShown = true;
+                        box.Controls.OfType<Button>().Single().PerformClick();
+                        Ui.ChooseFile(OpenTitle, catalog); // then, in the dialog left open, the catalogue
+                    });
                     Ui.ChooseFile(OpenTitle, text);
                 });
                 Ui.Press("Открытие файла", "No");
