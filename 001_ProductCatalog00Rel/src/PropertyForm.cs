@@ -72,6 +72,9 @@ namespace ProductCatalog00Rel
                 case PropertyType.File:
                     imageTypeSetter.Checked = true;
                     break;
+                case PropertyType.Classification:
+                    classificationTypeSetter.Checked = true;
+                    break;
                 case PropertyType.Number:
                     numberTypeSetter.Checked = true;
                     // For numeric properties "subtype" holds the uid of the unit, not of the

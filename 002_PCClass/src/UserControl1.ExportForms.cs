@@ -69,6 +69,7 @@ namespace PCClass
                 }
 
             if (justProperties) return res;
+            Func<string, bool> given = name => res.Tables["productpropvalues"].Rows.Cast<DataRow>().Any(r => name.Equals(r["stringvalue"])); // a name an earlier value took
 
             string props = "";
             foreach (int i in visibleProps) props += ","+i;
@@ -107,7 +108,7 @@ namespace PCClass
                                                     fi.Name + (a == 0 ? "" : "[" + a + "]");
                                                 a++;
                                             }
-                                            while (System.IO.File.Exists(b) || res.Tables["productpropvalues"].Rows.Cast<DataRow>().Any(r => b.Equals(r["stringvalue"])));
+                                            while (System.IO.File.Exists(b) || given(b));
                                             System.Windows.Forms.MessageBox.Show("New: " + b);
                                             Copy(pv, res.Tables["productpropvalues"])["stringvalue"] = b;
                                         }
@@ -121,7 +122,7 @@ namespace PCClass
                                                     (a == 0 ? "" : "[" + a + "]") + fi.Extension;
                                                 a++;
                                             }
-                                            while (System.IO.File.Exists(b) || res.Tables["productpropvalues"].Rows.Cast<DataRow>().Any(r => b.Equals(r["stringvalue"])));
+                                            while (System.IO.File.Exists(b) || given(b));
                                             System.Windows.Forms.MessageBox.Show("New: " + b);
                                             Copy(pv, res.Tables["productpropvalues"])["stringvalue"] = b;
                                         }
@@ -141,7 +142,7 @@ namespace PCClass
                                                     fi.Name + (a == 0 ? "" : "[" + a + "]");
                                                 a++;
                                             }
-                                            while (System.IO.Directory.Exists(b) || res.Tables["productpropvalues"].Rows.Cast<DataRow>().Any(r => b.Equals(r["stringvalue"])));
+                                            while (System.IO.Directory.Exists(b) || given(b));
                                             System.Windows.Forms.MessageBox.Show("New: " + b);
                                             Copy(pv, res.Tables["productpropvalues"])["stringvalue"] = b;
                                         }
@@ -155,7 +156,7 @@ namespace PCClass
                                                     (a == 0 ? "" : "[" + a + "]") + fi.Extension;
                                                 a++;
                                             }
-                                            while (System.IO.Directory.Exists(b) || res.Tables["productpropvalues"].Rows.Cast<DataRow>().Any(r => b.Equals(r["stringvalue"])));
+                                            while (System.IO.Directory.Exists(b) || given(b));
                                             System.Windows.Forms.MessageBox.Show("New: " + b);
                                             Copy(pv, res.Tables["productpropvalues"])["stringvalue"] = b;
                                         }
