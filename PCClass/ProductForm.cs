@@ -102,7 +102,7 @@ namespace PCClass
         /// The owner supplies the icon, the shared DataSet (data), the three binding sources the
         /// grids display, and the modified flag that Accept sets.
         /// </summary>
-        public ProductForm(UserControl2 owner)
+        public ProductForm(MainForm owner)
         {
             Icon = owner.Icon;
             // Keeps the dialog off the taskbar, so it shows only as a child of the owner's window.
@@ -565,7 +565,7 @@ namespace PCClass
             {
                 // Copies the current product of the list. Its name is read from the value with
                 // propertyid 0, and Select(...)[0] throws if the product has no such value.
-                int id = (int)UserControl2.CurrentRow(owner.productSource)["id"];
+                int id = (int)MainForm.CurrentRow(owner.productSource)["id"];
 
                 // Cохранить бывшее наименование
                 ValueForm dlg = new ValueForm("Наименование нового продукта", PropertyType.Text,
@@ -657,12 +657,12 @@ namespace PCClass
                     foreach (DataGridViewCell c in dlg1.grid.SelectedCells)
                     {
                         // Добавить только те свойства, которые отсутствуют у этого элемента
-                        if (owner.data.Tables["propertysets"].Select("productset=" + UserControl2.CurrentRow(owner.productSource)["id"] + " AND propertyid=" + (int)c.OwningRow.Cells["id"].Value).Length == 0)
+                        if (owner.data.Tables["propertysets"].Select("productset=" + MainForm.CurrentRow(owner.productSource)["id"] + " AND propertyid=" + (int)c.OwningRow.Cells["id"].Value).Length == 0)
                         {
                             DataRow row = owner.data.Tables["propertysets"].NewRow();
 
                             // The property goes to the current product of the list, however it is sorted.
-                            row["productset"] = UserControl2.CurrentRow(owner.productSource)["id"];
+                            row["productset"] = MainForm.CurrentRow(owner.productSource)["id"];
                             row["propertyid"] = c.OwningRow.Cells["id"].Value;
                             owner.data.Tables["propertysets"].Rows.Add(row);
 
@@ -769,7 +769,7 @@ namespace PCClass
             addValueButton.Click += delegate
             {
                 // The current property of the product, selected or not. The id is that propertysets row's id.
-                int id = (int)UserControl2.CurrentRow(owner.productPropetySetSource)["id"];
+                int id = (int)MainForm.CurrentRow(owner.productPropetySetSource)["id"];
                 // Maps the link row to its stdproperties id. CellValue is then used with that id
                 // to read the type and the name.
                 int itemid = owner.CellValue<int>(owner.data.Tables["propertysets"], id, "propertyid");
@@ -792,7 +792,7 @@ namespace PCClass
                 {
                     DataRow row = owner.data.Tables["productpropvalues"].NewRow();
                     // The product id again comes from the current product of the list.
-                    row["productset"] = UserControl2.CurrentRow(owner.productSource)["id"];
+                    row["productset"] = MainForm.CurrentRow(owner.productSource)["id"];
                     row["propertyid"] = itemid;
                     // Each type is stored in its own column, the same mapping the Add Property
                     // handler uses. Text that is not a number adds no value.

@@ -49,7 +49,7 @@ namespace PCClass
         /// instance and is never cleared here.
         /// </summary>
         internal List<int> selection = new List<int>();
-        public PropertiesForm(UserControl2 owner)
+        public PropertiesForm(MainForm owner)
         {
             this.grid = new System.Windows.Forms.DataGridView();
             this.addButton = new System.Windows.Forms.Button();

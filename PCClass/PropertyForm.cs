@@ -93,7 +93,7 @@ namespace PCClass {
 		}
 
 		/* конструктор для копирования свойства */
-		public PropertyForm(UserControl2 owner, int copiedPropertyId) : this(owner) {
+		public PropertyForm(MainForm owner, int copiedPropertyId) : this(owner) {
 			// Locks all six type buttons so the copy keeps the source property's type; only the
 			// name, comment, unit choice and classification tree can change. Select(...)[0]
 			// requires copiedPropertyId to exist in stdproperties, because an empty result makes
@@ -164,7 +164,7 @@ namespace PCClass {
 		/// everything after PerformLayout binds data and attaches handlers. All the handlers
 		/// capture owner, so they read and write owner.data directly.
 		/// </summary>
-		public PropertyForm(UserControl2 owner) {
+		public PropertyForm(MainForm owner) {
 			//
 			// Required for Windows Form Designer support
 			//

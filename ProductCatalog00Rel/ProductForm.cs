@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Drawing;
 using System.Windows.Forms;
+using PCClass;
 using System.Data;
 
 namespace ProductCatalog00Rel
@@ -36,7 +37,7 @@ namespace ProductCatalog00Rel
         /// <summary>Cleared by a deletion, and by an addition: the Idle handler then disables the other buttons.</summary>
         bool canAdd = true, canDelete = true;
 
-        public ProductForm(PCClass.UserControl2 owner)
+        public ProductForm(MainForm owner)
         {
             #region Инициализация элементов формы
             label1             = new Label();
@@ -210,7 +211,7 @@ namespace ProductCatalog00Rel
             copyProductButton.Click += delegate (object e, EventArgs p)
             {
                 // Copies the current product of the list, selected or not.
-                int productset  = (int)PCClass.UserControl2.CurrentRow(owner.productSource)["id"];
+                int productset  = (int)MainForm.CurrentRow(owner.productSource)["id"];
                 // Prefills the dialog with the existing name from the propertyid 0 value row; a
                 // product without that row makes Select return an empty array and [0] throws.
                 ValueForm v = new ValueForm("Наименование нового продукта", PropertyType.Text, (string)owner.data.Tables["productpropvalues"].Select("productset=" + productset + " AND propertyid=0")[0]["stringvalue"]);
@@ -298,13 +299,13 @@ namespace ProductCatalog00Rel
                     {
                         if (owner.data.Tables["propertysets"].
                             Select("productset="
-                                   + PCClass.UserControl2.CurrentRow(owner.productSource)["id"]+
+                                   + MainForm.CurrentRow(owner.productSource)["id"]+
                                    " AND propertyid="
                                    + (int)cell.OwningRow.Cells["id"].Value).Length == 0)
                         {
                             DataRow dr = owner.data.Tables["propertysets"].NewRow();
                             // The current product of the list, however it is sorted.
-                            dr["productset"] = PCClass.UserControl2.CurrentRow(owner.productSource)["id"];
+                            dr["productset"] = MainForm.CurrentRow(owner.productSource)["id"];
                             dr["propertyid"] = (int)cell.OwningRow.Cells["id"].Value;
                             owner.data.Tables["propertysets"].Rows.Add(dr);
                             canDelete = false;
@@ -451,7 +452,7 @@ namespace ProductCatalog00Rel
                 {
                     DataRow dr = owner.data.Tables["productpropvalues"].NewRow();
                     // The current product of the list, as when adding a property.
-                    dr["productset"] = PCClass.UserControl2.CurrentRow(owner.productSource)["id"];
+                    dr["productset"] = MainForm.CurrentRow(owner.productSource)["id"];
                     // Stores the standard property id (typeId), not the propertysets id read from
                     // the grid.
                     dr["propertyid"] = typeId;

@@ -4,6 +4,7 @@ using System.ComponentModel;
 using System.Drawing;
 using System.Linq;
 using System.Windows.Forms;
+using PCClass;
 
 namespace ProductCatalog00Rel
 {
@@ -26,7 +27,7 @@ namespace ProductCatalog00Rel
         /// </summary>
         internal List<int> selection = new List<int>();
 
-        public PropertiesForm(PCClass.UserControl2 owner)
+        public PropertiesForm(MainForm owner)
         {
             this.grid = new System.Windows.Forms.DataGridView();
             this.addButton = new System.Windows.Forms.Button();

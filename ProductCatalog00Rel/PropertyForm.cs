@@ -4,6 +4,7 @@ using System.ComponentModel;
 using System.Data;
 using System.Drawing;
 using System.Windows.Forms;
+using PCClass;
 
 namespace ProductCatalog00Rel
 {
@@ -43,7 +44,7 @@ namespace ProductCatalog00Rel
         /// Copy mode: runs the full control setup first, then loads the source row, so every
         /// control and binding already exists when it is filled in.
         /// </summary>
-        public PropertyForm(PCClass.UserControl2 owner, int copiedPropertyId)
+        public PropertyForm(MainForm owner, int copiedPropertyId)
             : this(owner)
         {
             // The type is fixed for a copy; all type radio buttons are disabled, so only name,
@@ -108,7 +109,7 @@ namespace ProductCatalog00Rel
         /// Builds every control by hand in designer style, binds the quantity and unit lists to
         /// owner.data, and wires the button handlers.
         /// </summary>
-        public PropertyForm(PCClass.UserControl2 owner)
+        public PropertyForm(MainForm owner)
         {
             this.textTypeSetter = new RadioButton();
             this.numberTypeSetter = new RadioButton();

@@ -29,7 +29,7 @@ namespace Tests
         }
 
         /// <summary>The sample catalogue, saved by the program as XML through Сохранить как...</summary>
-        static string SavedSample(UserControl2 w)
+        static string SavedSample(MainForm w)
         {
             string file = Temp("cat.xml");
             Sample.Fill(w);
@@ -154,7 +154,7 @@ namespace Tests
 
         static Process Start(string argument)
         {
-            return Process.Start(new ProcessStartInfo("mono", "\"" + typeof(UserControl2).Assembly.Location + "\" \"" + argument + "\"") { UseShellExecute = false });
+            return Process.Start(new ProcessStartInfo("mono", "\"" + typeof(MainForm).Assembly.Location + "\" \"" + argument + "\"") { UseShellExecute = false });
         }
 
         public static bool Within(int seconds, Func<bool> condition)

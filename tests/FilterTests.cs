@@ -11,7 +11,7 @@ namespace Tests
 {
     public class FilterTests
     {
-        static UserControl2 Window(out DataGridView properties, out DataGridView result)
+        static MainForm Window(out DataGridView properties, out DataGridView result)
         {
             var w = Ui.MainWindow();
             Sample.Fill(w);
@@ -172,7 +172,7 @@ namespace Tests
                 Assert.True(help.Checked);
                 Form page = Application.OpenForms.Cast<Form>().Single(o => o.Text == "Справка");
                 Assert.Single(page.Controls.OfType<WebBrowser>()); // Mono's has no engine here and gives no text back
-                string resource = (string)new System.ComponentModel.ComponentResourceManager(typeof(UserControl2)).GetObject("Help");
+                string resource = (string)new System.ComponentModel.ComponentResourceManager(typeof(MainForm)).GetObject("Help");
                 Assert.Contains("Экспортировать выбранные продукты", resource);
                 page.Close();
                 Application.DoEvents();

@@ -14,7 +14,7 @@ namespace Tests
     {
         const string Title = "Продукты и их свойства";
 
-        static void Edit(UserControl2 w, Action<Form> steps)
+        static void Edit(MainForm w, Action<Form> steps)
         {
             Ui.WhenOpen(Title, steps);
             Ui.Click(w, "Редактор", Title);
@@ -26,7 +26,7 @@ namespace Tests
             Ui.Find<Button>(f, "addProductButton").PerformClick();
         }
 
-        static string[] Products(UserControl2 w)
+        static string[] Products(MainForm w)
         {
             return w.data.Tables["productsets"].Rows.Cast<DataRow>().Where(r => r.RowState != DataRowState.Deleted).Select(r => (string)r["denomination"]).ToArray();
         }

@@ -11,13 +11,13 @@ namespace Tests
     {
         const string ListTitle = "Определённые свойства", NewTitle = "Определение нового свойства";
 
-        static DataRow Property(UserControl2 w, string name)
+        static DataRow Property(MainForm w, string name)
         {
             return w.data.Tables["stdproperties"].Select("denomination='" + name + "'").Single();
         }
 
         /// <summary>Opens Определение свойств, then PropertyForm through Добавить (or Копировать), and fills it.</summary>
-        static void Define(UserControl2 w, string button, Action<Form> fill)
+        static void Define(MainForm w, string button, Action<Form> fill)
         {
             Ui.WhenOpen(ListTitle, list =>
             {

@@ -16,7 +16,7 @@ namespace Tests
         public static Guid Furniture, Chairs, Vendor;
         public const string NameUid = "066841a1-24ca-4e8b-84cf-34cfb9b0fe82"; // the column of "Наименование" in the result grid
 
-        public static void Fill(UserControl2 w)
+        public static void Fill(MainForm w)
         {
             DataSet d = w.data;
             Guid root = Guid.NewGuid();

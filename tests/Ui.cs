@@ -33,9 +33,9 @@ namespace Tests
             if (failure != null) throw new Exception("in the UI thread: " + failure.Message, failure);
         }
 
-        public static UserControl2 MainWindow()
+        public static MainForm MainWindow()
         {
-            UserControl2 w = new UserControl2();
+            MainForm w = new MainForm();
             w.Show();
             Application.DoEvents();
             return w;

@@ -4,7 +4,7 @@ using System.Data;
 
 namespace PCClass
 {
-    public sealed partial class UserControl2 : Form
+    public sealed partial class MainForm : Form
     {
         /// <summary>
         /// Initializes database with default values

@@ -9,7 +9,7 @@ using System.IO;
 
 namespace PCClass
 {
-    public sealed partial class UserControl2 : Form
+    public sealed partial class MainForm : Form
     {
         private DataSet Xport(bool justProperties,string folder)
         {

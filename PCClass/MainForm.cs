@@ -11,7 +11,7 @@ using System.Xml;
 
 namespace PCClass
 {
-    public sealed partial class UserControl2 : Form
+    public sealed partial class MainForm : Form
     {
         private List<int> obligatoryProps = new List<int>();
         private List<int> visibleProps = new List<int>();
@@ -31,10 +31,10 @@ namespace PCClass
         {
             Application.EnableVisualStyles();
             Application.SetCompatibleTextRenderingDefault(false);
-            Application.Run(new UserControl2());
+            Application.Run(new MainForm());
         }
 
-        public UserControl2()
+        public MainForm()
         {
             DataGridViewCheckBoxColumn excb;
             { // CreateMyForm
@@ -396,7 +396,7 @@ namespace PCClass
                     f.ShowDialog();
 
                 });
-                System.ComponentModel.ComponentResourceManager resources = new System.ComponentModel.ComponentResourceManager(typeof(UserControl2));
+                System.ComponentModel.ComponentResourceManager resources = new System.ComponentModel.ComponentResourceManager(typeof(MainForm));
                 справкаToolStripMenuItem1.Click += new EventHandler((e, n) =>
                 {
                     if (справкаToolStripMenuItem1.Checked)

@@ -5,7 +5,7 @@ using System.Data;
 
 namespace PCClass
 {
-    public partial class UserControl2 : Form
+    public partial class MainForm : Form
     {
         internal void FillPropertyTypeDenominations()
         {
