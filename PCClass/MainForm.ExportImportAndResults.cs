@@ -11,7 +11,7 @@ namespace PCClass
 {
     public sealed partial class MainForm : Form
     {
-        private DataSet Xport(bool justProperties,string folder)
+        private DataSet Export(bool justProperties,string folder)
         {
             DataSet res = data.Clone();
             foreach(DataTable i in res.Tables) i.Columns[0].AutoIncrement = i.Columns[0].ReadOnly = false;
@@ -173,8 +173,8 @@ namespace PCClass
         }
         private void MergeWithFile(DataSet filedata)
         {
-            Dictionary<int, int> DIC0 = new Dictionary<int, int>();
-            Dictionary<int, int> DIC1 = new Dictionary<int, int>();
+            Dictionary<int, int> quantityIds = new Dictionary<int, int>();
+            Dictionary<int, int> unitIds = new Dictionary<int, int>();
             foreach (DataRow i in filedata.Tables["agents"].Rows)
             {
                 DataRow[] drs = data.Tables["agents"].Select("uid='" + (Guid)i["uid"] + "'");
@@ -198,10 +198,10 @@ namespace PCClass
                     dr["uid"] = i["uid"];
                     dr["denomination"] = i["denomination"];
                     data.Tables["quantities"].Rows.Add(dr);
-                    DIC0.Add((int)i["id"], (int)dr["id"]);
+                    quantityIds.Add((int)i["id"], (int)dr["id"]);
                 }
                 else
-                    DIC0.Add((int)i["id"], (int)drs[0]["id"]);
+                    quantityIds.Add((int)i["id"], (int)drs[0]["id"]);
             }
             foreach (DataRow i in filedata.Tables["units"].Rows)
             {
@@ -210,16 +210,16 @@ namespace PCClass
                 {
                     DataRow dr = data.Tables["units"].NewRow();
                     dr["uid"] = i["uid"];
-                    dr["quantity"] = DIC0[(int)i["quantity"]];
+                    dr["quantity"] = quantityIds[(int)i["quantity"]];
                     dr["times"] = i["times"];
                     dr["denomination"] = i["denomination"];
                     dr["ruConditionalSymbol"] = i["ruConditionalSymbol"];
                     dr["conditionalSymbol"] = i["conditionalSymbol"];
                     data.Tables["units"].Rows.Add(dr);
-                    DIC1.Add((int)i["id"], (int)dr["id"]);
+                    unitIds.Add((int)i["id"], (int)dr["id"]);
                 }
                 else
-                    DIC1.Add((int)i["id"], (int)drs[0]["id"]);
+                    unitIds.Add((int)i["id"], (int)drs[0]["id"]);
             }
             foreach (DataRow i in filedata.Tables["partorder"].Rows)
                 if (data.Tables["partorder"].Select("uid='" + (Guid)i["uid"] + "'").Length == 0)
@@ -231,9 +231,9 @@ namespace PCClass
                     data.Tables["partorder"].Rows.Add(dr);
                 }
             {
-                Dictionary<int, int> DIC5 = new Dictionary<int, int>();
+                Dictionary<int, int> propertyIds = new Dictionary<int, int>();
                 {
-                    Dictionary<int, int> DIC6 = new Dictionary<int, int>();
+                    Dictionary<int, int> productsetIds = new Dictionary<int, int>();
                     foreach (DataRow i in filedata.Tables["stdproperties"].Rows)
                     {
                         DataRow[] drs = data.Tables["stdproperties"].Select("uid='" + (Guid)i["uid"] + "'");
@@ -262,10 +262,10 @@ namespace PCClass
                                     break;
                             }
                             data.Tables["stdproperties"].Rows.Add(dr);
-                            DIC5.Add((int)i["id"], (int)dr["id"]);
+                            propertyIds.Add((int)i["id"], (int)dr["id"]);
                         }
                         else
-                            DIC5.Add((int)i["id"], (int)drs[0]["id"]);
+                            propertyIds.Add((int)i["id"], (int)drs[0]["id"]);
                     }
                     {
                         foreach (DataRow i in filedata.Tables["productsets"].Rows)
@@ -277,38 +277,38 @@ namespace PCClass
                                 dr["uid"] = i["uid"];
                                 dr["denomination"] = i["denomination"];
                                 data.Tables["productsets"].Rows.Add(dr);
-                                DIC6.Add((int)i["id"], (int)dr["id"]);
+                                productsetIds.Add((int)i["id"], (int)dr["id"]);
                             }
                             else
-                                DIC6.Add((int)i["id"], (int)drs[0]["id"]);
+                                productsetIds.Add((int)i["id"], (int)drs[0]["id"]);
                         }
                         foreach (DataRow i in filedata.Tables["propertysets"].Rows)
                         {
-                            DataRow[] drs = data.Tables["propertysets"].Select("propertyid=" + DIC5[(int)i["propertyid"]] +
-                                " AND productset=" + DIC6[(int)i["productset"]]);
+                            DataRow[] drs = data.Tables["propertysets"].Select("propertyid=" + propertyIds[(int)i["propertyid"]] +
+                                " AND productset=" + productsetIds[(int)i["productset"]]);
                             if (drs.Length == 0)
                             {
                                 DataRow dr = data.Tables["propertysets"].NewRow();
-                                dr["propertyid"] = DIC5[(int)i["propertyid"]];
-                                dr["productset"] = DIC6[(int)i["productset"]];
+                                dr["propertyid"] = propertyIds[(int)i["propertyid"]];
+                                dr["productset"] = productsetIds[(int)i["productset"]];
                                 data.Tables["propertysets"].Rows.Add(dr);
                             }
                         }
                         foreach (DataRow i in filedata.Tables["productpropvalues"].Rows)
                         {
                             PropertyType pt = (PropertyType)data.Tables["stdproperties"]
-                                .Select("id=" + DIC5[(int)i["propertyid"]])[0]["type"];
+                                .Select("id=" + propertyIds[(int)i["propertyid"]])[0]["type"];
                             switch (pt)
                             {
                                 case PropertyType.Agent:
                                     {
-                                        DataRow[] drs = data.Tables["productpropvalues"].Select("propertyid=" + DIC5[(int)i["propertyid"]] +
-                                            " AND productset=" + DIC6[(int)i["productset"]] + (i["refvalue"] is Guid ? " AND refvalue='" + i["refvalue"] + "'" : ""));
+                                        DataRow[] drs = data.Tables["productpropvalues"].Select("propertyid=" + propertyIds[(int)i["propertyid"]] +
+                                            " AND productset=" + productsetIds[(int)i["productset"]] + (i["refvalue"] is Guid ? " AND refvalue='" + i["refvalue"] + "'" : ""));
                                         if (drs.Length == 0)
                                         {
                                             DataRow dr = data.Tables["productpropvalues"].NewRow();
-                                            dr["propertyid"] = DIC5[(int)i["propertyid"]];
-                                            dr["productset"] = DIC6[(int)i["productset"]];
+                                            dr["propertyid"] = propertyIds[(int)i["propertyid"]];
+                                            dr["productset"] = productsetIds[(int)i["productset"]];
                                             dr["decvalue"] = i["decvalue"];
                                             dr["stringvalue"] = i["stringvalue"];
                                             dr["boolvalue"] = i["boolvalue"];
@@ -319,13 +319,13 @@ namespace PCClass
                                     break;
                                 case PropertyType.Classification:
                                     {
-                                        DataRow[] drs = data.Tables["productpropvalues"].Select("propertyid=" + DIC5[(int)i["propertyid"]] +
-                                            " AND productset=" + DIC6[(int)i["productset"]] + (i["refvalue"] is Guid ? " AND refvalue='" + (Guid)i["refvalue"] + "'" : ""));
+                                        DataRow[] drs = data.Tables["productpropvalues"].Select("propertyid=" + propertyIds[(int)i["propertyid"]] +
+                                            " AND productset=" + productsetIds[(int)i["productset"]] + (i["refvalue"] is Guid ? " AND refvalue='" + (Guid)i["refvalue"] + "'" : ""));
                                         if (drs.Length == 0)
                                         {
                                             DataRow dr = data.Tables["productpropvalues"].NewRow();
-                                            dr["propertyid"] = DIC5[(int)i["propertyid"]];
-                                            dr["productset"] = DIC6[(int)i["productset"]];
+                                            dr["propertyid"] = propertyIds[(int)i["propertyid"]];
+                                            dr["productset"] = productsetIds[(int)i["productset"]];
                                             dr["decvalue"] = i["decvalue"];
                                             dr["stringvalue"] = i["stringvalue"];
                                             dr["boolvalue"] = i["boolvalue"];
@@ -336,13 +336,13 @@ namespace PCClass
                                     break;
                                 case PropertyType.Number:
                                     {
-                                        DataRow[] drs = data.Tables["productpropvalues"].Select("propertyid=" + DIC5[(int)i["propertyid"]] +
-                                            " AND productset=" + DIC6[(int)i["productset"]] + (i["decvalue"] is Decimal ? " AND decvalue=" + ((Decimal)i["decvalue"]).ToString().Replace(',', '.') : ""));
+                                        DataRow[] drs = data.Tables["productpropvalues"].Select("propertyid=" + propertyIds[(int)i["propertyid"]] +
+                                            " AND productset=" + productsetIds[(int)i["productset"]] + (i["decvalue"] is Decimal ? " AND decvalue=" + ((Decimal)i["decvalue"]).ToString().Replace(',', '.') : ""));
                                         if (drs.Length == 0)
                                         {
                                             DataRow dr = data.Tables["productpropvalues"].NewRow();
-                                            dr["propertyid"] = DIC5[(int)i["propertyid"]];
-                                            dr["productset"] = DIC6[(int)i["productset"]];
+                                            dr["propertyid"] = propertyIds[(int)i["propertyid"]];
+                                            dr["productset"] = productsetIds[(int)i["productset"]];
                                             dr["decvalue"] = i["decvalue"];
                                             dr["stringvalue"] = i["stringvalue"];
                                             dr["boolvalue"] = i["boolvalue"];
@@ -355,8 +355,8 @@ namespace PCClass
                                 case PropertyType.File:
                                 case PropertyType.Check:
                                     {
-                                        DataRow[] drs = data.Tables["productpropvalues"].Select("propertyid=" + DIC5[(int)i["propertyid"]] +
-                                            " AND productset=" + DIC6[(int)i["productset"]] +
+                                        DataRow[] drs = data.Tables["productpropvalues"].Select("propertyid=" + propertyIds[(int)i["propertyid"]] +
+                                            " AND productset=" + productsetIds[(int)i["productset"]] +
                                             (i["stringvalue"] is String ? " AND stringvalue='" + ((String)i["stringvalue"]).Replace("'", "''") + "'" : "") +
                                             (i["decvalue"] is Decimal ? " AND decvalue=" + ((Decimal)i["decvalue"]).ToString().Replace(',', '.') : "") +
                                             (i["boolvalue"] is Boolean ? ((Boolean)i["boolvalue"] ? " AND boolvalue" : " AND (NOT boolvalue)") : "") +
@@ -364,8 +364,8 @@ namespace PCClass
                                         if (drs.Length == 0)
                                         {
                                             DataRow dr = data.Tables["productpropvalues"].NewRow();
-                                            dr["propertyid"] = DIC5[(int)i["propertyid"]];
-                                            dr["productset"] = DIC6[(int)i["productset"]];
+                                            dr["propertyid"] = propertyIds[(int)i["propertyid"]];
+                                            dr["productset"] = productsetIds[(int)i["productset"]];
                                             dr["decvalue"] = i["decvalue"];
                                             dr["stringvalue"] = i["stringvalue"];
                                             dr["boolvalue"] = i["boolvalue"];
@@ -465,8 +465,8 @@ namespace PCClass
             }
             /*ResultTable*/
             {
-                DataTable resultt = new DataTable();
-                resultt.Columns.Add("id", typeof(int));
+                DataTable result = new DataTable();
+                result.Columns.Add("id", typeof(int));
 
                 List<int> indices = new List<int>();
                 int xi = 2;
@@ -493,11 +493,11 @@ namespace PCClass
                         }
                         if (t == typeof(Image))
                         {
-                            resultt.Columns.Add(i["uid"].ToString(), typeof(string));
+                            result.Columns.Add(i["uid"].ToString(), typeof(string));
                             indices.Add(xi);
                         }
                         else
-                            resultt.Columns.Add(i["uid"].ToString(), (t));
+                            result.Columns.Add(i["uid"].ToString(), (t));
                         xi++;
                     }
                 foreach (DataRow i in data.Tables["productsets"].Rows)
@@ -582,13 +582,13 @@ namespace PCClass
                                     break;
                             }
                         }
-                    Combyne(productset, propsetsS, propsets, resultt, new List<String>(), new List<Object>(), propsetsS.Count);
+                    Combine(productset, propsetsS, propsets, result, new List<String>(), new List<Object>(), propsetsS.Count);
                 }
                 while (1 < mainGrid.Columns.Count)
                     mainGrid.Columns.RemoveAt(mainGrid.Columns.Count - 1);
                 mainGrid.AutoGenerateColumns = true;
                 mainGrid.DataSource = null;
-                mainGrid.DataSource = resultt;
+                mainGrid.DataSource = result;
                 mainGrid.AutoGenerateColumns = false;
 
                 foreach (int i in indices)
@@ -635,7 +635,7 @@ namespace PCClass
             }
             return chosenGuids;
         }
-        private void Combyne(int productset, List<List<String>> propsetsS, List<List<object>> propsets, DataTable result, 
+        private void Combine(int productset, List<List<String>> propsetsS, List<List<object>> propsets, DataTable result, 
             List<String> currentPropNames, List<object> currentPropVals, int nestlevel)
         {
             if (nestlevel == 0)
@@ -653,7 +653,7 @@ namespace PCClass
             {
                 currentPropNames.Add(propsetsS[nestlevel  - 1][i]);
                 currentPropVals.Add(propsets[nestlevel  - 1][i]);
-                Combyne(productset, propsetsS, propsets, result,
+                Combine(productset, propsetsS, propsets, result,
                     currentPropNames, currentPropVals, nestlevel - 1);
                 currentPropNames.RemoveAt(currentPropNames.Count - 1);
                 currentPropVals.RemoveAt(currentPropVals.Count - 1);

@@ -18,13 +18,13 @@ namespace PCClass
             data.Tables["agents"].Rows[data.Tables["agents"].Rows.Count - 1]["website"] =
                 "http://vendor.example";
 
-            Int32 temp;
+            Int32 quantityId;
             Guid metreguid, kgguid;
             {
                 data.Tables["quantities"].Rows.Add(data.Tables["quantities"].NewRow());
                 data.Tables["quantities"].Rows[data.Tables["quantities"].Rows.Count - 1]["denomination"] = "Время";
                 data.Tables["quantities"].Rows[data.Tables["quantities"].Rows.Count - 1]["uid"] = new Guid("339EDC87-0418-4339-A4A4-93C713342031");
-                temp = (int)data.Tables["quantities"].Rows[data.Tables["quantities"].Rows.Count - 1]["id"];
+                quantityId = (int)data.Tables["quantities"].Rows[data.Tables["quantities"].Rows.Count - 1]["id"];
                 //0.001    сек   с       s        58DF299C-7179-4B62-82C2-AF6B8E2D6A42
                 //60       мин   мин     min      DBD3AD87-AA6B-4380-8386-6B6B379674BD
                 //3600     час   ч       h        8AEE985C-30C4-4AA6-8678-BFC97B38E88A
@@ -37,7 +37,7 @@ namespace PCClass
                 //31 557 600   год     г; лет    a        84DC0CB8-3847-4D27-8413-C5BAF47BDE96
                 data.Tables["units"].Rows.Add(data.Tables["units"].NewRow());
                 DataRow r = data.Tables["units"].Rows[data.Tables["units"].Rows.Count - 1];
-                r["quantity"] = temp;
+                r["quantity"] = quantityId;
                 r["times"] = 1;
                 r["denomination"] = "секунда";
                 r["ruConditionalSymbol"] = "с";
@@ -46,7 +46,7 @@ namespace PCClass
 
                 data.Tables["units"].Rows.Add(data.Tables["units"].NewRow());
                 r = data.Tables["units"].Rows[data.Tables["units"].Rows.Count - 1];
-                r["quantity"] = temp;
+                r["quantity"] = quantityId;
                 r["times"] = 60;
                 r["denomination"] = "минута";
                 r["ruConditionalSymbol"] = "мин";
@@ -55,7 +55,7 @@ namespace PCClass
 
                 data.Tables["units"].Rows.Add(data.Tables["units"].NewRow());
                 r = data.Tables["units"].Rows[data.Tables["units"].Rows.Count - 1];
-                r["quantity"] = temp;
+                r["quantity"] = quantityId;
                 r["times"] = 3600;
                 r["denomination"] = "час";
                 r["ruConditionalSymbol"] = "ч";
@@ -64,7 +64,7 @@ namespace PCClass
 
                 data.Tables["units"].Rows.Add(data.Tables["units"].NewRow());
                 r = data.Tables["units"].Rows[data.Tables["units"].Rows.Count - 1];
-                r["quantity"] = temp;
+                r["quantity"] = quantityId;
                 r["times"] = 86400;
                 r["denomination"] = "сутки";
                 r["ruConditionalSymbol"] = "сут; дн";
@@ -73,7 +73,7 @@ namespace PCClass
 
                 data.Tables["units"].Rows.Add(data.Tables["units"].NewRow());
                 r = data.Tables["units"].Rows[data.Tables["units"].Rows.Count - 1];
-                r["quantity"] = temp;
+                r["quantity"] = quantityId;
                 r["times"] = 604800;
                 r["denomination"] = "неделя";
                 r["ruConditionalSymbol"] = "нед";
@@ -81,7 +81,7 @@ namespace PCClass
 
                 data.Tables["units"].Rows.Add(data.Tables["units"].NewRow());
                 r = data.Tables["units"].Rows[data.Tables["units"].Rows.Count - 1];
-                r["quantity"] = temp;
+                r["quantity"] = quantityId;
                 r["times"] = 864000;
                 r["denomination"] = "декада";
                 r["ruConditionalSymbol"] = "дек";
@@ -89,7 +89,7 @@ namespace PCClass
 
                 data.Tables["units"].Rows.Add(data.Tables["units"].NewRow());
                 r = data.Tables["units"].Rows[data.Tables["units"].Rows.Count - 1];
-                r["quantity"] = temp;
+                r["quantity"] = quantityId;
                 r["times"] = 2629800;
                 r["denomination"] = "месяц";
                 r["ruConditionalSymbol"] = "мес";
@@ -97,7 +97,7 @@ namespace PCClass
 
                 data.Tables["units"].Rows.Add(data.Tables["units"].NewRow());
                 r = data.Tables["units"].Rows[data.Tables["units"].Rows.Count - 1];
-                r["quantity"] = temp;
+                r["quantity"] = quantityId;
                 r["times"] = 7889400;
                 r["denomination"] = "квартал";
                 r["ruConditionalSymbol"] = "кварт";
@@ -105,7 +105,7 @@ namespace PCClass
 
                 data.Tables["units"].Rows.Add(data.Tables["units"].NewRow());
                 r = data.Tables["units"].Rows[data.Tables["units"].Rows.Count - 1];
-                r["quantity"] = temp;
+                r["quantity"] = quantityId;
                 r["times"] = 15778800;
                 r["denomination"] = "полугодие";
                 r["ruConditionalSymbol"] = "полгода";
@@ -113,7 +113,7 @@ namespace PCClass
 
                 data.Tables["units"].Rows.Add(data.Tables["units"].NewRow());
                 r = data.Tables["units"].Rows[data.Tables["units"].Rows.Count - 1];
-                r["quantity"] = temp;
+                r["quantity"] = quantityId;
                 r["times"] = 31557600;
                 r["denomination"] = "год";
                 r["ruConditionalSymbol"] = "г; лет";
@@ -124,11 +124,11 @@ namespace PCClass
                 data.Tables["quantities"].Rows.Add(data.Tables["quantities"].NewRow());
                 data.Tables["quantities"].Rows[data.Tables["quantities"].Rows.Count - 1]["denomination"] = "Частота";
                 data.Tables["quantities"].Rows[data.Tables["quantities"].Rows.Count - 1]["uid"] = new Guid("DCA68450-D8ED-4DCD-BC8D-AD46C83CE488");
-                temp = (int)data.Tables["quantities"].Rows[data.Tables["quantities"].Rows.Count - 1]["id"];
+                quantityId = (int)data.Tables["quantities"].Rows[data.Tables["quantities"].Rows.Count - 1]["id"];
                 //1   Гц гц   герц    Hz  hertz   D3E6736A-BCFF-41F0-A138-3AB7B1D07F9F
                 data.Tables["units"].Rows.Add(data.Tables["units"].NewRow());
                 DataRow r = data.Tables["units"].Rows[data.Tables["units"].Rows.Count - 1];
-                r["quantity"] = temp;
+                r["quantity"] = quantityId;
                 r["times"] = 1;
                 r["denomination"] = "герц";
                 r["ruConditionalSymbol"] = "Гц";
@@ -140,7 +140,7 @@ namespace PCClass
                 data.Tables["quantities"].Rows.Add(data.Tables["quantities"].NewRow());
                 data.Tables["quantities"].Rows[data.Tables["quantities"].Rows.Count - 1]["denomination"] = "Длина";
                 data.Tables["quantities"].Rows[data.Tables["quantities"].Rows.Count - 1]["uid"] = new Guid("6E215948-2E11-45DD-BB62-E3B7B22189F6");
-                temp = (int)data.Tables["quantities"].Rows[data.Tables["quantities"].Rows.Count - 1]["id"];
+                quantityId = (int)data.Tables["quantities"].Rows[data.Tables["quantities"].Rows.Count - 1]["id"];
                 //0.001                 мм      миллиметр               mm  millimetre B7C08CAE-D311-460D-B275-85AB312E63D6
                 //0.01                  см      сантиметр               cm  centimetre BC8D6A9B-D0AB-42E9-807D-CDE56BF9E36B
                 //0.1                   дм      дециметр                dm  decimetre 13A44A72-B8FC-4FF5-A1DB-CF6E1923BCF8
@@ -152,7 +152,7 @@ namespace PCClass
                 //1852                  морская миля            n mile          38E42F17-F211-41D4-804E-CA935E8E26E8
                 data.Tables["units"].Rows.Add(data.Tables["units"].NewRow());
                 DataRow r = data.Tables["units"].Rows[data.Tables["units"].Rows.Count - 1];
-                r["quantity"] = temp;
+                r["quantity"] = quantityId;
                 r["times"] = 0.001;
                 r["denomination"] = "миллиметр";
                 r["ruConditionalSymbol"] = "мм";
@@ -160,7 +160,7 @@ namespace PCClass
                 r["uid"] = new Guid("B7C08CAE-D311-460D-B275-85AB312E63D6");
                 data.Tables["units"].Rows.Add(data.Tables["units"].NewRow());
                 r = data.Tables["units"].Rows[data.Tables["units"].Rows.Count - 1];
-                r["quantity"] = temp;
+                r["quantity"] = quantityId;
                 r["times"] = 0.01;
                 r["denomination"] = "сантиметр";
                 r["ruConditionalSymbol"] = "см";
@@ -168,7 +168,7 @@ namespace PCClass
                 r["uid"] = new Guid("BC8D6A9B-D0AB-42E9-807D-CDE56BF9E36B");
                 data.Tables["units"].Rows.Add(data.Tables["units"].NewRow());
                 r = data.Tables["units"].Rows[data.Tables["units"].Rows.Count - 1];
-                r["quantity"] = temp;
+                r["quantity"] = quantityId;
                 r["times"] = 0.1;
                 r["denomination"] = "дециметр";
                 r["ruConditionalSymbol"] = "дм";
@@ -176,7 +176,7 @@ namespace PCClass
                 r["uid"] = new Guid("13A44A72-B8FC-4FF5-A1DB-CF6E1923BCF8");
                 data.Tables["units"].Rows.Add(data.Tables["units"].NewRow());
                 r = data.Tables["units"].Rows[data.Tables["units"].Rows.Count - 1];
-                r["quantity"] = temp;
+                r["quantity"] = quantityId;
                 r["times"] = 1;
                 r["denomination"] = "метр";
                 r["ruConditionalSymbol"] = "м";
@@ -187,7 +187,7 @@ namespace PCClass
 
                 data.Tables["units"].Rows.Add(data.Tables["units"].NewRow());
                 r = data.Tables["units"].Rows[data.Tables["units"].Rows.Count - 1];
-                r["quantity"] = temp;
+                r["quantity"] = quantityId;
                 r["times"] = 1000;
                 r["denomination"] = "километр";
                 r["ruConditionalSymbol"] = "км";
@@ -195,7 +195,7 @@ namespace PCClass
                 r["uid"] = new Guid("D633D2B8-2CED-49AD-A28D-DE40204BF42D");
                 data.Tables["units"].Rows.Add(data.Tables["units"].NewRow());
                 r = data.Tables["units"].Rows[data.Tables["units"].Rows.Count - 1];
-                r["quantity"] = temp;
+                r["quantity"] = quantityId;
                 r["times"] = 0.0254;
                 r["denomination"] = "дюйм";
                 r["ruConditionalSymbol"] = "дюйм";
@@ -203,7 +203,7 @@ namespace PCClass
                 r["uid"] = new Guid("FDE5253B-4EDD-42D6-9DA7-C060D637187A");
                 data.Tables["units"].Rows.Add(data.Tables["units"].NewRow());
                 r = data.Tables["units"].Rows[data.Tables["units"].Rows.Count - 1];
-                r["quantity"] = temp;
+                r["quantity"] = quantityId;
                 r["times"] = 0.3048;
                 r["denomination"] = "фут";
                 r["ruConditionalSymbol"] = "фут";
@@ -211,7 +211,7 @@ namespace PCClass
                 r["uid"] = new Guid("5C877296-8685-476E-8D27-FAC14F7AA998");
                 data.Tables["units"].Rows.Add(data.Tables["units"].NewRow());
                 r = data.Tables["units"].Rows[data.Tables["units"].Rows.Count - 1];
-                r["quantity"] = temp;
+                r["quantity"] = quantityId;
                 r["times"] = 0.9144;
                 r["denomination"] = "ярд";
                 r["ruConditionalSymbol"] = "ярд";
@@ -219,7 +219,7 @@ namespace PCClass
                 r["uid"] = new Guid("B3D01B2D-7915-4821-8E10-677F6AB67724");
                 data.Tables["units"].Rows.Add(data.Tables["units"].NewRow());
                 r = data.Tables["units"].Rows[data.Tables["units"].Rows.Count - 1];
-                r["quantity"] = temp;
+                r["quantity"] = quantityId;
                 r["times"] = 1852;
                 r["denomination"] = "морская миля";
                 r["ruConditionalSymbol"] = "миля";
@@ -231,7 +231,7 @@ namespace PCClass
                 data.Tables["quantities"].Rows.Add(data.Tables["quantities"].NewRow());
                 data.Tables["quantities"].Rows[data.Tables["quantities"].Rows.Count - 1]["denomination"] = "Площадь";
                 data.Tables["quantities"].Rows[data.Tables["quantities"].Rows.Count - 1]["uid"] = new Guid("A242FC72-2948-4693-BB02-575B4A57E8B9");
-                temp = (int)data.Tables["quantities"].Rows[data.Tables["quantities"].Rows.Count - 1]["id"];
+                quantityId = (int)data.Tables["quantities"].Rows[data.Tables["quantities"].Rows.Count - 1]["id"];
                 //0.000001  квадратный  мм²         mm²     029946C0-CE99-48F7-94B7-22C4A152553A
                 //0.0001    см²         cm²     F052895D-8E3A-404C-BEF0-1B62993A5B89
                 //0.01      дм²         dm²     6422C8DB-CA02-490D-B238-0F091CDE2833
@@ -242,7 +242,7 @@ namespace PCClass
                 //0.8361273 ярд²        yd²     B77094E0-695B-4515-97CA-64BEB551FFD7
                 data.Tables["units"].Rows.Add(data.Tables["units"].NewRow());
                 DataRow r = data.Tables["units"].Rows[data.Tables["units"].Rows.Count - 1];
-                r["quantity"] = temp;
+                r["quantity"] = quantityId;
                 r["times"] = 0.000001;
                 r["denomination"] = "квадратный миллиметр";
                 r["ruConditionalSymbol"] = "мм2";
@@ -250,7 +250,7 @@ namespace PCClass
                 r["uid"] = new Guid("029946C0-CE99-48F7-94B7-22C4A152553A");
                 data.Tables["units"].Rows.Add(data.Tables["units"].NewRow());
                 r = data.Tables["units"].Rows[data.Tables["units"].Rows.Count - 1];
-                r["quantity"] = temp;
+                r["quantity"] = quantityId;
                 r["times"] = 0.0001;
                 r["denomination"] = "квадратный сантиметр";
                 r["ruConditionalSymbol"] = "см2";
@@ -258,7 +258,7 @@ namespace PCClass
                 r["uid"] = new Guid("F052895D-8E3A-404C-BEF0-1B62993A5B89");
                 data.Tables["units"].Rows.Add(data.Tables["units"].NewRow());
                 r = data.Tables["units"].Rows[data.Tables["units"].Rows.Count - 1];
-                r["quantity"] = temp;
+                r["quantity"] = quantityId;
                 r["times"] = 0.01;
                 r["denomination"] = "квадратный дециметр";
                 r["ruConditionalSymbol"] = "дм2";
@@ -266,7 +266,7 @@ namespace PCClass
                 r["uid"] = new Guid("6422C8DB-CA02-490D-B238-0F091CDE2833");
                 data.Tables["units"].Rows.Add(data.Tables["units"].NewRow());
                 r = data.Tables["units"].Rows[data.Tables["units"].Rows.Count - 1];
-                r["quantity"] = temp;
+                r["quantity"] = quantityId;
                 r["times"] = 1;
                 r["denomination"] = "квадратный метр";
                 r["ruConditionalSymbol"] = "м2";
@@ -274,7 +274,7 @@ namespace PCClass
                 r["uid"] = new Guid("70A0DD29-CF92-418A-9190-8360FB8D9C22");
                 data.Tables["units"].Rows.Add(data.Tables["units"].NewRow());
                 r = data.Tables["units"].Rows[data.Tables["units"].Rows.Count - 1];
-                r["quantity"] = temp;
+                r["quantity"] = quantityId;
                 r["times"] = 1000000;
                 r["denomination"] = "квадратный километр";
                 r["ruConditionalSymbol"] = "км2";
@@ -282,7 +282,7 @@ namespace PCClass
                 r["uid"] = new Guid("3B40A564-FEBF-4D08-B7D9-21971CFD4A4B");
                 data.Tables["units"].Rows.Add(data.Tables["units"].NewRow());
                 r = data.Tables["units"].Rows[data.Tables["units"].Rows.Count - 1];
-                r["quantity"] = temp;
+                r["quantity"] = quantityId;
                 r["times"] = 100;
                 r["denomination"] = "ар";
                 r["ruConditionalSymbol"] = "а";
@@ -290,7 +290,7 @@ namespace PCClass
                 r["uid"] = new Guid("2736A5A9-7132-4321-9F20-87443C65B019");
                 data.Tables["units"].Rows.Add(data.Tables["units"].NewRow());
                 r = data.Tables["units"].Rows[data.Tables["units"].Rows.Count - 1];
-                r["quantity"] = temp;
+                r["quantity"] = quantityId;
                 r["times"] = 10000;
                 r["denomination"] = "гектар";
                 r["ruConditionalSymbol"] = "га";
@@ -298,7 +298,7 @@ namespace PCClass
                 r["uid"] = new Guid("05C46874-106E-4898-A364-1D0DCF6B9EDD");
                 data.Tables["units"].Rows.Add(data.Tables["units"].NewRow());
                 r = data.Tables["units"].Rows[data.Tables["units"].Rows.Count - 1];
-                r["quantity"] = temp;
+                r["quantity"] = quantityId;
                 r["times"] = 0.00064516;
                 r["denomination"] = "квадратный дюйм";
                 r["ruConditionalSymbol"] = "дюйм2";
@@ -306,7 +306,7 @@ namespace PCClass
                 r["uid"] = new Guid("6F9B4B63-386A-462E-A56F-B60992314346");
                 data.Tables["units"].Rows.Add(data.Tables["units"].NewRow());
                 r = data.Tables["units"].Rows[data.Tables["units"].Rows.Count - 1];
-                r["quantity"] = temp;
+                r["quantity"] = quantityId;
                 r["times"] = 0.09290304;
                 r["denomination"] = "квадратный фут";
                 r["ruConditionalSymbol"] = "фут2";
@@ -314,7 +314,7 @@ namespace PCClass
                 r["uid"] = new Guid("E54CA491-6F93-49E3-B951-DC6D73A9BDA6");
                 data.Tables["units"].Rows.Add(data.Tables["units"].NewRow());
                 r = data.Tables["units"].Rows[data.Tables["units"].Rows.Count - 1];
-                r["quantity"] = temp;
+                r["quantity"] = quantityId;
                 r["times"] = 0.83612736;
                 r["denomination"] = "квадратный ярд";
                 r["ruConditionalSymbol"] = "ярд2";
@@ -325,7 +325,7 @@ namespace PCClass
                 data.Tables["quantities"].Rows.Add(data.Tables["quantities"].NewRow());
                 data.Tables["quantities"].Rows[data.Tables["quantities"].Rows.Count - 1]["denomination"] = "Объём";
                 data.Tables["quantities"].Rows[data.Tables["quantities"].Rows.Count - 1]["uid"] = new Guid("C78DFBC6-412F-406D-BBE1-AF6F6C80B6E2");
-                temp = (int)data.Tables["quantities"].Rows[data.Tables["quantities"].Rows.Count - 1]["id"];
+                quantityId = (int)data.Tables["quantities"].Rows[data.Tables["quantities"].Rows.Count - 1]["id"];
                 //0.000000001   куб.миллиметр    мм³      mm³     6C99A7C3-7906-41EA-9F4A-8597DD01638E
                 //0.000001  см³          см³ ; мл     cm³; ml     9F7499CA-195A-4A62-8D0A-F9664EF9B360
                 //0.001 литр; куб.дециметр   л ;   дм³     l ; L ; dm³      5B501DD0-588C-4C96-BF15-1287CE12888A
@@ -336,7 +336,7 @@ namespace PCClass
                 //0.7645549     ярд³      yd³     910AF59C-E47F-4AFC-ABC2-1EA92E732E61
                 data.Tables["units"].Rows.Add(data.Tables["units"].NewRow());
                 DataRow r = data.Tables["units"].Rows[data.Tables["units"].Rows.Count - 1];
-                r["quantity"] = temp;
+                r["quantity"] = quantityId;
                 r["times"] = 0.000000001;
                 r["denomination"] = "кубический миллиметр";
                 r["ruConditionalSymbol"] = "мм3";
@@ -344,7 +344,7 @@ namespace PCClass
                 r["uid"] = new Guid("6C99A7C3-7906-41EA-9F4A-8597DD01638E");
                 data.Tables["units"].Rows.Add(data.Tables["units"].NewRow());
                 r = data.Tables["units"].Rows[data.Tables["units"].Rows.Count - 1];
-                r["quantity"] = temp;
+                r["quantity"] = quantityId;
                 r["times"] = 0.000001;
                 r["denomination"] = "кубический сантиметр; миллилитр";
                 r["ruConditionalSymbol"] = "см3; мл";
@@ -352,7 +352,7 @@ namespace PCClass
                 r["uid"] = new Guid("9F7499CA-195A-4A62-8D0A-F9664EF9B360");
                 data.Tables["units"].Rows.Add(data.Tables["units"].NewRow());
                 r = data.Tables["units"].Rows[data.Tables["units"].Rows.Count - 1];
-                r["quantity"] = temp;
+                r["quantity"] = quantityId;
                 r["times"] = 0.001;
                 r["denomination"] = "литр; кубический дециметр";
                 r["ruConditionalSymbol"] = "л; дм3";
@@ -360,7 +360,7 @@ namespace PCClass
                 r["uid"] = new Guid("5B501DD0-588C-4C96-BF15-1287CE12888A");
                 data.Tables["units"].Rows.Add(data.Tables["units"].NewRow());
                 r = data.Tables["units"].Rows[data.Tables["units"].Rows.Count - 1];
-                r["quantity"] = temp;
+                r["quantity"] = quantityId;
                 r["times"] = 1;
                 r["denomination"] = "кубический метр";
                 r["ruConditionalSymbol"] = "м3";
@@ -368,7 +368,7 @@ namespace PCClass
                 r["uid"] = new Guid("21B28E52-4A88-4D8D-BF11-A44C1FF20A9B");
                 data.Tables["units"].Rows.Add(data.Tables["units"].NewRow());
                 r = data.Tables["units"].Rows[data.Tables["units"].Rows.Count - 1];
-                r["quantity"] = temp;
+                r["quantity"] = quantityId;
                 r["times"] = 1000000000;
                 r["denomination"] = "кубический километр";
                 r["ruConditionalSymbol"] = "км3";
@@ -376,7 +376,7 @@ namespace PCClass
                 r["uid"] = new Guid("6678DD03-5E83-453E-8DE6-CC3461FDAA83");
                 data.Tables["units"].Rows.Add(data.Tables["units"].NewRow());
                 r = data.Tables["units"].Rows[data.Tables["units"].Rows.Count - 1];
-                r["quantity"] = temp;
+                r["quantity"] = quantityId;
                 r["times"] = 0.000016387064;
                 r["denomination"] = "кубический дюйм";
                 r["ruConditionalSymbol"] = "дюйм3";
@@ -384,7 +384,7 @@ namespace PCClass
                 r["uid"] = new Guid("2A284C3E-63DC-4F52-A6DC-B4DB3852A86D");
                 data.Tables["units"].Rows.Add(data.Tables["units"].NewRow());
                 r = data.Tables["units"].Rows[data.Tables["units"].Rows.Count - 1];
-                r["quantity"] = temp;
+                r["quantity"] = quantityId;
                 r["times"] = 0.028316846592;
                 r["denomination"] = "кубический фут";
                 r["ruConditionalSymbol"] = "фут3";
@@ -392,7 +392,7 @@ namespace PCClass
                 r["uid"] = new Guid("323ADA7C-641D-4197-A0CA-15FE32D7BA01");
                 data.Tables["units"].Rows.Add(data.Tables["units"].NewRow());
                 r = data.Tables["units"].Rows[data.Tables["units"].Rows.Count - 1];
-                r["quantity"] = temp;
+                r["quantity"] = quantityId;
                 r["times"] = 0.764554857984;
                 r["denomination"] = "кубический ярд";
                 r["ruConditionalSymbol"] = "ярд3";
@@ -403,14 +403,14 @@ namespace PCClass
                 data.Tables["quantities"].Rows.Add(data.Tables["quantities"].NewRow());
                 data.Tables["quantities"].Rows[data.Tables["quantities"].Rows.Count - 1]["denomination"] = "Плоский угол";
                 data.Tables["quantities"].Rows[data.Tables["quantities"].Rows.Count - 1]["uid"] = new Guid("B0C19877-3DC9-462B-AEFA-93E6DEA13FFD");
-                temp = (int)data.Tables["quantities"].Rows[data.Tables["quantities"].Rows.Count - 1]["id"];
+                quantityId = (int)data.Tables["quantities"].Rows[data.Tables["quantities"].Rows.Count - 1]["id"];
                 //1         радиан      рад     rad     AF2E0D68-3D1E-4858-B8DA-046EB3A93501
                 //0.0174532925199    градус      °       °       4D757C34-8B32-456E-9583-A6EAAB093BC6
                 //0.0002908882086657  угловая минута  ′  ′   447BFF6A-EFF1-4883-8159-5D449EADC61B
                 //0.000004848136811095    угловая секунда         ″   ″   6F855D09-F750-4CD8-B76D-E5DA3079C7EC
                 data.Tables["units"].Rows.Add(data.Tables["units"].NewRow());
                 DataRow r = data.Tables["units"].Rows[data.Tables["units"].Rows.Count - 1];
-                r["quantity"] = temp;
+                r["quantity"] = quantityId;
                 r["times"] = 1;
                 r["denomination"] = "радиан";
                 r["ruConditionalSymbol"] = "рад";
@@ -418,7 +418,7 @@ namespace PCClass
                 r["uid"] = new Guid("AF2E0D68-3D1E-4858-B8DA-046EB3A93501");
                 data.Tables["units"].Rows.Add(data.Tables["units"].NewRow());
                 r = data.Tables["units"].Rows[data.Tables["units"].Rows.Count - 1];
-                r["quantity"] = temp;
+                r["quantity"] = quantityId;
                 r["times"] = 0.0174532925199;
                 r["denomination"] = "градус";
                 r["ruConditionalSymbol"] = "°";
@@ -426,7 +426,7 @@ namespace PCClass
                 r["uid"] = new Guid("4D757C34-8B32-456E-9583-A6EAAB093BC6");
                 data.Tables["units"].Rows.Add(data.Tables["units"].NewRow());
                 r = data.Tables["units"].Rows[data.Tables["units"].Rows.Count - 1];
-                r["quantity"] = temp;
+                r["quantity"] = quantityId;
                 r["times"] = 0.0002908882086657;
                 r["denomination"] = "угловая минута";
                 r["ruConditionalSymbol"] = "′";
@@ -434,7 +434,7 @@ namespace PCClass
                 r["uid"] = new Guid("447BFF6A-EFF1-4883-8159-5D449EADC61B");
                 data.Tables["units"].Rows.Add(data.Tables["units"].NewRow());
                 r = data.Tables["units"].Rows[data.Tables["units"].Rows.Count - 1];
-                r["quantity"] = temp;
+                r["quantity"] = quantityId;
                 r["times"] = 0.000004848136811095;
                 r["denomination"] = "угловая секунда";
                 r["ruConditionalSymbol"] = "″";
@@ -445,11 +445,11 @@ namespace PCClass
                 data.Tables["quantities"].Rows.Add(data.Tables["quantities"].NewRow());
                 data.Tables["quantities"].Rows[data.Tables["quantities"].Rows.Count - 1]["denomination"] = "Телесный угол";
                 data.Tables["quantities"].Rows[data.Tables["quantities"].Rows.Count - 1]["uid"] = new Guid("605DE199-29B9-42D6-B3A9-950C8FDE30A6");
-                temp = (int)data.Tables["quantities"].Rows[data.Tables["quantities"].Rows.Count - 1]["id"];
+                quantityId = (int)data.Tables["quantities"].Rows[data.Tables["quantities"].Rows.Count - 1]["id"];
                 //1     стерадиан   ср      sr  69CC7853-9249-4E2C-933D-66421A37E63D
                 data.Tables["units"].Rows.Add(data.Tables["units"].NewRow());
                 DataRow r = data.Tables["units"].Rows[data.Tables["units"].Rows.Count - 1];
-                r["quantity"] = temp;
+                r["quantity"] = quantityId;
                 r["times"] = 1;
                 r["denomination"] = "стерадиан";
                 r["ruConditionalSymbol"] = "ср";
@@ -460,12 +460,12 @@ namespace PCClass
                 data.Tables["quantities"].Rows.Add(data.Tables["quantities"].NewRow());
                 data.Tables["quantities"].Rows[data.Tables["quantities"].Rows.Count - 1]["denomination"] = "Скорость";
                 data.Tables["quantities"].Rows[data.Tables["quantities"].Rows.Count - 1]["uid"] = new Guid("44871C28-FE09-4856-8843-19D8BBE71D1D");
-                temp = (int)data.Tables["quantities"].Rows[data.Tables["quantities"].Rows.Count - 1]["id"];
+                quantityId = (int)data.Tables["quantities"].Rows[data.Tables["quantities"].Rows.Count - 1]["id"];
                 //1     метр в секунду          м/с     m/s     6AF07626-F207-40FB-A0A4-BC41B174D3D4
                 //0.2777777777778     километр в час              км/ч    km/h    4D5D7CE5-1C5D-4754-B9E2-509929056ACC
                 data.Tables["units"].Rows.Add(data.Tables["units"].NewRow());
                 DataRow r = data.Tables["units"].Rows[data.Tables["units"].Rows.Count - 1];
-                r["quantity"] = temp;
+                r["quantity"] = quantityId;
                 r["times"] = 1;
                 r["denomination"] = "метр в секунду";
                 r["ruConditionalSymbol"] = "м/с";
@@ -473,7 +473,7 @@ namespace PCClass
                 r["uid"] = new Guid("6AF07626-F207-40FB-A0A4-BC41B174D3D4");
                 data.Tables["units"].Rows.Add(data.Tables["units"].NewRow());
                 r = data.Tables["units"].Rows[data.Tables["units"].Rows.Count - 1];
-                r["quantity"] = temp;
+                r["quantity"] = quantityId;
                 r["times"] = 0.2777777777778;
                 r["denomination"] = "километр в час";
                 r["ruConditionalSymbol"] = "км/ч";
@@ -484,11 +484,11 @@ namespace PCClass
                 data.Tables["quantities"].Rows.Add(data.Tables["quantities"].NewRow());
                 data.Tables["quantities"].Rows[data.Tables["quantities"].Rows.Count - 1]["denomination"] = "Ускорение";
                 data.Tables["quantities"].Rows[data.Tables["quantities"].Rows.Count - 1]["uid"] = new Guid("E2F53CCF-B2C2-4631-8542-AC2B8A805533");
-                temp = (int)data.Tables["quantities"].Rows[data.Tables["quantities"].Rows.Count - 1]["id"];
+                quantityId = (int)data.Tables["quantities"].Rows[data.Tables["quantities"].Rows.Count - 1]["id"];
                 //1     метр на секунду в квадрате      м/с²         m/s² F701ABC4-E1C8-444A-9717-B94F99633C69
                 data.Tables["units"].Rows.Add(data.Tables["units"].NewRow());
                 DataRow r = data.Tables["units"].Rows[data.Tables["units"].Rows.Count - 1];
-                r["quantity"] = temp;
+                r["quantity"] = quantityId;
                 r["times"] = 1;
                 r["denomination"] = "метр на секунду в квадрате";
                 r["ruConditionalSymbol"] = "м/с²";
@@ -499,12 +499,12 @@ namespace PCClass
                 data.Tables["quantities"].Rows.Add(data.Tables["quantities"].NewRow());
                 data.Tables["quantities"].Rows[data.Tables["quantities"].Rows.Count - 1]["denomination"] = "Угловая скорость";
                 data.Tables["quantities"].Rows[data.Tables["quantities"].Rows.Count - 1]["uid"] = new Guid("440D88A6-B081-43D3-8C84-0A582D072E5A");
-                temp = (int)data.Tables["quantities"].Rows[data.Tables["quantities"].Rows.Count - 1]["id"];
+                quantityId = (int)data.Tables["quantities"].Rows[data.Tables["quantities"].Rows.Count - 1]["id"];
                 //1     радиан в секунду        рад/с       rad/s   C200628A-700D-4868-89F7-0D86E1A6D051
                 //6.283185307180      оборот в секунду            об/с        r/s 1D1FEE1D-F9FF-48C3-852E-DC1CFB856698
                 data.Tables["units"].Rows.Add(data.Tables["units"].NewRow());
                 DataRow r = data.Tables["units"].Rows[data.Tables["units"].Rows.Count - 1];
-                r["quantity"] = temp;
+                r["quantity"] = quantityId;
                 r["times"] = 1;
                 r["denomination"] = "радиан в секунду";
                 r["ruConditionalSymbol"] = "рад/с";
@@ -512,7 +512,7 @@ namespace PCClass
                 r["uid"] = new Guid("C200628A-700D-4868-89F7-0D86E1A6D051");
                 data.Tables["units"].Rows.Add(data.Tables["units"].NewRow());
                 r = data.Tables["units"].Rows[data.Tables["units"].Rows.Count - 1];
-                r["quantity"] = temp;
+                r["quantity"] = quantityId;
                 r["times"] = 6.283185307180;
                 r["denomination"] = "оборот в секунду";
                 r["ruConditionalSymbol"] = "об/с";
@@ -523,12 +523,12 @@ namespace PCClass
                 data.Tables["quantities"].Rows.Add(data.Tables["quantities"].NewRow());
                 data.Tables["quantities"].Rows[data.Tables["quantities"].Rows.Count - 1]["denomination"] = "Угловое ускорение";
                 data.Tables["quantities"].Rows[data.Tables["quantities"].Rows.Count - 1]["uid"] = new Guid("F2714FD9-9259-489F-81DD-A89F55B9D862");
-                temp = (int)data.Tables["quantities"].Rows[data.Tables["quantities"].Rows.Count - 1]["id"];
+                quantityId = (int)data.Tables["quantities"].Rows[data.Tables["quantities"].Rows.Count - 1]["id"];
                 //1     радиан на секунду в квадрате          рад/с²       rad/s²   A62841EC-B4E0-473F-B5E1-C048527A9480
                 //6.283185307180      оборот на секунду в квадрате            об/с²        r/s² 333A5CFA-F407-4B22-87D9-05E064DDAE95
                 data.Tables["units"].Rows.Add(data.Tables["units"].NewRow());
                 DataRow r = data.Tables["units"].Rows[data.Tables["units"].Rows.Count - 1];
-                r["quantity"] = temp;
+                r["quantity"] = quantityId;
                 r["times"] = 1;
                 r["denomination"] = "радиан на секунду в квадрате";
                 r["ruConditionalSymbol"] = "рад/с²";
@@ -536,7 +536,7 @@ namespace PCClass
                 r["uid"] = new Guid("A62841EC-B4E0-473F-B5E1-C048527A9480");
                 data.Tables["units"].Rows.Add(data.Tables["units"].NewRow());
                 r = data.Tables["units"].Rows[data.Tables["units"].Rows.Count - 1];
-                r["quantity"] = temp;
+                r["quantity"] = quantityId;
                 r["times"] = 6.283185307180;
                 r["denomination"] = "оборот на секунду в квадрате";
                 r["ruConditionalSymbol"] = "об/с²";
@@ -547,7 +547,7 @@ namespace PCClass
                 data.Tables["quantities"].Rows.Add(data.Tables["quantities"].NewRow());
                 data.Tables["quantities"].Rows[data.Tables["quantities"].Rows.Count - 1]["denomination"] = "Расход объёмный";
                 data.Tables["quantities"].Rows[data.Tables["quantities"].Rows.Count - 1]["uid"] = new Guid("781E292F-45C6-43C1-B264-BDA01D448157");
-                temp = (int)data.Tables["quantities"].Rows[data.Tables["quantities"].Rows.Count - 1]["id"];
+                quantityId = (int)data.Tables["quantities"].Rows[data.Tables["quantities"].Rows.Count - 1]["id"];
                 //1     кубометр в секунду  м³/с     m³/s    6CEBFC57-EA41-4190-A7D0-87F42E354B5B
                 //0.01666666666667     кубометр в минуту   м³/мин       m³/min  090C152B-D65F-4CDB-8EF4-9CA10DDFA924
                 //0.0002777777777778  кубометр в час       м³/ч     m³/h    C8193CAF-57B9-4131-960F-EE9AE651E500
@@ -558,7 +558,7 @@ namespace PCClass
                 //0.00000001157407407407    литр в сутки        л/сут   l/d     5AC2BD09-0688-4D1A-9A18-29EAAAD9E915
                 data.Tables["units"].Rows.Add(data.Tables["units"].NewRow());
                 DataRow r = data.Tables["units"].Rows[data.Tables["units"].Rows.Count - 1];
-                r["quantity"] = temp;
+                r["quantity"] = quantityId;
                 r["times"] = 1;
                 r["denomination"] = "кубометр в секунду";
                 r["ruConditionalSymbol"] = "м³/с";
@@ -566,7 +566,7 @@ namespace PCClass
                 r["uid"] = new Guid("6CEBFC57-EA41-4190-A7D0-87F42E354B5B");
                 data.Tables["units"].Rows.Add(data.Tables["units"].NewRow());
                 r = data.Tables["units"].Rows[data.Tables["units"].Rows.Count - 1];
-                r["quantity"] = temp;
+                r["quantity"] = quantityId;
                 r["times"] = 0.01666666666667;
                 r["denomination"] = "кубометр в минуту";
                 r["ruConditionalSymbol"] = "м³/мин";
@@ -574,7 +574,7 @@ namespace PCClass
                 r["uid"] = new Guid("090C152B-D65F-4CDB-8EF4-9CA10DDFA924");
                 data.Tables["units"].Rows.Add(data.Tables["units"].NewRow());
                 r = data.Tables["units"].Rows[data.Tables["units"].Rows.Count - 1];
-                r["quantity"] = temp;
+                r["quantity"] = quantityId;
                 r["times"] = 0.0002777777777778;
                 r["denomination"] = "кубометр в час";
                 r["ruConditionalSymbol"] = "м³/ч";
@@ -582,7 +582,7 @@ namespace PCClass
                 r["uid"] = new Guid("C8193CAF-57B9-4131-960F-EE9AE651E500");
                 data.Tables["units"].Rows.Add(data.Tables["units"].NewRow());
                 r = data.Tables["units"].Rows[data.Tables["units"].Rows.Count - 1];
-                r["quantity"] = temp;
+                r["quantity"] = quantityId;
                 r["times"] = 0.00001157407407407;
                 r["denomination"] = "кубометр в сутки";
                 r["ruConditionalSymbol"] = "м³/сут";
@@ -590,7 +590,7 @@ namespace PCClass
                 r["uid"] = new Guid("1991A3E1-3396-4B31-8FA3-D2F7222665FE");
                 data.Tables["units"].Rows.Add(data.Tables["units"].NewRow());
                 r = data.Tables["units"].Rows[data.Tables["units"].Rows.Count - 1];
-                r["quantity"] = temp;
+                r["quantity"] = quantityId;
                 r["times"] = 0.001;
                 r["denomination"] = "литр в секунду";
                 r["ruConditionalSymbol"] = "л/с";
@@ -598,7 +598,7 @@ namespace PCClass
                 r["uid"] = new Guid("6ABD68C1-A861-44A0-AC81-4F39F7862960");
                 data.Tables["units"].Rows.Add(data.Tables["units"].NewRow());
                 r = data.Tables["units"].Rows[data.Tables["units"].Rows.Count - 1];
-                r["quantity"] = temp;
+                r["quantity"] = quantityId;
                 r["times"] = 0.00001666666666667;
                 r["denomination"] = "литр в минуту";
                 r["ruConditionalSymbol"] = "л/мин";
@@ -606,7 +606,7 @@ namespace PCClass
                 r["uid"] = new Guid("0F07214E-95C0-4290-9E53-1A8D8207D712");
                 data.Tables["units"].Rows.Add(data.Tables["units"].NewRow());
                 r = data.Tables["units"].Rows[data.Tables["units"].Rows.Count - 1];
-                r["quantity"] = temp;
+                r["quantity"] = quantityId;
                 r["times"] = 0.0000002777777777778;
                 r["denomination"] = "литр в час";
                 r["ruConditionalSymbol"] = "л/ч";
@@ -614,7 +614,7 @@ namespace PCClass
                 r["uid"] = new Guid("020B8039-9A65-44D5-B73A-4002FC69F593");
                 data.Tables["units"].Rows.Add(data.Tables["units"].NewRow());
                 r = data.Tables["units"].Rows[data.Tables["units"].Rows.Count - 1];
-                r["quantity"] = temp;
+                r["quantity"] = quantityId;
                 r["times"] = 0.00000001157407407407;
                 r["denomination"] = "литр в сутки";
                 r["ruConditionalSymbol"] = "л/сут";
@@ -625,14 +625,14 @@ namespace PCClass
                 data.Tables["quantities"].Rows.Add(data.Tables["quantities"].NewRow());
                 data.Tables["quantities"].Rows[data.Tables["quantities"].Rows.Count - 1]["denomination"] = "Масса";
                 data.Tables["quantities"].Rows[data.Tables["quantities"].Rows.Count - 1]["uid"] = new Guid("AD482B24-98D8-4F80-9DE2-F2CFF1293558");
-                temp = (int)data.Tables["quantities"].Rows[data.Tables["quantities"].Rows.Count - 1]["id"];
+                quantityId = (int)data.Tables["quantities"].Rows[data.Tables["quantities"].Rows.Count - 1]["id"];
                 //0.000001  миллиграмм  мг      mg  кг  E526E32F-BA58-4352-992D-176D4AAA8BAC
                 //0.001     грамм   г       g   г   D8FBC283-14C6-44F4-B56C-72C19BF03DA7
                 //1     килограмм   кг      kg  килограмма  DE47709C-7D31-4750-A737-910CB12CE912
                 //1 000     тонна   т       t       094BD622-3D07-4776-A00A-9F023B36A5A5
                 data.Tables["units"].Rows.Add(data.Tables["units"].NewRow());
                 DataRow r = data.Tables["units"].Rows[data.Tables["units"].Rows.Count - 1];
-                r["quantity"] = temp;
+                r["quantity"] = quantityId;
                 r["times"] = 0.000001;
                 r["denomination"] = "миллиграмм";
                 r["ruConditionalSymbol"] = "мг";
@@ -640,7 +640,7 @@ namespace PCClass
                 r["uid"] = new Guid("E526E32F-BA58-4352-992D-176D4AAA8BAC");
                 data.Tables["units"].Rows.Add(data.Tables["units"].NewRow());
                 r = data.Tables["units"].Rows[data.Tables["units"].Rows.Count - 1];
-                r["quantity"] = temp;
+                r["quantity"] = quantityId;
                 r["times"] = 0.001;
                 r["denomination"] = "грамм";
                 r["ruConditionalSymbol"] = "г";
@@ -648,7 +648,7 @@ namespace PCClass
                 r["uid"] = new Guid("D8FBC283-14C6-44F4-B56C-72C19BF03DA7");
                 data.Tables["units"].Rows.Add(data.Tables["units"].NewRow());
                 r = data.Tables["units"].Rows[data.Tables["units"].Rows.Count - 1];
-                r["quantity"] = temp;
+                r["quantity"] = quantityId;
                 r["times"] = 1;
                 r["denomination"] = "килограмм";
                 r["ruConditionalSymbol"] = "кг";
@@ -659,7 +659,7 @@ namespace PCClass
 
                 data.Tables["units"].Rows.Add(data.Tables["units"].NewRow());
                 r = data.Tables["units"].Rows[data.Tables["units"].Rows.Count - 1];
-                r["quantity"] = temp;
+                r["quantity"] = quantityId;
                 r["times"] = 1000;
                 r["denomination"] = "тонна";
                 r["ruConditionalSymbol"] = "т";
@@ -670,11 +670,11 @@ namespace PCClass
                 data.Tables["quantities"].Rows.Add(data.Tables["quantities"].NewRow());
                 data.Tables["quantities"].Rows[data.Tables["quantities"].Rows.Count - 1]["denomination"] = "Линейная плотность";
                 data.Tables["quantities"].Rows[data.Tables["quantities"].Rows.Count - 1]["uid"] = new Guid("8FFBC3A3-0464-4343-8902-48763DC383E9");
-                temp = (int)data.Tables["quantities"].Rows[data.Tables["quantities"].Rows.Count - 1]["id"];
+                quantityId = (int)data.Tables["quantities"].Rows[data.Tables["quantities"].Rows.Count - 1]["id"];
                 //1     килограмм на метр       кг/м        kg/m    31082058-3AB4-4EF0-AA31-A18625B76043
                 data.Tables["units"].Rows.Add(data.Tables["units"].NewRow());
                 DataRow r = data.Tables["units"].Rows[data.Tables["units"].Rows.Count - 1];
-                r["quantity"] = temp;
+                r["quantity"] = quantityId;
                 r["times"] = 1;
                 r["denomination"] = "килограмм на метр";
                 r["ruConditionalSymbol"] = "кг/м";
@@ -685,11 +685,11 @@ namespace PCClass
                 data.Tables["quantities"].Rows.Add(data.Tables["quantities"].NewRow());
                 data.Tables["quantities"].Rows[data.Tables["quantities"].Rows.Count - 1]["denomination"] = "Плотность";
                 data.Tables["quantities"].Rows[data.Tables["quantities"].Rows.Count - 1]["uid"] = new Guid("5EAF41E4-8A2E-488A-BAB4-D643785C9DE4");
-                temp = (int)data.Tables["quantities"].Rows[data.Tables["quantities"].Rows.Count - 1]["id"];
+                quantityId = (int)data.Tables["quantities"].Rows[data.Tables["quantities"].Rows.Count - 1]["id"];
                 //1     килограмм на кубометр   кг/м³        kg/m³       4322F2EE-5128-414D-B78D-90049480373F
                 data.Tables["units"].Rows.Add(data.Tables["units"].NewRow());
                 DataRow r = data.Tables["units"].Rows[data.Tables["units"].Rows.Count - 1];
-                r["quantity"] = temp;
+                r["quantity"] = quantityId;
                 r["times"] = 1;
                 r["denomination"] = "килограмм на кубометр";
                 r["ruConditionalSymbol"] = "кг/м³";
@@ -700,14 +700,14 @@ namespace PCClass
                 data.Tables["quantities"].Rows.Add(data.Tables["quantities"].NewRow());
                 data.Tables["quantities"].Rows[data.Tables["quantities"].Rows.Count - 1]["denomination"] = "Расход массовый";
                 data.Tables["quantities"].Rows[data.Tables["quantities"].Rows.Count - 1]["uid"] = new Guid("4C2AC516-D105-4E93-9CCA-AC2464295DA7");
-                temp = (int)data.Tables["quantities"].Rows[data.Tables["quantities"].Rows.Count - 1]["id"];
+                quantityId = (int)data.Tables["quantities"].Rows[data.Tables["quantities"].Rows.Count - 1]["id"];
                 //1     килограмм в секунду     кг/с    kg/s    065C8C52-6906-4B2D-9E6C-209D7CB4638D
                 //0.01666666666667     килограмм в минуту  кг/мин  kg/min   77E00848-9B8A-49CF-8D59-C3468BB5640D
                 //0.0002777777777778  килограмм в час    кг/ч        kg/h    31FDCDE4-FD03-42DA-BDF4-1EFDCCDA0FE3
                 //0.00001157407407407 килограмм в сутки   кг/сут  kg/d    B45C56FB-7242-4709-9091-D0369A4D348D
                 data.Tables["units"].Rows.Add(data.Tables["units"].NewRow());
                 DataRow r = data.Tables["units"].Rows[data.Tables["units"].Rows.Count - 1];
-                r["quantity"] = temp;
+                r["quantity"] = quantityId;
                 r["times"] = 1;
                 r["denomination"] = "килограмм в секунду";
                 r["ruConditionalSymbol"] = "кг/с";
@@ -715,7 +715,7 @@ namespace PCClass
                 r["uid"] = new Guid("065C8C52-6906-4B2D-9E6C-209D7CB4638D");
                 data.Tables["units"].Rows.Add(data.Tables["units"].NewRow());
                 r = data.Tables["units"].Rows[data.Tables["units"].Rows.Count - 1];
-                r["quantity"] = temp;
+                r["quantity"] = quantityId;
                 r["times"] = 0.01666666666667;
                 r["denomination"] = "килограмм в минуту";
                 r["ruConditionalSymbol"] = "кг/мин";
@@ -723,7 +723,7 @@ namespace PCClass
                 r["uid"] = new Guid("77E00848-9B8A-49CF-8D59-C3468BB5640D");
                 data.Tables["units"].Rows.Add(data.Tables["units"].NewRow());
                 r = data.Tables["units"].Rows[data.Tables["units"].Rows.Count - 1];
-                r["quantity"] = temp;
+                r["quantity"] = quantityId;
                 r["times"] = 0.0002777777777778;
                 r["denomination"] = "килограмм в час";
                 r["ruConditionalSymbol"] = "кг/ч";
@@ -731,7 +731,7 @@ namespace PCClass
                 r["uid"] = new Guid("31FDCDE4-FD03-42DA-BDF4-1EFDCCDA0FE3");
                 data.Tables["units"].Rows.Add(data.Tables["units"].NewRow());
                 r = data.Tables["units"].Rows[data.Tables["units"].Rows.Count - 1];
-                r["quantity"] = temp;
+                r["quantity"] = quantityId;
                 r["times"] = 0.00001157407407407;
                 r["denomination"] = "килограмм в сутки";
                 r["ruConditionalSymbol"] = "кг/сут";
@@ -742,12 +742,12 @@ namespace PCClass
                 data.Tables["quantities"].Rows.Add(data.Tables["quantities"].NewRow());
                 data.Tables["quantities"].Rows[data.Tables["quantities"].Rows.Count - 1]["denomination"] = "Сила";
                 data.Tables["quantities"].Rows[data.Tables["quantities"].Rows.Count - 1]["uid"] = new Guid("4D9011C3-7134-4A3D-9674-BCA590E95285");
-                temp = (int)data.Tables["quantities"].Rows[data.Tables["quantities"].Rows.Count - 1]["id"];
+                quantityId = (int)data.Tables["quantities"].Rows[data.Tables["quantities"].Rows.Count - 1]["id"];
                 //1     ньютон      Н       N   240FC2CC-A165-47B5-8F32-2212250BB94E
                 //1 000     килоньютон  кН      kN  7B32E76F-26C8-4AD8-9772-5904C54B19F8
                 data.Tables["units"].Rows.Add(data.Tables["units"].NewRow());
                 DataRow r = data.Tables["units"].Rows[data.Tables["units"].Rows.Count - 1];
-                r["quantity"] = temp;
+                r["quantity"] = quantityId;
                 r["times"] = 1;
                 r["denomination"] = "ньютон";
                 r["ruConditionalSymbol"] = "Н";
@@ -755,7 +755,7 @@ namespace PCClass
                 r["uid"] = new Guid("240FC2CC-A165-47B5-8F32-2212250BB94E");
                 data.Tables["units"].Rows.Add(data.Tables["units"].NewRow());
                 r = data.Tables["units"].Rows[data.Tables["units"].Rows.Count - 1];
-                r["quantity"] = temp;
+                r["quantity"] = quantityId;
                 r["times"] = 1000;
                 r["denomination"] = "килоньютон";
                 r["ruConditionalSymbol"] = "кН";
@@ -766,7 +766,7 @@ namespace PCClass
                 data.Tables["quantities"].Rows.Add(data.Tables["quantities"].NewRow());
                 data.Tables["quantities"].Rows[data.Tables["quantities"].Rows.Count - 1]["denomination"] = "Энергия, работа";
                 data.Tables["quantities"].Rows[data.Tables["quantities"].Rows.Count - 1]["uid"] = new Guid("D68532D6-259D-46D4-8D2C-479152AB8439");
-                temp = (int)data.Tables["quantities"].Rows[data.Tables["quantities"].Rows.Count - 1]["id"];
+                quantityId = (int)data.Tables["quantities"].Rows[data.Tables["quantities"].Rows.Count - 1]["id"];
                 //1     джоуль      Дж      J   5F4A4A8B-05D6-4D7C-A22E-3334C7EED653
                 //1 000     килоджоуль      кДж     kJ  C447B455-9B59-405E-80A6-73D65BD59846
                 //1 000 000     мегаджоуль      МДж     MJ  F28DFCD0-E2A6-4DA5-936F-227A7DFB5281
@@ -776,7 +776,7 @@ namespace PCClass
                 //3 600 000     киловатт-час        кВт·ч       kW·h    4CCAAD86-F14A-4139-9D2B-587D243C2737
                 data.Tables["units"].Rows.Add(data.Tables["units"].NewRow());
                 DataRow r = data.Tables["units"].Rows[data.Tables["units"].Rows.Count - 1];
-                r["quantity"] = temp;
+                r["quantity"] = quantityId;
                 r["times"] = 1;
                 r["denomination"] = "джоуль";
                 r["ruConditionalSymbol"] = "Дж";
@@ -784,7 +784,7 @@ namespace PCClass
                 r["uid"] = new Guid("5F4A4A8B-05D6-4D7C-A22E-3334C7EED653");
                 data.Tables["units"].Rows.Add(data.Tables["units"].NewRow());
                 r = data.Tables["units"].Rows[data.Tables["units"].Rows.Count - 1];
-                r["quantity"] = temp;
+                r["quantity"] = quantityId;
                 r["times"] = 1000;
                 r["denomination"] = "килоджоуль";
                 r["ruConditionalSymbol"] = "кДж";
@@ -792,7 +792,7 @@ namespace PCClass
                 r["uid"] = new Guid("C447B455-9B59-405E-80A6-73D65BD59846");
                 data.Tables["units"].Rows.Add(data.Tables["units"].NewRow());
                 r = data.Tables["units"].Rows[data.Tables["units"].Rows.Count - 1];
-                r["quantity"] = temp;
+                r["quantity"] = quantityId;
                 r["times"] = 1000000;
                 r["denomination"] = "мегаджоуль";
                 r["ruConditionalSymbol"] = "МДж";
@@ -800,7 +800,7 @@ namespace PCClass
                 r["uid"] = new Guid("F28DFCD0-E2A6-4DA5-936F-227A7DFB5281");
                 data.Tables["units"].Rows.Add(data.Tables["units"].NewRow());
                 r = data.Tables["units"].Rows[data.Tables["units"].Rows.Count - 1];
-                r["quantity"] = temp;
+                r["quantity"] = quantityId;
                 r["times"] = 4.1868;
                 r["denomination"] = "калория";
                 r["ruConditionalSymbol"] = "кал";
@@ -808,7 +808,7 @@ namespace PCClass
                 r["uid"] = new Guid("25E82C7F-707C-4A72-8ADF-7D1DA20531BA");
                 data.Tables["units"].Rows.Add(data.Tables["units"].NewRow());
                 r = data.Tables["units"].Rows[data.Tables["units"].Rows.Count - 1];
-                r["quantity"] = temp;
+                r["quantity"] = quantityId;
                 r["times"] = 4186.8;
                 r["denomination"] = "килокалория";
                 r["ruConditionalSymbol"] = "ккал";
@@ -816,7 +816,7 @@ namespace PCClass
                 r["uid"] = new Guid("B496B054-EFA1-440E-95B6-2AC667E0617B");
                 data.Tables["units"].Rows.Add(data.Tables["units"].NewRow());
                 r = data.Tables["units"].Rows[data.Tables["units"].Rows.Count - 1];
-                r["quantity"] = temp;
+                r["quantity"] = quantityId;
                 r["times"] = 4186800000;
                 r["denomination"] = "гигакалория";
                 r["ruConditionalSymbol"] = "Гкал";
@@ -824,7 +824,7 @@ namespace PCClass
                 r["uid"] = new Guid("A6978845-7BB3-4A38-8AF5-1B93B83541E0");
                 data.Tables["units"].Rows.Add(data.Tables["units"].NewRow());
                 r = data.Tables["units"].Rows[data.Tables["units"].Rows.Count - 1];
-                r["quantity"] = temp;
+                r["quantity"] = quantityId;
                 r["times"] = 3600000;
                 r["denomination"] = "киловатт-час";
                 r["ruConditionalSymbol"] = "кВт·ч";
@@ -835,13 +835,13 @@ namespace PCClass
                 data.Tables["quantities"].Rows.Add(data.Tables["quantities"].NewRow());
                 data.Tables["quantities"].Rows[data.Tables["quantities"].Rows.Count - 1]["denomination"] = "Мощность";
                 data.Tables["quantities"].Rows[data.Tables["quantities"].Rows.Count - 1]["uid"] = new Guid("0F07AB66-E6FF-4F89-BA95-64BBF944D17B");
-                temp = (int)data.Tables["quantities"].Rows[data.Tables["quantities"].Rows.Count - 1]["id"];
+                quantityId = (int)data.Tables["quantities"].Rows[data.Tables["quantities"].Rows.Count - 1]["id"];
                 //1     ватт    Вт  W   C4B4F6D7-4EAD-495B-9E7F-8BD01A176BC3
                 //1 000     киловатт    кВт     kW  97E9A276-13E2-4CF1-981E-7525E5905B21
                 //1 000 000     мегаватт    МВт     MW  04DDBEFD-C542-4E28-8338-F291C979379C
                 data.Tables["units"].Rows.Add(data.Tables["units"].NewRow());
                 DataRow r = data.Tables["units"].Rows[data.Tables["units"].Rows.Count - 1];
-                r["quantity"] = temp;
+                r["quantity"] = quantityId;
                 r["times"] = 1;
                 r["denomination"] = "ватт";
                 r["ruConditionalSymbol"] = "Вт";
@@ -849,7 +849,7 @@ namespace PCClass
                 r["uid"] = new Guid("C4B4F6D7-4EAD-495B-9E7F-8BD01A176BC3");
                 data.Tables["units"].Rows.Add(data.Tables["units"].NewRow());
                 r = data.Tables["units"].Rows[data.Tables["units"].Rows.Count - 1];
-                r["quantity"] = temp;
+                r["quantity"] = quantityId;
                 r["times"] = 1000;
                 r["denomination"] = "киловатт";
                 r["ruConditionalSymbol"] = "кВт";
@@ -857,7 +857,7 @@ namespace PCClass
                 r["uid"] = new Guid("97E9A276-13E2-4CF1-981E-7525E5905B21");
                 data.Tables["units"].Rows.Add(data.Tables["units"].NewRow());
                 r = data.Tables["units"].Rows[data.Tables["units"].Rows.Count - 1];
-                r["quantity"] = temp;
+                r["quantity"] = quantityId;
                 r["times"] = 1000000;
                 r["denomination"] = "мегаватт";
                 r["ruConditionalSymbol"] = "МВт";
@@ -868,11 +868,11 @@ namespace PCClass
                 data.Tables["quantities"].Rows.Add(data.Tables["quantities"].NewRow());
                 data.Tables["quantities"].Rows[data.Tables["quantities"].Rows.Count - 1]["denomination"] = "Полная мощность";
                 data.Tables["quantities"].Rows[data.Tables["quantities"].Rows.Count - 1]["uid"] = new Guid("DCBC44A3-792A-4DF8-8FFF-43459B89E7C1");
-                temp = (int)data.Tables["quantities"].Rows[data.Tables["quantities"].Rows.Count - 1]["id"];
+                quantityId = (int)data.Tables["quantities"].Rows[data.Tables["quantities"].Rows.Count - 1]["id"];
                 //1     вольт-ампер     В·А      V·A     467D1D8E-D286-45D2-92E4-79A94E0B77F3
                 data.Tables["units"].Rows.Add(data.Tables["units"].NewRow());
                 DataRow r = data.Tables["units"].Rows[data.Tables["units"].Rows.Count - 1];
-                r["quantity"] = temp;
+                r["quantity"] = quantityId;
                 r["times"] = 1;
                 r["denomination"] = "вольт-ампер";
                 r["ruConditionalSymbol"] = "В·А";
@@ -883,11 +883,11 @@ namespace PCClass
                 data.Tables["quantities"].Rows.Add(data.Tables["quantities"].NewRow());
                 data.Tables["quantities"].Rows[data.Tables["quantities"].Rows.Count - 1]["denomination"] = "Реактивная мощность";
                 data.Tables["quantities"].Rows[data.Tables["quantities"].Rows.Count - 1]["uid"] = new Guid("FB66E3B3-1EA6-45F3-85CC-FC46ECD55660");
-                temp = (int)data.Tables["quantities"].Rows[data.Tables["quantities"].Rows.Count - 1]["id"];
+                quantityId = (int)data.Tables["quantities"].Rows[data.Tables["quantities"].Rows.Count - 1]["id"];
                 //1         вар     вар     var EAB257E1-DB2C-4F47-B6BA-340ACB1138FF
                 data.Tables["units"].Rows.Add(data.Tables["units"].NewRow());
                 DataRow r = data.Tables["units"].Rows[data.Tables["units"].Rows.Count - 1];
-                r["quantity"] = temp;
+                r["quantity"] = quantityId;
                 r["times"] = 1;
                 r["denomination"] = "вар";
                 r["ruConditionalSymbol"] = "вар";
@@ -898,14 +898,14 @@ namespace PCClass
                 data.Tables["quantities"].Rows.Add(data.Tables["quantities"].NewRow());
                 data.Tables["quantities"].Rows[data.Tables["quantities"].Rows.Count - 1]["denomination"] = "Давление";
                 data.Tables["quantities"].Rows[data.Tables["quantities"].Rows.Count - 1]["uid"] = new Guid("EE64784C-CAEE-4312-B58E-B3E324236B8B");
-                temp = (int)data.Tables["quantities"].Rows[data.Tables["quantities"].Rows.Count - 1]["id"];
+                quantityId = (int)data.Tables["quantities"].Rows[data.Tables["quantities"].Rows.Count - 1]["id"];
                 //1     паскаль     Па      Pa  F0E24909-4153-4690-BC03-C1FA432B0CAD
                 //1 000     килопаскаль     кПа     kPa     78BA8780-7263-4B5E-A1E7-3F13FA625C1D
                 //1 000 000     мегапаскаль     МПа     MPa     1716886B-6CC4-4A3C-88C8-7CBC4AAECA92
                 //100 000   бар     бар     bar     26BF44CD-BC48-4F7C-8CF8-C6029A6864B0
                 data.Tables["units"].Rows.Add(data.Tables["units"].NewRow());
                 DataRow r = data.Tables["units"].Rows[data.Tables["units"].Rows.Count - 1];
-                r["quantity"] = temp;
+                r["quantity"] = quantityId;
                 r["times"] = 1;
                 r["denomination"] = "паскаль";
                 r["ruConditionalSymbol"] = "Па";
@@ -913,7 +913,7 @@ namespace PCClass
                 r["uid"] = new Guid("F0E24909-4153-4690-BC03-C1FA432B0CAD");
                 data.Tables["units"].Rows.Add(data.Tables["units"].NewRow());
                 r = data.Tables["units"].Rows[data.Tables["units"].Rows.Count - 1];
-                r["quantity"] = temp;
+                r["quantity"] = quantityId;
                 r["times"] = 1000;
                 r["denomination"] = "килопаскаль";
                 r["ruConditionalSymbol"] = "кПа";
@@ -921,7 +921,7 @@ namespace PCClass
                 r["uid"] = new Guid("78BA8780-7263-4B5E-A1E7-3F13FA625C1D");
                 data.Tables["units"].Rows.Add(data.Tables["units"].NewRow());
                 r = data.Tables["units"].Rows[data.Tables["units"].Rows.Count - 1];
-                r["quantity"] = temp;
+                r["quantity"] = quantityId;
                 r["times"] = 1000000;
                 r["denomination"] = "мегапаскаль";
                 r["ruConditionalSymbol"] = "МПа";
@@ -929,7 +929,7 @@ namespace PCClass
                 r["uid"] = new Guid("1716886B-6CC4-4A3C-88C8-7CBC4AAECA92");
                 data.Tables["units"].Rows.Add(data.Tables["units"].NewRow());
                 r = data.Tables["units"].Rows[data.Tables["units"].Rows.Count - 1];
-                r["quantity"] = temp;
+                r["quantity"] = quantityId;
                 r["times"] = 100000;
                 r["denomination"] = "бар";
                 r["ruConditionalSymbol"] = "бар";
@@ -940,11 +940,11 @@ namespace PCClass
                 data.Tables["quantities"].Rows.Add(data.Tables["quantities"].NewRow());
                 data.Tables["quantities"].Rows[data.Tables["quantities"].Rows.Count - 1]["denomination"] = "Термодинамическая температура";
                 data.Tables["quantities"].Rows[data.Tables["quantities"].Rows.Count - 1]["uid"] = new Guid("67597113-EE21-477B-83B6-D7493F9218F2");
-                temp = (int)data.Tables["quantities"].Rows[data.Tables["quantities"].Rows.Count - 1]["id"];
+                quantityId = (int)data.Tables["quantities"].Rows[data.Tables["quantities"].Rows.Count - 1]["id"];
                 //1         кельвин     К       K   1970EEFC-51D1-4C96-B6EF-77079B6792CD
                 data.Tables["units"].Rows.Add(data.Tables["units"].NewRow());
                 DataRow r = data.Tables["units"].Rows[data.Tables["units"].Rows.Count - 1];
-                r["quantity"] = temp;
+                r["quantity"] = quantityId;
                 r["times"] = 1;
                 r["denomination"] = "кельвин";
                 r["ruConditionalSymbol"] = "К";
@@ -956,11 +956,11 @@ namespace PCClass
                 data.Tables["quantities"].Rows.Add(data.Tables["quantities"].NewRow());
                 data.Tables["quantities"].Rows[data.Tables["quantities"].Rows.Count - 1]["denomination"] = "Температура по шкале Цельсия";
                 data.Tables["quantities"].Rows[data.Tables["quantities"].Rows.Count - 1]["uid"] = new Guid("B9B2134D-AC8E-4F74-8B0C-8F6CF72FE1F9");
-                temp = (int)data.Tables["quantities"].Rows[data.Tables["quantities"].Rows.Count - 1]["id"];
+                quantityId = (int)data.Tables["quantities"].Rows[data.Tables["quantities"].Rows.Count - 1]["id"];
                 //1     градус Цельсия      °C      °C  C6C00484-5E32-4174-89D4-E19FF86B3B4E
                 data.Tables["units"].Rows.Add(data.Tables["units"].NewRow());
                 DataRow r = data.Tables["units"].Rows[data.Tables["units"].Rows.Count - 1];
-                r["quantity"] = temp;
+                r["quantity"] = quantityId;
                 r["times"] = 1;
                 r["denomination"] = "градус Цельсия";
                 r["ruConditionalSymbol"] = "°C";
@@ -972,11 +972,11 @@ namespace PCClass
                 data.Tables["quantities"].Rows.Add(data.Tables["quantities"].NewRow());
                 data.Tables["quantities"].Rows[data.Tables["quantities"].Rows.Count - 1]["denomination"] = "Количество вещества";
                 data.Tables["quantities"].Rows[data.Tables["quantities"].Rows.Count - 1]["uid"] = new Guid("876A961B-5C9E-410D-9F87-180F90B82299");
-                temp = (int)data.Tables["quantities"].Rows[data.Tables["quantities"].Rows.Count - 1]["id"];
+                quantityId = (int)data.Tables["quantities"].Rows[data.Tables["quantities"].Rows.Count - 1]["id"];
                 //1     моль        моль    mol     75A867DB-F837-4E44-88E2-4BDD65CDFBC2
                 data.Tables["units"].Rows.Add(data.Tables["units"].NewRow());
                 DataRow r = data.Tables["units"].Rows[data.Tables["units"].Rows.Count - 1];
-                r["quantity"] = temp;
+                r["quantity"] = quantityId;
                 r["times"] = 1;
                 r["denomination"] = "моль";
                 r["ruConditionalSymbol"] = "моль";
@@ -987,12 +987,12 @@ namespace PCClass
                 data.Tables["quantities"].Rows.Add(data.Tables["quantities"].NewRow());
                 data.Tables["quantities"].Rows[data.Tables["quantities"].Rows.Count - 1]["denomination"] = "Сила тока";
                 data.Tables["quantities"].Rows[data.Tables["quantities"].Rows.Count - 1]["uid"] = new Guid("1E790BC0-9768-46B9-BBEC-CA35200A4B39");
-                temp = (int)data.Tables["quantities"].Rows[data.Tables["quantities"].Rows.Count - 1]["id"];
+                quantityId = (int)data.Tables["quantities"].Rows[data.Tables["quantities"].Rows.Count - 1]["id"];
                 //1     ампер       А       A   C47DB2C0-4EE0-42DB-BB4F-9F8B1775DB68
                 //0.001     миллиампер  мА      mA  3D6BEF85-9D06-4284-AF31-EF065620C4FD
                 data.Tables["units"].Rows.Add(data.Tables["units"].NewRow());
                 DataRow r = data.Tables["units"].Rows[data.Tables["units"].Rows.Count - 1];
-                r["quantity"] = temp;
+                r["quantity"] = quantityId;
                 r["times"] = 1;
                 r["denomination"] = "ампер";
                 r["ruConditionalSymbol"] = "А";
@@ -1000,7 +1000,7 @@ namespace PCClass
                 r["uid"] = new Guid("C47DB2C0-4EE0-42DB-BB4F-9F8B1775DB68");
                 data.Tables["units"].Rows.Add(data.Tables["units"].NewRow());
                 r = data.Tables["units"].Rows[data.Tables["units"].Rows.Count - 1];
-                r["quantity"] = temp;
+                r["quantity"] = quantityId;
                 r["times"] = 0.001;
                 r["denomination"] = "миллиампер";
                 r["ruConditionalSymbol"] = "мА";
@@ -1011,12 +1011,12 @@ namespace PCClass
                 data.Tables["quantities"].Rows.Add(data.Tables["quantities"].NewRow());
                 data.Tables["quantities"].Rows[data.Tables["quantities"].Rows.Count - 1]["denomination"] = "Электрический заряд";
                 data.Tables["quantities"].Rows[data.Tables["quantities"].Rows.Count - 1]["uid"] = new Guid("46D44851-2A73-4157-A062-52AB5BC54DB7");
-                temp = (int)data.Tables["quantities"].Rows[data.Tables["quantities"].Rows.Count - 1]["id"];
+                quantityId = (int)data.Tables["quantities"].Rows[data.Tables["quantities"].Rows.Count - 1]["id"];
                 //1     кулон       Кл      C   36C74BB3-E234-4869-AB82-373C9BCE8B4C
                 //3 600     ампер-час   А·ч     A·h     C1E1EF04-BF89-4350-B341-2706795B6576
                 data.Tables["units"].Rows.Add(data.Tables["units"].NewRow());
                 DataRow r = data.Tables["units"].Rows[data.Tables["units"].Rows.Count - 1];
-                r["quantity"] = temp;
+                r["quantity"] = quantityId;
                 r["times"] = 1;
                 r["denomination"] = "кулон";
                 r["ruConditionalSymbol"] = "Кл";
@@ -1024,7 +1024,7 @@ namespace PCClass
                 r["uid"] = new Guid("36C74BB3-E234-4869-AB82-373C9BCE8B4C");
                 data.Tables["units"].Rows.Add(data.Tables["units"].NewRow());
                 r = data.Tables["units"].Rows[data.Tables["units"].Rows.Count - 1];
-                r["quantity"] = temp;
+                r["quantity"] = quantityId;
                 r["times"] = 3600;
                 r["denomination"] = "ампер-час";
                 r["ruConditionalSymbol"] = "А·ч";
@@ -1035,13 +1035,13 @@ namespace PCClass
                 data.Tables["quantities"].Rows.Add(data.Tables["quantities"].NewRow());
                 data.Tables["quantities"].Rows[data.Tables["quantities"].Rows.Count - 1]["denomination"] = "Разность потенциалов (эл. напряжение)";
                 data.Tables["quantities"].Rows[data.Tables["quantities"].Rows.Count - 1]["uid"] = new Guid("D40BAE0C-59F0-4DF5-9048-BFACDF2CB9CF");
-                temp = (int)data.Tables["quantities"].Rows[data.Tables["quantities"].Rows.Count - 1]["id"];
+                quantityId = (int)data.Tables["quantities"].Rows[data.Tables["quantities"].Rows.Count - 1]["id"];
                 //1     вольт       В       V   640765D0-030F-4442-95E8-8D4DE3D11A1A
                 //1 000     киловольт   кВ      kV  20843C88-52F8-4818-8F51-A8FA3AC68120
                 //0.001     милливольт  мВ      mV  BD91B434-CF5F-4B60-AAF2-1C82A7D9F007
                 data.Tables["units"].Rows.Add(data.Tables["units"].NewRow());
                 DataRow r = data.Tables["units"].Rows[data.Tables["units"].Rows.Count - 1];
-                r["quantity"] = temp;
+                r["quantity"] = quantityId;
                 r["times"] = 0.001;
                 r["denomination"] = "милливольт";
                 r["ruConditionalSymbol"] = "мВ";
@@ -1049,7 +1049,7 @@ namespace PCClass
                 r["uid"] = new Guid("BD91B434-CF5F-4B60-AAF2-1C82A7D9F007");
                 data.Tables["units"].Rows.Add(data.Tables["units"].NewRow());
                 r = data.Tables["units"].Rows[data.Tables["units"].Rows.Count - 1];
-                r["quantity"] = temp;
+                r["quantity"] = quantityId;
                 r["times"] = 1;
                 r["denomination"] = "вольт";
                 r["ruConditionalSymbol"] = "В";
@@ -1057,7 +1057,7 @@ namespace PCClass
                 r["uid"] = new Guid("640765D0-030F-4442-95E8-8D4DE3D11A1A");
                 data.Tables["units"].Rows.Add(data.Tables["units"].NewRow());
                 r = data.Tables["units"].Rows[data.Tables["units"].Rows.Count - 1];
-                r["quantity"] = temp;
+                r["quantity"] = quantityId;
                 r["times"] = 1000;
                 r["denomination"] = "киловольт";
                 r["ruConditionalSymbol"] = "кВ";
@@ -1068,13 +1068,13 @@ namespace PCClass
                 data.Tables["quantities"].Rows.Add(data.Tables["quantities"].NewRow());
                 data.Tables["quantities"].Rows[data.Tables["quantities"].Rows.Count - 1]["denomination"] = "Сопротивление (электрическое)";
                 data.Tables["quantities"].Rows[data.Tables["quantities"].Rows.Count - 1]["uid"] = new Guid("04FE08D8-C77F-4234-BD91-7D05E7B917A0");
-                temp = (int)data.Tables["quantities"].Rows[data.Tables["quantities"].Rows.Count - 1]["id"];
+                quantityId = (int)data.Tables["quantities"].Rows[data.Tables["quantities"].Rows.Count - 1]["id"];
                 //1     ом          Ом      Ω   4082F17A-3758-48B5-AE68-36CBD9C8D387
                 //1 000     килоом      кОм     kΩ  99611E04-5465-44DB-AF6E-905FD0BC95C8
                 //1 000 000     мегаом      МОм     MΩ  B4B683D3-1B7D-4A02-85F0-053B6CC23673
                 data.Tables["units"].Rows.Add(data.Tables["units"].NewRow());
                 DataRow r = data.Tables["units"].Rows[data.Tables["units"].Rows.Count - 1];
-                r["quantity"] = temp;
+                r["quantity"] = quantityId;
                 r["times"] = 1;
                 r["denomination"] = "ом";
                 r["ruConditionalSymbol"] = "Ом";
@@ -1082,7 +1082,7 @@ namespace PCClass
                 r["uid"] = new Guid("4082F17A-3758-48B5-AE68-36CBD9C8D387");
                 data.Tables["units"].Rows.Add(data.Tables["units"].NewRow());
                 r = data.Tables["units"].Rows[data.Tables["units"].Rows.Count - 1];
-                r["quantity"] = temp;
+                r["quantity"] = quantityId;
                 r["times"] = 1000;
                 r["denomination"] = "килоом";
                 r["ruConditionalSymbol"] = "кОм";
@@ -1090,7 +1090,7 @@ namespace PCClass
                 r["uid"] = new Guid("99611E04-5465-44DB-AF6E-905FD0BC95C8");
                 data.Tables["units"].Rows.Add(data.Tables["units"].NewRow());
                 r = data.Tables["units"].Rows[data.Tables["units"].Rows.Count - 1];
-                r["quantity"] = temp;
+                r["quantity"] = quantityId;
                 r["times"] = 1000000;
                 r["denomination"] = "мегаом";
                 r["ruConditionalSymbol"] = "МОм";
@@ -1101,13 +1101,13 @@ namespace PCClass
                 data.Tables["quantities"].Rows.Add(data.Tables["quantities"].NewRow());
                 data.Tables["quantities"].Rows[data.Tables["quantities"].Rows.Count - 1]["denomination"] = "Электроёмкость";
                 data.Tables["quantities"].Rows[data.Tables["quantities"].Rows.Count - 1]["uid"] = new Guid("A2A053E1-A43F-4BA0-ABF7-EA1BD31B4D54");
-                temp = (int)data.Tables["quantities"].Rows[data.Tables["quantities"].Rows.Count - 1]["id"];
+                quantityId = (int)data.Tables["quantities"].Rows[data.Tables["quantities"].Rows.Count - 1]["id"];
                 //1         фарад       Ф       F   FAA73A04-73F8-4C7E-9E10-8C6ADE7CE838
                 //0.001     миллифарад  мФ      mF  C82413C8-1663-4D0D-A031-EB635D677350
                 //0.000001      микрофарад  мкФ     µF  C350A0BD-BBCC-4601-997D-ED7E146F427F
                 data.Tables["units"].Rows.Add(data.Tables["units"].NewRow());
                 DataRow r = data.Tables["units"].Rows[data.Tables["units"].Rows.Count - 1];
-                r["quantity"] = temp;
+                r["quantity"] = quantityId;
                 r["times"] = 1;
                 r["denomination"] = "фарад";
                 r["ruConditionalSymbol"] = "Ф";
@@ -1115,7 +1115,7 @@ namespace PCClass
                 r["uid"] = new Guid("FAA73A04-73F8-4C7E-9E10-8C6ADE7CE838");
                 data.Tables["units"].Rows.Add(data.Tables["units"].NewRow());
                 r = data.Tables["units"].Rows[data.Tables["units"].Rows.Count - 1];
-                r["quantity"] = temp;
+                r["quantity"] = quantityId;
                 r["times"] = 0.001;
                 r["denomination"] = "миллифарад";
                 r["ruConditionalSymbol"] = "мФ";
@@ -1123,7 +1123,7 @@ namespace PCClass
                 r["uid"] = new Guid("C82413C8-1663-4D0D-A031-EB635D677350");
                 data.Tables["units"].Rows.Add(data.Tables["units"].NewRow());
                 r = data.Tables["units"].Rows[data.Tables["units"].Rows.Count - 1];
-                r["quantity"] = temp;
+                r["quantity"] = quantityId;
                 r["times"] = 0.000001;
                 r["denomination"] = "микрофарад";
                 r["ruConditionalSymbol"] = "мкФ";
@@ -1134,11 +1134,11 @@ namespace PCClass
                 data.Tables["quantities"].Rows.Add(data.Tables["quantities"].NewRow());
                 data.Tables["quantities"].Rows[data.Tables["quantities"].Rows.Count - 1]["denomination"] = "Магнитный поток";
                 data.Tables["quantities"].Rows[data.Tables["quantities"].Rows.Count - 1]["uid"] = new Guid("A18C8CA4-C7A6-4534-A5EF-A4ABD1B4FFED");
-                temp = (int)data.Tables["quantities"].Rows[data.Tables["quantities"].Rows.Count - 1]["id"];
+                quantityId = (int)data.Tables["quantities"].Rows[data.Tables["quantities"].Rows.Count - 1]["id"];
                 //1     вебер       Вб      Wb  C46F7505-1152-414D-A3EB-935CF8DC5FC3
                 data.Tables["units"].Rows.Add(data.Tables["units"].NewRow());
                 DataRow r = data.Tables["units"].Rows[data.Tables["units"].Rows.Count - 1];
-                r["quantity"] = temp;
+                r["quantity"] = quantityId;
                 r["times"] = 1;
                 r["denomination"] = "вебер";
                 r["ruConditionalSymbol"] = "Вб";
@@ -1149,11 +1149,11 @@ namespace PCClass
                 data.Tables["quantities"].Rows.Add(data.Tables["quantities"].NewRow());
                 data.Tables["quantities"].Rows[data.Tables["quantities"].Rows.Count - 1]["denomination"] = "Магнитная индукция";
                 data.Tables["quantities"].Rows[data.Tables["quantities"].Rows.Count - 1]["uid"] = new Guid("6D566742-E55E-4A60-B0F0-E69B75512E3F");
-                temp = (int)data.Tables["quantities"].Rows[data.Tables["quantities"].Rows.Count - 1]["id"];
+                quantityId = (int)data.Tables["quantities"].Rows[data.Tables["quantities"].Rows.Count - 1]["id"];
                 //1     тесла       Тл      T   E262E905-FA21-40AE-BC2B-BE65EAC7DCC7
                 data.Tables["units"].Rows.Add(data.Tables["units"].NewRow());
                 DataRow r = data.Tables["units"].Rows[data.Tables["units"].Rows.Count - 1];
-                r["quantity"] = temp;
+                r["quantity"] = quantityId;
                 r["times"] = 1;
                 r["denomination"] = "тесла";
                 r["ruConditionalSymbol"] = "Тл";
@@ -1164,11 +1164,11 @@ namespace PCClass
                 data.Tables["quantities"].Rows.Add(data.Tables["quantities"].NewRow());
                 data.Tables["quantities"].Rows[data.Tables["quantities"].Rows.Count - 1]["denomination"] = "Индуктивность";
                 data.Tables["quantities"].Rows[data.Tables["quantities"].Rows.Count - 1]["uid"] = new Guid("5FBB71B7-665E-48FC-931D-D00486D981DA");
-                temp = (int)data.Tables["quantities"].Rows[data.Tables["quantities"].Rows.Count - 1]["id"];
+                quantityId = (int)data.Tables["quantities"].Rows[data.Tables["quantities"].Rows.Count - 1]["id"];
                 //1     генри       Гн      H   3AA47769-B7CF-424A-8A0F-120DB3A419A5
                 data.Tables["units"].Rows.Add(data.Tables["units"].NewRow());
                 DataRow r = data.Tables["units"].Rows[data.Tables["units"].Rows.Count - 1];
-                r["quantity"] = temp;
+                r["quantity"] = quantityId;
                 r["times"] = 1;
                 r["denomination"] = "генри";
                 r["ruConditionalSymbol"] = "Гн";
@@ -1179,11 +1179,11 @@ namespace PCClass
                 data.Tables["quantities"].Rows.Add(data.Tables["quantities"].NewRow());
                 data.Tables["quantities"].Rows[data.Tables["quantities"].Rows.Count - 1]["denomination"] = "Электрическая проводимость";
                 data.Tables["quantities"].Rows[data.Tables["quantities"].Rows.Count - 1]["uid"] = new Guid("ECA55396-C26E-4BBE-AF24-90D0FD0FC15C");
-                temp = (int)data.Tables["quantities"].Rows[data.Tables["quantities"].Rows.Count - 1]["id"];
+                quantityId = (int)data.Tables["quantities"].Rows[data.Tables["quantities"].Rows.Count - 1]["id"];
                 //1     сименс      См      S   D3B29A71-7671-45A6-8990-F9980839ED4F
                 data.Tables["units"].Rows.Add(data.Tables["units"].NewRow());
                 DataRow r = data.Tables["units"].Rows[data.Tables["units"].Rows.Count - 1];
-                r["quantity"] = temp;
+                r["quantity"] = quantityId;
                 r["times"] = 1;
                 r["denomination"] = "сименс";
                 r["ruConditionalSymbol"] = "См";
@@ -1194,11 +1194,11 @@ namespace PCClass
                 data.Tables["quantities"].Rows.Add(data.Tables["quantities"].NewRow());
                 data.Tables["quantities"].Rows[data.Tables["quantities"].Rows.Count - 1]["denomination"] = "Сила света";
                 data.Tables["quantities"].Rows[data.Tables["quantities"].Rows.Count - 1]["uid"] = new Guid("F05A71B1-3191-463A-9C24-944C5E34FD5A");
-                temp = (int)data.Tables["quantities"].Rows[data.Tables["quantities"].Rows.Count - 1]["id"];
+                quantityId = (int)data.Tables["quantities"].Rows[data.Tables["quantities"].Rows.Count - 1]["id"];
                 //1     кандела     кд      cd  A4C8BC58-F50A-4FAB-AEAD-D8C9082BD7F7
                 data.Tables["units"].Rows.Add(data.Tables["units"].NewRow());
                 DataRow r = data.Tables["units"].Rows[data.Tables["units"].Rows.Count - 1];
-                r["quantity"] = temp;
+                r["quantity"] = quantityId;
                 r["times"] = 1;
                 r["denomination"] = "кандела";
                 r["ruConditionalSymbol"] = "кд";
@@ -1209,11 +1209,11 @@ namespace PCClass
                 data.Tables["quantities"].Rows.Add(data.Tables["quantities"].NewRow());
                 data.Tables["quantities"].Rows[data.Tables["quantities"].Rows.Count - 1]["denomination"] = "Световой поток";
                 data.Tables["quantities"].Rows[data.Tables["quantities"].Rows.Count - 1]["uid"] = new Guid("549BA6B7-9B7B-48AB-B5C4-95A4ACE7A468");
-                temp = (int)data.Tables["quantities"].Rows[data.Tables["quantities"].Rows.Count - 1]["id"];
+                quantityId = (int)data.Tables["quantities"].Rows[data.Tables["quantities"].Rows.Count - 1]["id"];
                 //1     люмен       лм      lm  9784ED15-6ADF-4B72-A821-70C6BB6594E7
                 data.Tables["units"].Rows.Add(data.Tables["units"].NewRow());
                 DataRow r = data.Tables["units"].Rows[data.Tables["units"].Rows.Count - 1];
-                r["quantity"] = temp;
+                r["quantity"] = quantityId;
                 r["times"] = 1;
                 r["denomination"] = "люмен";
                 r["ruConditionalSymbol"] = "лм";
@@ -1224,11 +1224,11 @@ namespace PCClass
                 data.Tables["quantities"].Rows.Add(data.Tables["quantities"].NewRow());
                 data.Tables["quantities"].Rows[data.Tables["quantities"].Rows.Count - 1]["denomination"] = "Освещённость";
                 data.Tables["quantities"].Rows[data.Tables["quantities"].Rows.Count - 1]["uid"] = new Guid("E8AD0600-A1E2-4EEE-AAA0-2F7D0C95625F");
-                temp = (int)data.Tables["quantities"].Rows[data.Tables["quantities"].Rows.Count - 1]["id"];
+                quantityId = (int)data.Tables["quantities"].Rows[data.Tables["quantities"].Rows.Count - 1]["id"];
                 //1     люкс        лк      lx  D73EC249-4817-4747-A74A-27736AF53A06
                 data.Tables["units"].Rows.Add(data.Tables["units"].NewRow());
                 DataRow r = data.Tables["units"].Rows[data.Tables["units"].Rows.Count - 1];
-                r["quantity"] = temp;
+                r["quantity"] = quantityId;
                 r["times"] = 1;
                 r["denomination"] = "люкс";
                 r["ruConditionalSymbol"] = "лк";
@@ -1239,11 +1239,11 @@ namespace PCClass
                 data.Tables["quantities"].Rows.Add(data.Tables["quantities"].NewRow());
                 data.Tables["quantities"].Rows[data.Tables["quantities"].Rows.Count - 1]["denomination"] = "Яркость";
                 data.Tables["quantities"].Rows[data.Tables["quantities"].Rows.Count - 1]["uid"] = new Guid("5E8997E8-449A-4DD3-AA6F-E7C0EE6AC0F8");
-                temp = (int)data.Tables["quantities"].Rows[data.Tables["quantities"].Rows.Count - 1]["id"];
+                quantityId = (int)data.Tables["quantities"].Rows[data.Tables["quantities"].Rows.Count - 1]["id"];
                 //1     канделла на квадратный метр         кд/м²        cd/m²       98BA0D6B-D646-43E4-86F6-E02F5BF9A901
                 data.Tables["units"].Rows.Add(data.Tables["units"].NewRow());
                 DataRow r = data.Tables["units"].Rows[data.Tables["units"].Rows.Count - 1];
-                r["quantity"] = temp;
+                r["quantity"] = quantityId;
                 r["times"] = 1;
                 r["denomination"] = "канделла на квадратный метр";
                 r["ruConditionalSymbol"] = "кд/м²";
@@ -1255,11 +1255,11 @@ namespace PCClass
                 data.Tables["quantities"].Rows.Add(data.Tables["quantities"].NewRow());
                 data.Tables["quantities"].Rows[data.Tables["quantities"].Rows.Count - 1]["denomination"] = "Валюта РФ";
                 data.Tables["quantities"].Rows[data.Tables["quantities"].Rows.Count - 1]["uid"] = new Guid("67F5F9D6-3D31-434F-A805-B91C7461303A");
-                temp = (int)data.Tables["quantities"].Rows[data.Tables["quantities"].Rows.Count - 1]["id"];
+                quantityId = (int)data.Tables["quantities"].Rows[data.Tables["quantities"].Rows.Count - 1]["id"];
                 //1     российский рубль        руб.     RUR     0C67D295-8B96-4570-82EA-8358C5455765
                 data.Tables["units"].Rows.Add(data.Tables["units"].NewRow());
                 DataRow r = data.Tables["units"].Rows[data.Tables["units"].Rows.Count - 1];
-                r["quantity"] = temp;
+                r["quantity"] = quantityId;
                 r["times"] = 1;
                 r["denomination"] = "российский рубль";
                 r["ruConditionalSymbol"] = "руб.";
@@ -1270,11 +1270,11 @@ namespace PCClass
                 data.Tables["quantities"].Rows.Add(data.Tables["quantities"].NewRow());
                 data.Tables["quantities"].Rows[data.Tables["quantities"].Rows.Count - 1]["denomination"] = "Валюта США";
                 data.Tables["quantities"].Rows[data.Tables["quantities"].Rows.Count - 1]["uid"] = new Guid("57B000E9-836E-42CB-946D-896491D271C3");
-                temp = (int)data.Tables["quantities"].Rows[data.Tables["quantities"].Rows.Count - 1]["id"];
+                quantityId = (int)data.Tables["quantities"].Rows[data.Tables["quantities"].Rows.Count - 1]["id"];
                 //1     доллар США      долл.       USD     DCC6910E-5AC4-4F83-B07A-42F599D13758
                 data.Tables["units"].Rows.Add(data.Tables["units"].NewRow());
                 DataRow r = data.Tables["units"].Rows[data.Tables["units"].Rows.Count - 1];
-                r["quantity"] = temp;
+                r["quantity"] = quantityId;
                 r["times"] = 1;
                 r["denomination"] = "доллар США";
                 r["ruConditionalSymbol"] = "долл.";
@@ -1285,11 +1285,11 @@ namespace PCClass
                 data.Tables["quantities"].Rows.Add(data.Tables["quantities"].NewRow());
                 data.Tables["quantities"].Rows[data.Tables["quantities"].Rows.Count - 1]["denomination"] = "Валюта ЕС";
                 data.Tables["quantities"].Rows[data.Tables["quantities"].Rows.Count - 1]["uid"] = new Guid("BF60E3EB-307A-4117-8D17-F05DDE34A4F0");
-                temp = (int)data.Tables["quantities"].Rows[data.Tables["quantities"].Rows.Count - 1]["id"];
+                quantityId = (int)data.Tables["quantities"].Rows[data.Tables["quantities"].Rows.Count - 1]["id"];
                 //1     евро        евро        EUR     6C9948AE-684E-479E-8FA4-53AAAB7DF475
                 data.Tables["units"].Rows.Add(data.Tables["units"].NewRow());
                 DataRow r = data.Tables["units"].Rows[data.Tables["units"].Rows.Count - 1];
-                r["quantity"] = temp;
+                r["quantity"] = quantityId;
                 r["times"] = 1;
                 r["denomination"] = "евро";
                 r["ruConditionalSymbol"] = "евро";
@@ -1300,11 +1300,11 @@ namespace PCClass
                 data.Tables["quantities"].Rows.Add(data.Tables["quantities"].NewRow());
                 data.Tables["quantities"].Rows[data.Tables["quantities"].Rows.Count - 1]["denomination"] = "Штука";
                 data.Tables["quantities"].Rows[data.Tables["quantities"].Rows.Count - 1]["uid"] = new Guid("8474E2AE-D080-4D51-9B4C-EC6923E02ECC");
-                temp = (int)data.Tables["quantities"].Rows[data.Tables["quantities"].Rows.Count - 1]["id"];
+                quantityId = (int)data.Tables["quantities"].Rows[data.Tables["quantities"].Rows.Count - 1]["id"];
                 //1     штука       шт      pc; 1   738CEE57-B2A8-4EBF-9041-C9B99A86F621
                 data.Tables["units"].Rows.Add(data.Tables["units"].NewRow());
                 DataRow r = data.Tables["units"].Rows[data.Tables["units"].Rows.Count - 1];
-                r["quantity"] = temp;
+                r["quantity"] = quantityId;
                 r["times"] = 1;
                 r["denomination"] = "штука";
                 r["ruConditionalSymbol"] = "шт";
@@ -1315,11 +1315,11 @@ namespace PCClass
                 data.Tables["quantities"].Rows.Add(data.Tables["quantities"].NewRow());
                 data.Tables["quantities"].Rows[data.Tables["quantities"].Rows.Count - 1]["denomination"] = "Изделие";
                 data.Tables["quantities"].Rows[data.Tables["quantities"].Rows.Count - 1]["uid"] = new Guid("D6CCE516-C902-4A68-821C-265CC03BE107");
-                temp = (int)data.Tables["quantities"].Rows[data.Tables["quantities"].Rows.Count - 1]["id"];
+                quantityId = (int)data.Tables["quantities"].Rows[data.Tables["quantities"].Rows.Count - 1]["id"];
                 //1     изделие     изд     NAR     78DFB2E4-751F-47D8-AF0F-33B24D75F91C
                 data.Tables["units"].Rows.Add(data.Tables["units"].NewRow());
                 DataRow r = data.Tables["units"].Rows[data.Tables["units"].Rows.Count - 1];
-                r["quantity"] = temp;
+                r["quantity"] = quantityId;
                 r["times"] = 1;
                 r["denomination"] = "изделие";
                 r["ruConditionalSymbol"] = "изд";
@@ -1330,11 +1330,11 @@ namespace PCClass
                 data.Tables["quantities"].Rows.Add(data.Tables["quantities"].NewRow());
                 data.Tables["quantities"].Rows[data.Tables["quantities"].Rows.Count - 1]["denomination"] = "Комплект";
                 data.Tables["quantities"].Rows[data.Tables["quantities"].Rows.Count - 1]["uid"] = new Guid("879A2E77-847C-4187-B2B9-8D1BEB0F270E");
-                temp = (int)data.Tables["quantities"].Rows[data.Tables["quantities"].Rows.Count - 1]["id"];
+                quantityId = (int)data.Tables["quantities"].Rows[data.Tables["quantities"].Rows.Count - 1]["id"];
                 //1 комплект    компл           C039E3A6-0F1F-453B-8986-0A49FE2502F5
                 data.Tables["units"].Rows.Add(data.Tables["units"].NewRow());
                 DataRow r = data.Tables["units"].Rows[data.Tables["units"].Rows.Count - 1];
-                r["quantity"] = temp;
+                r["quantity"] = quantityId;
                 r["times"] = 1;
                 r["denomination"] = "комплект";
                 r["ruConditionalSymbol"] = "компл";
@@ -1344,11 +1344,11 @@ namespace PCClass
                 data.Tables["quantities"].Rows.Add(data.Tables["quantities"].NewRow());
                 data.Tables["quantities"].Rows[data.Tables["quantities"].Rows.Count - 1]["denomination"] = "Лист";
                 data.Tables["quantities"].Rows[data.Tables["quantities"].Rows.Count - 1]["uid"] = new Guid("618098A4-DF71-455E-929D-F494C84402E5");
-                temp = (int)data.Tables["quantities"].Rows[data.Tables["quantities"].Rows.Count - 1]["id"];
+                quantityId = (int)data.Tables["quantities"].Rows[data.Tables["quantities"].Rows.Count - 1]["id"];
                 //1 лист        л.      LEF     DDAA6587-E705-46B2-8A67-CDFF6DC46730
                 data.Tables["units"].Rows.Add(data.Tables["units"].NewRow());
                 DataRow r = data.Tables["units"].Rows[data.Tables["units"].Rows.Count - 1];
-                r["quantity"] = temp;
+                r["quantity"] = quantityId;
                 r["times"] = 1;
                 r["denomination"] = "лист";
                 r["ruConditionalSymbol"] = "л.";
@@ -1359,11 +1359,11 @@ namespace PCClass
                 data.Tables["quantities"].Rows.Add(data.Tables["quantities"].NewRow());
                 data.Tables["quantities"].Rows[data.Tables["quantities"].Rows.Count - 1]["denomination"] = "Рулон";
                 data.Tables["quantities"].Rows[data.Tables["quantities"].Rows.Count - 1]["uid"] = new Guid("E26A3010-B0DA-4015-8E95-D481AE1B6A8D");
-                temp = (int)data.Tables["quantities"].Rows[data.Tables["quantities"].Rows.Count - 1]["id"];
+                quantityId = (int)data.Tables["quantities"].Rows[data.Tables["quantities"].Rows.Count - 1]["id"];
                 //1 рулон       рул     NPL     AA7CD49A-D607-44F0-8C82-290B7F2F5E51
                 data.Tables["units"].Rows.Add(data.Tables["units"].NewRow());
                 DataRow r = data.Tables["units"].Rows[data.Tables["units"].Rows.Count - 1];
-                r["quantity"] = temp;
+                r["quantity"] = quantityId;
                 r["times"] = 1;
                 r["denomination"] = "рулон";
                 r["ruConditionalSymbol"] = "рул";
@@ -1374,11 +1374,11 @@ namespace PCClass
                 data.Tables["quantities"].Rows.Add(data.Tables["quantities"].NewRow());
                 data.Tables["quantities"].Rows[data.Tables["quantities"].Rows.Count - 1]["denomination"] = "Бобина";
                 data.Tables["quantities"].Rows[data.Tables["quantities"].Rows.Count - 1]["uid"] = new Guid("5470EE23-2FA7-4446-AF18-651F24C4549E");
-                temp = (int)data.Tables["quantities"].Rows[data.Tables["quantities"].Rows.Count - 1]["id"];
+                quantityId = (int)data.Tables["quantities"].Rows[data.Tables["quantities"].Rows.Count - 1]["id"];
                 //1 бобина      боб     NBB     F7AC8C9F-ACBC-4A13-B7E4-6BA85AF0554C
                 data.Tables["units"].Rows.Add(data.Tables["units"].NewRow());
                 DataRow r = data.Tables["units"].Rows[data.Tables["units"].Rows.Count - 1];
-                r["quantity"] = temp;
+                r["quantity"] = quantityId;
                 r["times"] = 1;
                 r["denomination"] = "бобина";
                 r["ruConditionalSymbol"] = "боб";
@@ -1626,13 +1626,13 @@ namespace PCClass
         private void FollowProduct(object sender, EventArgs e)
         {
             DataRowView product = CurrentRow(productSource);
-            productPropetySetSource.Filter = "productset=" + (product == null ? -1 : product["id"]);
+            productPropertySetSource.Filter = "productset=" + (product == null ? -1 : product["id"]);
             FollowPropertySet(sender, e);
         }
         private void FollowPropertySet(object sender, EventArgs e)
         {
-            DataRowView set = CurrentRow(productPropetySetSource);
-            productPropetyValuesSource.Filter = set == null ? "productset=-1" :
+            DataRowView set = CurrentRow(productPropertySetSource);
+            productPropertyValuesSource.Filter = set == null ? "productset=-1" :
                 "productset=" + set["productset"] + " AND propertyid=" + set["propertyid"];
         }
         private void FollowProperty(object sender, EventArgs e)
@@ -1671,13 +1671,13 @@ namespace PCClass
 			data.Tables["productpropvalues"].AcceptChanges();
             data.Tables["filter"].AcceptChanges();
 
-			productPropetyValuesSource.DataSource = productPropetySetSource.DataSource = null;
+			productPropertyValuesSource.DataSource = productPropertySetSource.DataSource = null;
 			productSource.DataSource = data.Tables["productsets"];
 			// Mono has no list over a relation of an empty parent and loses its position when a
 			// chained list changes: the child sources filter the plain tables by the parent's
 			// current row (FollowProduct, FollowPropertySet, FollowProperty).
-			productPropetySetSource.DataSource = data.Tables["propertysets"];
-			productPropetyValuesSource.DataSource = data.Tables["productpropvalues"];
+			productPropertySetSource.DataSource = data.Tables["propertysets"];
+			productPropertyValuesSource.DataSource = data.Tables["productpropvalues"];
 			FollowProduct(null, null);
 			propertySource.DataSource = data;
 			propertySource.DataMember = "stdproperties";

@@ -21,8 +21,8 @@ namespace PCClass
         private bool blockMainGridCellValueChanged = false;
         internal DataSet data;
         internal BindingSource productSource = new BindingSource();
-        internal BindingSource productPropetySetSource = new BindingSource();
-        internal BindingSource productPropetyValuesSource = new BindingSource();
+        internal BindingSource productPropertySetSource = new BindingSource();
+        internal BindingSource productPropertyValuesSource = new BindingSource();
         internal BindingSource propertySource = new BindingSource();
         internal BindingSource filterSource = new BindingSource();
 
@@ -40,10 +40,10 @@ namespace PCClass
             { // CreateMyForm
                 InitializeComponent();
                 productSource.PositionChanged += FollowProduct;
-                productPropetySetSource.PositionChanged += FollowPropertySet;
+                productPropertySetSource.PositionChanged += FollowPropertySet;
                 // Mono raises no PositionChanged when a deletion moves the current row
                 productSource.ListChanged += FollowProduct;
-                productPropetySetSource.ListChanged += FollowPropertySet;
+                productPropertySetSource.ListChanged += FollowPropertySet;
                 propertySource.PositionChanged += FollowProperty;
 
                 propertyGrid.Columns.Insert(0, new DataGridViewCheckBoxColumn() { Name = "oblic", HeaderText = "обяз." });
@@ -262,17 +262,17 @@ namespace PCClass
                                     filterTree.Visible = true;
                                     filterTree.CheckBoxes = true;
                                     filterTree.Nodes.Clear();
-                                    List<Guid> ch_content = new List<Guid>();
-                                    DataRow[] __drs = data.Tables["filter"].Select("propertyid=" + pid);
-                                    if (__drs.Length != 0 && (string)__drs[0]["stringvalue"] != "")
+                                    List<Guid> checkedGuids = new List<Guid>();
+                                    DataRow[] treeFilterRows = data.Tables["filter"].Select("propertyid=" + pid);
+                                    if (treeFilterRows.Length != 0 && (string)treeFilterRows[0]["stringvalue"] != "")
                                     {
-                                        string strg = (string)__drs[0]["stringvalue"];
+                                        string strg = (string)treeFilterRows[0]["stringvalue"];
                                         foreach (string i in strg.Split(','))
-                                            ch_content.Add(new Guid(i.Trim('\'')));
+                                            checkedGuids.Add(new Guid(i.Trim('\'')));
                                     }
                                     ProductForm.FillSubnodes(data.Tables["partorder"], filterTree.Nodes,
                                         (Guid)data.Tables["stdproperties"].Select("id=" + pid)[0]["subtype"],
-                                        ch_content);
+                                        checkedGuids);
                                     filterTree.ExpandAll();
                                     break;
                                 case PropertyType.File:
@@ -443,7 +443,7 @@ namespace PCClass
                     exportMode = true;
                     if (saveDialog.ShowDialog() != DialogResult.OK)
                     { exportMode = false; return; }
-                    WriteFile(saveDialog.FileName, Xport(true,null));
+                    WriteFile(saveDialog.FileName, Export(true,null));
                     exportMode = false;
                 });
                 экспортироватьToolStripMenuItem.Click += new EventHandler((e, n) =>
@@ -451,7 +451,7 @@ namespace PCClass
                     exportMode = true;
                     if (saveDialog.ShowDialog() != DialogResult.OK)
                     { exportMode = false; return; }
-                    WriteFile(saveDialog.FileName, Xport(false, null));
+                    WriteFile(saveDialog.FileName, Export(false, null));
                     exportMode = false;
                 });
                 создатьToolStripMenuItem.Click += new EventHandler((e, n) =>

@@ -422,7 +422,7 @@ namespace PCClass
             ValueForm.SetupGridHeader(productGrid, new string[] { "", null, "Наименование" }, new bool[] { true, true, true });
 
             // Список свойст выбранного продукта
-            propertyGrid.DataSource = owner.productPropetySetSource;
+            propertyGrid.DataSource = owner.productPropertySetSource;
             // Adding or deleting rows directly in the grid is switched off. All row changes go
             // through the buttons, which keep the related tables in step.
             propertyGrid.AllowUserToAddRows = propertyGrid.AllowUserToDeleteRows = false;
@@ -434,7 +434,7 @@ namespace PCClass
             ValueForm.SetupGridHeader(propertyGrid, new string[] { "", null, null, "Наименование" }, new bool[] { true, true, true, true });
 
             // Список возможных значений свойства
-            valueGrid.DataSource = owner.productPropetyValuesSource;
+            valueGrid.DataSource = owner.productPropertyValuesSource;
             // The value grid gets no headers here. They are set on each property selection,
             // because the value title's position depends on the property type.
             valueGrid.AllowUserToAddRows = valueGrid.AllowUserToDeleteRows = false;
@@ -462,7 +462,7 @@ namespace PCClass
                 PropertyType itemtype = (PropertyType)owner.data.Tables["stdproperties"].Select("id=" + itemid)[0]["type"];
                 valueGrid.AutoGenerateColumns = true;
                 valueGrid.DataSource = null; // Mono regenerates the columns only on a new source
-                valueGrid.DataSource = owner.productPropetyValuesSource;
+                valueGrid.DataSource = owner.productPropertyValuesSource;
                 valueGrid.AutoGenerateColumns = false;
                 // Only the position of the "Значение" title changes: position 4 for Number,
                 // position 5 for Check, and position 3 for every other type.
@@ -672,7 +672,7 @@ namespace PCClass
 
                             // The product id and property id are taken back from the new row, so
                             // that the value dialog and the value row use exactly what was linked.
-                            int itemid = (int)row["productset"];
+                            int productsetId = (int)row["productset"];
                             int propertyid = (int)row["propertyid"];
                             // The type decides which value dialog is shown and which column of
                             // productpropvalues receives the answer.
@@ -702,7 +702,7 @@ namespace PCClass
                             if (dlg2.ShowDialog() == DialogResult.OK)
                             {
                                 row = owner.data.Tables["productpropvalues"].NewRow();
-                                row["productset"] = itemid;
+                                row["productset"] = productsetId;
                                 row["propertyid"] = propertyid;
                                 // Text values go to stringvalue. Number values are parsed under
                                 // the current culture; text that is not a number adds no value,
@@ -769,7 +769,7 @@ namespace PCClass
             addValueButton.Click += delegate
             {
                 // The current property of the product, selected or not. The id is that propertysets row's id.
-                int id = (int)MainForm.CurrentRow(owner.productPropetySetSource)["id"];
+                int id = (int)MainForm.CurrentRow(owner.productPropertySetSource)["id"];
                 // Maps the link row to its stdproperties id. CellValue is then used with that id
                 // to read the type and the name.
                 int itemid = owner.CellValue<int>(owner.data.Tables["propertysets"], id, "propertyid");

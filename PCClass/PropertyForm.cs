@@ -80,15 +80,15 @@ namespace PCClass {
 		internal static void CopySubnodes(DataTable t, TreeNodeCollection nn, Guid oldparentid, Guid newparentid) {
 			// Select returns an array snapshot, so rows added inside the loop do not join this
 			// iteration. The parent Guid is written into the filter in quotes.
-			foreach(DataRow o0 in t.Select("parentid='" + oldparentid + "'")) {
-				DataRow n1 = t.NewRow();
-				n1["denomination"] = o0["denomination"];
-				n1["parentid"] = newparentid;
-				n1["uid"] = Guid.NewGuid();
-				TreeNode n2 = nn.Add((string) o0["denomination"]);
-				n2.Tag = (Guid) n1["uid"];
-				t.Rows.Add(n1);
-				CopySubnodes(t, n2.Nodes, (Guid) o0["uid"], (Guid) n1["uid"]);
+			foreach(DataRow oldRow in t.Select("parentid='" + oldparentid + "'")) {
+				DataRow newRow = t.NewRow();
+				newRow["denomination"] = oldRow["denomination"];
+				newRow["parentid"] = newparentid;
+				newRow["uid"] = Guid.NewGuid();
+				TreeNode newNode = nn.Add((string) oldRow["denomination"]);
+				newNode.Tag = (Guid) newRow["uid"];
+				t.Rows.Add(newRow);
+				CopySubnodes(t, newNode.Nodes, (Guid) oldRow["uid"], (Guid) newRow["uid"]);
 			}
 		}
 
@@ -624,9 +624,9 @@ namespace PCClass {
 				classificationSetter.LabelEdit = true;
 				TreeNode n = classificationSetter.SelectedNode;
 				if(n == null) n = classificationSetter.Nodes[0];
-				TreeNode n2 = n.Nodes.Add("");
+				TreeNode newNode = n.Nodes.Add("");
 				n.Expand();
-				n2.BeginEdit();
+				newNode.BeginEdit();
 			};
 			// A new node's partorder row is made only when its label edit ends. Its parentid is
 			// the parent node's Tag, which is either the root Guid or an earlier row's uid. The

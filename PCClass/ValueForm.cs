@@ -19,7 +19,7 @@ namespace PCClass
     sealed class ValueForm : Form
     {
         /// <summary>
-        /// Set only by the String/Number and File overload; null otherwise, so callers must read
+        /// Set only by the Text/Number and File overload; null otherwise, so callers must read
         /// the field that matches the type they asked for.
         /// </summary>
         internal TextBox tb;
@@ -60,7 +60,7 @@ namespace PCClass
             // Mono destroys a closed dialog's handles, and the tree forgets its selected node with its own
             FormClosed += (sender, e) => Controls.Remove(tree);
         }
-        internal static void SetupGridHeader(DataGridView grid, string[] headers, bool[] readonl)
+        internal static void SetupGridHeader(DataGridView grid, string[] headers, bool[] readOnly)
         {
             grid.RowHeadersWidth = 25;
             var list = new List<DataGridViewColumn>();
@@ -79,7 +79,7 @@ namespace PCClass
                 {
                     grid.Columns[i].HeaderText = headers[i];
                     grid.Columns[i].AutoSizeMode = DataGridViewAutoSizeColumnMode.AllCells;
-                    grid.Columns[i].ReadOnly = readonl[i];
+                    grid.Columns[i].ReadOnly = readOnly[i];
                 }
             }
             foreach (DataGridViewColumn c in list)
@@ -89,7 +89,7 @@ namespace PCClass
         /// Table viewer/editor. When canChange is true, OK commits the table's pending edits and
         /// Cancel rolls them back; otherwise the buttons only close the dialog.
         /// </summary>
-        internal ValueForm(string header, DataTable tab, string[] headers, bool[] readonl, bool canChange)
+        internal ValueForm(string header, DataTable tab, string[] headers, bool[] readOnly, bool canChange)
         {
 
             this.ShowInTaskbar = false;
@@ -104,7 +104,7 @@ namespace PCClass
             // Columns are generated when DataSource is assigned above. Turning generation off
             // afterwards keeps that set, so SetupGridHeader's removals and captions stay in place.
             grid.AutoGenerateColumns = false;
-            SetupGridHeader(grid, headers, readonl);
+            SetupGridHeader(grid, headers, readOnly);
             if (canChange)
                 for (int i=2;i<grid.Columns.Count;i++)
                     grid.Columns[i].CellTemplate.Style.ForeColor = Color.Blue;
@@ -169,12 +169,12 @@ namespace PCClass
             };
         }
         /// <summary>
-        /// Single-value input. String and Number share a multiline text box prefilled with promt.
-        /// Check uses a checkbox captioned with promt. File gives an empty path box, a scrolling
+        /// Single-value input. Text and Number share a multiline text box prefilled with prompt.
+        /// Check uses a checkbox captioned with prompt. File gives an empty path box, a scrolling
         /// image preview and Файл/Папка browse buttons. Any other type gets only the OK/Cancel
         /// buttons.
         /// </summary>
-        internal ValueForm(string header, PropertyType t, string promt)
+        internal ValueForm(string header, PropertyType t, string prompt)
         {
             {
                 this.ShowInTaskbar = false;
@@ -186,14 +186,14 @@ namespace PCClass
                 {
                     tb = new TextBox();
                     tb.Multiline = true;
-                    tb.Text = promt;
+                    tb.Text = prompt;
                     tb.Dock = DockStyle.Fill;
                     this.Controls.Add(tb);
                 }
                 else if (t == PropertyType.Check)
                 {
                     cb = new CheckBox();
-                    cb.Text = promt;
+                    cb.Text = prompt;
                     this.Controls.Add(cb);
                 }
                 else if (t==PropertyType.File)

@@ -149,14 +149,14 @@ namespace ProductCatalog00Rel
             productGrid.DataSource               = owner.productSource;
             // Rows are added and removed only through the buttons, so the grids never create blank
             // rows of their own.
-            propertyGrid.DataSource              = owner.productPropetySetSource;
+            propertyGrid.DataSource              = owner.productPropertySetSource;
             propertyGrid.AllowUserToAddRows      = propertyGrid.AllowUserToDeleteRows = false;
             // Columns are generated from the source once the grid is on the form; the delete and
             // add-value handlers read a column named "id".
             propertyGrid.AutoGenerateColumns     = true;
             propertyGrid.MultiSelect             = false;
             propertyGrid.SelectionMode           = DataGridViewSelectionMode.FullRowSelect;
-            valueGrid.DataSource                 = owner.productPropetyValuesSource;
+            valueGrid.DataSource                 = owner.productPropertyValuesSource;
             valueGrid.AllowUserToAddRows         = valueGrid.AllowUserToDeleteRows = false;
             valueGrid.AutoGenerateColumns        = true; // the values' columns, as above
             // 
@@ -314,13 +314,13 @@ namespace ProductCatalog00Rel
                             // Type and caption come from stdproperties keyed by the property id,
                             // through owner.CellValue.
                             PropertyType pt = (PropertyType)owner.CellValue<int>(owner.data.Tables["stdproperties"], pid, "type");
-                            string pcpt     = owner.CellValue<string>(owner.data.Tables["stdproperties"], pid, "denomination");
+                            string propertyName     = owner.CellValue<string>(owner.data.Tables["stdproperties"], pid, "denomination");
                             ValueForm vlf;
                             // For a checkbox the property name is passed as the third argument,
                             // where the other types pass the initial text.
                             if (pt == PropertyType.Check)
                             {
-                                vlf = new ValueForm("Значение свойства " + pcpt,
+                                vlf = new ValueForm("Значение свойства " + propertyName,
                                                                  pt,
                                                                  (string)owner.data.Tables["stdproperties"].Select("id=" + pid)[0]["denomination"]);
                             }
@@ -329,7 +329,7 @@ namespace ProductCatalog00Rel
                                 // Contractor values are picked from the agents table; only the
                                 // first column is shown, and the last argument differs from the
                                 // stdproperties picker.
-                                vlf = new ValueForm("Значение свойства " + pcpt,
+                                vlf = new ValueForm("Значение свойства " + propertyName,
                                                                 owner.data.Tables["agents"],
                                                                 new string[] { "", "Наименование (Имя)", "Вэб-сайт", "Эл. почта", "Телефоны" },
                                                                 new bool[] { true, false, false, false, false },
@@ -337,7 +337,7 @@ namespace ProductCatalog00Rel
                             }
                             else
                             {
-                                vlf = new ValueForm("Значение свойства " + pcpt,
+                                vlf = new ValueForm("Значение свойства " + propertyName,
                                                                  pt, "");
                             }
                             // Cancelling the value dialog still leaves the propertysets row added
@@ -424,20 +424,20 @@ namespace ProductCatalog00Rel
                 // The id in the selected property row is used as a propertysets key and mapped to
                 // its propertyid, which is then used as the stdproperties key; with no property
                 // selected SelectedCells[0] throws.
-                int pid = (int)propertyGrid.Rows[propertyGrid.SelectedCells[0].RowIndex].Cells["id"].Value;
-                int typeId = owner.CellValue<int>(owner.data.Tables["propertysets"], pid, "propertyid");
-                PropertyType pt = (PropertyType)owner.CellValue<int>(owner.data.Tables["stdproperties"], typeId, "type");
-                string pcpt = owner.CellValue<string>(owner.data.Tables["stdproperties"], typeId, "denomination");
+                int propertySetId = (int)propertyGrid.Rows[propertyGrid.SelectedCells[0].RowIndex].Cells["id"].Value;
+                int propertyId = owner.CellValue<int>(owner.data.Tables["propertysets"], propertySetId, "propertyid");
+                PropertyType pt = (PropertyType)owner.CellValue<int>(owner.data.Tables["stdproperties"], propertyId, "type");
+                string propertyName = owner.CellValue<string>(owner.data.Tables["stdproperties"], propertyId, "denomination");
                 ValueForm vlf;
                 if (pt == PropertyType.Check)
                 {
-                    vlf = new ValueForm("Значение свойства " + pcpt,
+                    vlf = new ValueForm("Значение свойства " + propertyName,
                                                     pt,
-                                                    (string)owner.data.Tables["stdproperties"].Select("id=" + typeId)[0]["denomination"]);
+                                                    (string)owner.data.Tables["stdproperties"].Select("id=" + propertyId)[0]["denomination"]);
                 }
                 else if (pt == PropertyType.Agent)
                 {
-                    vlf = new ValueForm("Значение свойства " + pcpt,
+                    vlf = new ValueForm("Значение свойства " + propertyName,
                                                     owner.data.Tables["agents"],
                                                     new string[] { "", "Наименование (Имя)", "Вэб-сайт", "Эл. почта", "Телефоны" },
                                                     new bool[] { true, false, false, false, false },
@@ -445,7 +445,7 @@ namespace ProductCatalog00Rel
                 }
                 else
                 {
-                    vlf = new ValueForm("Значение свойства " + pcpt,
+                    vlf = new ValueForm("Значение свойства " + propertyName,
                                                     pt, "");
                 }
                 if (vlf.ShowDialog() == DialogResult.OK)
@@ -453,9 +453,9 @@ namespace ProductCatalog00Rel
                     DataRow dr = owner.data.Tables["productpropvalues"].NewRow();
                     // The current product of the list, as when adding a property.
                     dr["productset"] = MainForm.CurrentRow(owner.productSource)["id"];
-                    // Stores the standard property id (typeId), not the propertysets id read from
+                    // Stores the standard property id (propertyId), not the propertysets id read from
                     // the grid.
-                    dr["propertyid"] = typeId;
+                    dr["propertyid"] = propertyId;
                     if ((int)pt == (int)PropertyType.Text)
                     {
                         dr["stringvalue"] = vlf.tb.Text;

@@ -33,7 +33,7 @@ namespace ProductCatalog00Rel
             // would cover the buttons without this.
             tree.SendToBack();
         }
-        internal ValueForm(string header, DataTable tab, string[] headers, bool[] readonl, bool canChange)
+        internal ValueForm(string header, DataTable tab, string[] headers, bool[] readOnly, bool canChange)
         {
             Width = 500; Height = 300; Text = header;
 
@@ -49,24 +49,24 @@ namespace ProductCatalog00Rel
             grid.SendToBack();
         }
         /// <summary>
-        /// Layout depends on t. Object and Number get a multiline box, Check gets a checkbox, and
+        /// Layout depends on t. Text and Number get a multiline box, Check gets a checkbox, and
         /// File gets a path box with a scrollable picture area.
         /// </summary>
-        internal ValueForm(string header, PropertyType t, string promt)
+        internal ValueForm(string header, PropertyType t, string prompt)
         {
             Width = 500; Height = 300; Text = header;
             Panel p1 = null;
 
             if (t == PropertyType.Text || t == PropertyType.Number)
             {
-                tb = new TextBox();tb.Multiline = true; tb.Text = promt;
+                tb = new TextBox();tb.Multiline = true; tb.Text = prompt;
                 tb.Dock = DockStyle.Fill;
                 Controls.Add(tb);
             }
             else if(t == PropertyType.Check)
             {
                 cb = new CheckBox();
-                cb.Text = promt;
+                cb.Text = prompt;
                 Controls.Add(cb);
             }
             else if (t == PropertyType.File)
