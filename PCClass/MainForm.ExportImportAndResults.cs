@@ -454,7 +454,7 @@ namespace PCClass
                         foreach (DataRow j in filter.Select("propertyid=" + (int)i["id"]))
                             if (j["boolvalue"] is Boolean)
                             { if ((Boolean)j["boolvalue"]) alltrue = true; else allfalse = true; }
-                        if (alltrue && allfalse != false)
+                        if (alltrue && allfalse)
                             extraConditions.Add((int)i["id"], " AND (boolvalue OR NOT boolvalue)");
                         else if (alltrue)
                             extraConditions.Add((int)i["id"], " AND boolvalue ");
@@ -463,7 +463,6 @@ namespace PCClass
                         break;
                 }
             }
-            /*ResultTable*/
             {
                 DataTable result = new DataTable();
                 result.Columns.Add("id", typeof(int));
@@ -497,7 +496,7 @@ namespace PCClass
                             indices.Add(xi);
                         }
                         else
-                            result.Columns.Add(i["uid"].ToString(), (t));
+                            result.Columns.Add(i["uid"].ToString(), t);
                         xi++;
                     }
                 foreach (DataRow i in data.Tables["productsets"].Rows)

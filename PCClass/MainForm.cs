@@ -37,7 +37,7 @@ namespace PCClass
         public MainForm()
         {
             DataGridViewCheckBoxColumn excb;
-            { // CreateMyForm
+            {
                 InitializeComponent();
                 productSource.PositionChanged += FollowProduct;
                 productPropertySetSource.PositionChanged += FollowPropertySet;
@@ -106,7 +106,7 @@ namespace PCClass
 
                 mainGrid.AllowUserToAddRows = mainGrid.AllowUserToDeleteRows = false;
             }
-            { // HelperForm
+            {
                 propertyGrid.CellValueChanged += new DataGridViewCellEventHandler((sender, e) =>
                 {
                     obligatoryProps.Clear();
@@ -416,7 +416,7 @@ namespace PCClass
                     f.Show();
                 });
             }
-            { // FileForm
+            {
                 bool exportMode = false;
                 SaveFileDialog saveDialog = new SaveFileDialog();
                 saveDialog.Title = "Сохранение каталога продуктов";

@@ -533,7 +533,7 @@ namespace PCClass
                     // column to hold a value as soon as NewRow runs. If the value were DBNull,
                     // this cast would throw.
                     int id = (int)row["id"]; // id нового продукта
-                    row["denomination"] = dlg.tb.Text.ToString();
+                    row["denomination"] = dlg.tb.Text;
                     // The row is added before its property and value rows, and those rows then
                     // refer to it through id.
                     owner.data.Tables["productsets"].Rows.Add(row);
@@ -548,7 +548,7 @@ namespace PCClass
 
                     // Значение базового свойства - это название продукта
                     row = owner.data.Tables["productpropvalues"].NewRow();
-                    row["stringvalue"] = dlg.tb.Text.ToString();
+                    row["stringvalue"] = dlg.tb.Text;
                     row["propertyid"] = 0; // Denomination – тривиальное свойство
                     row["productset"] = id;
                     owner.data.Tables["productpropvalues"].Rows.Add(row);
@@ -707,7 +707,7 @@ namespace PCClass
                                 // Text values go to stringvalue. Number values are parsed under
                                 // the current culture; text that is not a number adds no value,
                                 // as when the dialog is cancelled. Check values go to boolvalue.
-                                if ((int)t == (int)PropertyType.Text) row["stringvalue"] = dlg2.tb.Text;
+                                if (t == PropertyType.Text) row["stringvalue"] = dlg2.tb.Text;
                                 else if (t == PropertyType.Number)
                                 {
                                     decimal number;
@@ -796,7 +796,7 @@ namespace PCClass
                     row["propertyid"] = itemid;
                     // Each type is stored in its own column, the same mapping the Add Property
                     // handler uses. Text that is not a number adds no value.
-                    if ((int)t == (int)PropertyType.Text) row["stringvalue"] = dlg.tb.Text;
+                    if (t == PropertyType.Text) row["stringvalue"] = dlg.tb.Text;
                     else if (t == PropertyType.Number)
                     {
                         decimal number;

@@ -86,7 +86,7 @@ namespace PCClass {
 				newRow["parentid"] = newparentid;
 				newRow["uid"] = Guid.NewGuid();
 				TreeNode newNode = nn.Add((string) oldRow["denomination"]);
-				newNode.Tag = (Guid) newRow["uid"];
+				newNode.Tag = newRow["uid"];
 				t.Rows.Add(newRow);
 				CopySubnodes(t, newNode.Nodes, (Guid) oldRow["uid"], (Guid) newRow["uid"]);
 			}
@@ -99,7 +99,7 @@ namespace PCClass {
 			// requires copiedPropertyId to exist in stdproperties, because an empty result makes
 			// the index throw.
 			textTypeSetter.Enabled = numberTypeSetter.Enabled = boolTypeSetter.Enabled = imageTypeSetter.Enabled = classificationTypeSetter.Enabled = agentTypeSelector.Enabled = false;
-			DataRow o = (DataRow) owner.data.Tables["stdproperties"].Select("id=" + copiedPropertyId)[0];
+			DataRow o = owner.data.Tables["stdproperties"].Select("id=" + copiedPropertyId)[0];
 			denominationSetter.Text = (string) o["denomination"];
 			// A DBNull comment is not a string, so it becomes an empty text box.
 			commentSetter.Text = o["comment"] is string ? (string) o["comment"] : "";
@@ -107,7 +107,7 @@ namespace PCClass {
 			textTypeSetter.Checked = false;
 			// Setting Checked in code does not raise Click, and TypeChange is wired to Click, so
 			// each case calls it directly to show the matching panel.
-			switch((PropertyType) ((DataRow) owner.data.Tables["stdproperties"].Select("id=" + copiedPropertyId)[0])["type"]) {
+			switch((PropertyType) owner.data.Tables["stdproperties"].Select("id=" + copiedPropertyId)[0]["type"]) {
 			case PropertyType.Text:
 				textTypeSetter.Checked = true;
 				TypeChange(textTypeSetter, null);
@@ -118,8 +118,8 @@ namespace PCClass {
 				// For numbers the subtype is a unit uid. The unit row gives the quantity id, and
 				// the quantity's row position in the quantities table becomes the combo box index,
 				// which assumes the combo lists quantities in table row order.
-				Guid uid = (Guid) ((DataRow) owner.data.Tables["stdproperties"].Select("id=" + copiedPropertyId)[0])["subtype"];
-				int quantityId = (int) ((DataRow) owner.data.Tables["units"].Select("uid='" + uid + "'")[0])["quantity"];
+				Guid uid = (Guid) owner.data.Tables["stdproperties"].Select("id=" + copiedPropertyId)[0]["subtype"];
+				int quantityId = (int) owner.data.Tables["units"].Select("uid='" + uid + "'")[0]["quantity"];
 				quantitySelector.SelectedIndex = owner.data.Tables["quantities"].Rows.IndexOf(owner.data.Tables["quantities"].Select("id=" + quantityId)[0]);
 				// The unit grid shows the selected quantity's units through the quant2unit child
 				// list, so the unit is chosen by its position among that quantity's units.
@@ -150,7 +150,7 @@ namespace PCClass {
 				// subtype.
 				Guid rootuid = Guid.NewGuid();
 				classificationSetter.Nodes.Add("Классификация").Tag = rootuid;
-				PropertyForm.CopySubnodes(owner.data.Tables["partorder"], classificationSetter.Nodes[0].Nodes, (Guid) ((DataRow) owner.data.Tables["stdproperties"].Select("id=" + copiedPropertyId)[0])["subtype"], rootuid);
+				PropertyForm.CopySubnodes(owner.data.Tables["partorder"], classificationSetter.Nodes[0].Nodes, (Guid) owner.data.Tables["stdproperties"].Select("id=" + copiedPropertyId)[0]["subtype"], rootuid);
 				break;
 			case PropertyType.Agent:
 				agentTypeSelector.Checked = true;
@@ -639,7 +639,7 @@ namespace PCClass {
 				d["denomination"] = e.Label;
 				d["uid"] = Guid.NewGuid();
 				d["parentid"] = e.Node.Parent.Tag;
-				e.Node.Tag = (Guid) d["uid"];
+				e.Node.Tag = d["uid"];
 				owner.data.Tables["partorder"].Rows.Add(d);
 			};
 			// With no selected node nothing happens; otherwise the node and its whole subtree are

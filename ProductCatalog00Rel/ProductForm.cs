@@ -184,14 +184,14 @@ namespace ProductCatalog00Rel
                     // column supplying a value at NewRow time (for example an auto-increment
                     // column); a DBNull here makes the int cast throw.
                     int productsetId = (int)dr["id"];
-                    dr["denomination"] = v.tb.Text.ToString();
+                    dr["denomination"] = v.tb.Text;
                     owner.data.Tables["productsets"].Rows.Add(dr);
                     dr = owner.data.Tables["propertysets"].NewRow();
                     dr["propertyid"] = 0; // крайне спорное решение: typeid для псевдосвойства Наименование появлется там случайно :)
                     dr["productset"] = productsetId;
                     owner.data.Tables["propertysets"].Rows.Add(dr);
                     dr = owner.data.Tables["productpropvalues"].NewRow();
-                    dr["stringvalue"] = v.tb.Text.ToString();
+                    dr["stringvalue"] = v.tb.Text;
                     dr["propertyid"] = 0; // крайне спорное решение, см выше
                     dr["productset"] = productsetId;
                     owner.data.Tables["productpropvalues"].Rows.Add(dr);
@@ -347,7 +347,7 @@ namespace ProductCatalog00Rel
                                 dr               = owner.data.Tables["productpropvalues"].NewRow();
                                 dr["productset"] = psid;
                                 dr["propertyid"] = pid;
-                                if ((int)pt == (int)PropertyType.Text)
+                                if (pt == PropertyType.Text)
                                 {
                                     dr["stringvalue"] = vlf.tb.Text;
                                 }
@@ -456,7 +456,7 @@ namespace ProductCatalog00Rel
                     // Stores the standard property id (propertyId), not the propertysets id read from
                     // the grid.
                     dr["propertyid"] = propertyId;
-                    if ((int)pt == (int)PropertyType.Text)
+                    if (pt == PropertyType.Text)
                     {
                         dr["stringvalue"] = vlf.tb.Text;
                     }

@@ -532,7 +532,7 @@ namespace ProductCatalog00Rel
                 owner.data.Tables["stdproperties"].Rows.Add(n);
                 this.DialogResult = DialogResult.OK;
                 this.Close();
-            }); ;
+            });
         }
     }
 
