@@ -37,7 +37,7 @@ namespace PCClass {
 		private System.Windows.Forms.Label quantityLabel;
 		private System.Windows.Forms.Label unitsLabel;
 		private System.Windows.Forms.DataGridView unitGrid;
-		private System.Windows.Forms.RadioButton agentTypeSelector;
+		private System.Windows.Forms.RadioButton agentTypeSetter;
 		private System.Windows.Forms.Button deleteClassButton;
 		private System.Windows.Forms.Button addClassButton;
 		private System.Windows.Forms.Label classificationLabel;
@@ -98,7 +98,7 @@ namespace PCClass {
 			// name, comment, unit choice and classification tree can change. Select(...)[0]
 			// requires copiedPropertyId to exist in stdproperties, because an empty result makes
 			// the index throw.
-			textTypeSetter.Enabled = numberTypeSetter.Enabled = boolTypeSetter.Enabled = imageTypeSetter.Enabled = classificationTypeSetter.Enabled = agentTypeSelector.Enabled = false;
+			textTypeSetter.Enabled = numberTypeSetter.Enabled = boolTypeSetter.Enabled = imageTypeSetter.Enabled = classificationTypeSetter.Enabled = agentTypeSetter.Enabled = false;
 			DataRow o = owner.data.Tables["stdproperties"].Select("id=" + copiedPropertyId)[0];
 			denominationSetter.Text = (string) o["denomination"];
 			// A DBNull comment is not a string, so it becomes an empty text box.
@@ -153,8 +153,8 @@ namespace PCClass {
 				PropertyForm.CopySubnodes(owner.data.Tables["partorder"], classificationSetter.Nodes[0].Nodes, (Guid) owner.data.Tables["stdproperties"].Select("id=" + copiedPropertyId)[0]["subtype"], rootuid);
 				break;
 			case PropertyType.Agent:
-				agentTypeSelector.Checked = true;
-				TypeChange(agentTypeSelector, null);
+				agentTypeSetter.Checked = true;
+				TypeChange(agentTypeSetter, null);
 				break;
 			}
 		}
@@ -182,7 +182,7 @@ namespace PCClass {
 			this.cancelButton = new System.Windows.Forms.Button();
 			this.addClassButton = new System.Windows.Forms.Button();
 			this.deleteClassButton = new System.Windows.Forms.Button();
-			this.agentTypeSelector = new System.Windows.Forms.RadioButton();
+			this.agentTypeSetter = new System.Windows.Forms.RadioButton();
 			this.quantityLabel = new System.Windows.Forms.Label();
 			this.unitsLabel = new System.Windows.Forms.Label();
 			this.unitGrid = new System.Windows.Forms.DataGridView();
@@ -329,15 +329,15 @@ namespace PCClass {
 			this.deleteClassButton.Text = "Удалить";
 			this.deleteClassButton.UseVisualStyleBackColor = true;
 			// 
-			// agentTypeSelector
+			// agentTypeSetter
 			// 
-			this.agentTypeSelector.Location = new System.Drawing.Point(32, 247);
-			this.agentTypeSelector.Name = "agentTypeSelector";
-			this.agentTypeSelector.Size = new System.Drawing.Size(178, 24);
-			this.agentTypeSelector.TabIndex = 14;
-			this.agentTypeSelector.TabStop = true;
-			this.agentTypeSelector.Text = "организация или человек";
-			this.agentTypeSelector.UseVisualStyleBackColor = true;
+			this.agentTypeSetter.Location = new System.Drawing.Point(32, 247);
+			this.agentTypeSetter.Name = "agentTypeSetter";
+			this.agentTypeSetter.Size = new System.Drawing.Size(178, 24);
+			this.agentTypeSetter.TabIndex = 14;
+			this.agentTypeSetter.TabStop = true;
+			this.agentTypeSetter.Text = "организация или человек";
+			this.agentTypeSetter.UseVisualStyleBackColor = true;
 			// 
 			// quantityLabel
 			// 
@@ -443,7 +443,7 @@ namespace PCClass {
 			this.Controls.Add(this.unitGrid);
 			this.Controls.Add(this.unitsLabel);
 			this.Controls.Add(this.quantityLabel);
-			this.Controls.Add(this.agentTypeSelector);
+			this.Controls.Add(this.agentTypeSetter);
 			this.Controls.Add(this.deleteClassButton);
 			this.Controls.Add(this.addClassButton);
 			this.Controls.Add(this.cancelButton);
@@ -488,7 +488,7 @@ namespace PCClass {
 			boolTypeSetter.Click += new EventHandler(TypeChange);
 			imageTypeSetter.Click += new EventHandler(TypeChange);
 			classificationTypeSetter.Click += new EventHandler(TypeChange);
-			agentTypeSelector.Click += new EventHandler(TypeChange);
+			agentTypeSetter.Click += new EventHandler(TypeChange);
 			TypeChange(textTypeSetter, null); // the panels of the type checked at start
 
 			// Full-row selection lets the accept handler read SelectedRows[0] for the chosen unit.
@@ -688,7 +688,7 @@ namespace PCClass {
 					this.DialogResult = DialogResult.OK;
 					this.Close();
 					return;
-				} else if(agentTypeSelector.Checked) {
+				} else if(agentTypeSetter.Checked) {
 					d["type"] = PropertyType.Agent;
 				}
 				owner.data.Tables["stdproperties"].Rows.Add(d);

@@ -24,7 +24,7 @@ namespace ProductCatalog00Rel
         private Label quantityLabel;
         private Label unitsLabel;
         private DataGridView unitGrid;
-        private RadioButton agentTypeSelector;
+        private RadioButton agentTypeSetter;
         private Button deleteClassButton;
         private Button addClassButton;
         private Label classificationLabel;
@@ -49,7 +49,7 @@ namespace ProductCatalog00Rel
         {
             // The type is fixed for a copy; all type radio buttons are disabled, so only name,
             // comment and unit can change.
-            textTypeSetter.Enabled = numberTypeSetter.Enabled = boolTypeSetter.Enabled = imageTypeSetter.Enabled = classificationTypeSetter.Enabled = agentTypeSelector.Enabled = false;
+            textTypeSetter.Enabled = numberTypeSetter.Enabled = boolTypeSetter.Enabled = imageTypeSetter.Enabled = classificationTypeSetter.Enabled = agentTypeSetter.Enabled = false;
             // Select(...)[0] throws IndexOutOfRangeException if no row has this id; the caller
             // must pass an existing property id.
             DataRow frow = owner.data.Tables["stdproperties"].Select("id=" + copiedPropertyId)[0];
@@ -65,7 +65,7 @@ namespace ProductCatalog00Rel
             switch ((PropertyType)owner.data.Tables["stdproperties"].Select("id=" + copiedPropertyId)[0]["type"])
             {
                 case PropertyType.Agent:
-                    agentTypeSelector.Checked = true;
+                    agentTypeSetter.Checked = true;
                     break;
                 case PropertyType.Check:
                     boolTypeSetter.Checked = true;
@@ -125,7 +125,7 @@ namespace ProductCatalog00Rel
             this.cancelButton = new Button();
             this.addClassButton = new Button();
             this.deleteClassButton = new Button();
-            this.agentTypeSelector = new RadioButton();
+            this.agentTypeSetter = new RadioButton();
             this.quantityLabel = new Label();
             this.unitsLabel = new Label();
             this.unitGrid = new DataGridView();
@@ -239,13 +239,13 @@ namespace ProductCatalog00Rel
             this.deleteClassButton.Text = "Удалить";
             this.deleteClassButton.UseVisualStyleBackColor = true;
 
-            this.agentTypeSelector.Location = new Point(32, 247);
-            this.agentTypeSelector.Name = "agentTypeSelector";
-            this.agentTypeSelector.Size = new Size(178, 24);
-            this.agentTypeSelector.TabIndex = 14;
-            this.agentTypeSelector.TabStop = true;
-            this.agentTypeSelector.Text = "организация или человек";
-            this.agentTypeSelector.UseVisualStyleBackColor = true;
+            this.agentTypeSetter.Location = new Point(32, 247);
+            this.agentTypeSetter.Name = "agentTypeSetter";
+            this.agentTypeSetter.Size = new Size(178, 24);
+            this.agentTypeSetter.TabIndex = 14;
+            this.agentTypeSetter.TabStop = true;
+            this.agentTypeSetter.Text = "организация или человек";
+            this.agentTypeSetter.UseVisualStyleBackColor = true;
 
             // The quantity label shares its location with the classification label, and the unit
             // buttons share theirs with the class buttons; the two groups overlap on the same
@@ -347,7 +347,7 @@ namespace ProductCatalog00Rel
             this.Controls.Add(unitsLabel);
             this.Controls.Add(quantityLabel);
 
-            this.Controls.Add(agentTypeSelector);
+            this.Controls.Add(agentTypeSetter);
             this.Controls.Add(deleteClassButton);
             this.Controls.Add(addClassButton);
             // The quantity combo box binds to the "quantities" table of the shared DataSet, so
@@ -525,7 +525,7 @@ namespace ProductCatalog00Rel
                 {
                     n["type"] = PropertyType.Classification;
                 }
-                else if (agentTypeSelector.Checked)
+                else if (agentTypeSetter.Checked)
                 {
                     n["type"] = PropertyType.Agent;
                 }

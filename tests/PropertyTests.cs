@@ -92,7 +92,7 @@ namespace Tests
                 Assert.True(refused);
                 Assert.Equal("основной", Property(w, "Цвет")["comment"]);
                 Assert.Equal((int)PropertyType.Text, Property(w, "Цвет")["type"]);
-                foreach (var type in new[] { Tuple.Create("boolTypeSetter", PropertyType.Check), Tuple.Create("imageTypeSetter", PropertyType.File), Tuple.Create("agentTypeSelector", PropertyType.Agent) })
+                foreach (var type in new[] { Tuple.Create("boolTypeSetter", PropertyType.Check), Tuple.Create("imageTypeSetter", PropertyType.File), Tuple.Create("agentTypeSetter", PropertyType.Agent) })
                 {
                     Define(w, "Добавить", f =>
                     {
