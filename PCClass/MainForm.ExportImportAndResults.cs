@@ -502,8 +502,8 @@ namespace PCClass
                 foreach (DataRow i in data.Tables["productsets"].Rows)
                 {
                     int productset = (int)i["id"];
-                    List<List<string>> propsetsS = new List<List<string>>();
-                    List<List<object>> propsets = new List<List<object>>();
+                    List<List<string>> propNames = new List<List<string>>();
+                    List<List<object>> propVals = new List<List<object>>();
                     bool skip = false;
                     foreach (int p in obligatoryProps)
                         if (data.Tables["propertysets"].Select("productset=" + productset + " AND propertyid=" +
@@ -517,9 +517,9 @@ namespace PCClass
                         if ((int)j["productset"] == productset)
                         {
                             int pid = (int)j["propertyid"];
-                            propsetsS.Add(new List<string>());
-                            propsets.Add(new List<object>());
-                            String UID = CellValue<Guid>(data.Tables["stdproperties"],
+                            propNames.Add(new List<string>());
+                            propVals.Add(new List<object>());
+                            String uid = CellValue<Guid>(data.Tables["stdproperties"],
                                 (int)j["propertyid"], "uid").ToString();
 
                             switch ((PropertyType)CellValue<int>(data.Tables["stdproperties"],
@@ -529,32 +529,32 @@ namespace PCClass
                                     foreach (DataRow k in data.Tables["productpropvalues"].Select("productset=" + productset + " AND propertyid=" +
                                         pid + (extraConditions.ContainsKey(pid) ? extraConditions[pid] : "")))
                                     {
-                                        propsetsS[propsetsS.Count - 1].Add(UID);
-                                        propsets[propsets.Count - 1].Add(k["decvalue"]);
+                                        propNames[propNames.Count - 1].Add(uid);
+                                        propVals[propVals.Count - 1].Add(k["decvalue"]);
                                     }
                                     break;
                                 case PropertyType.Text:
                                     foreach (DataRow k in data.Tables["productpropvalues"].Select("productset=" + productset + " AND propertyid=" +
                                         pid + (extraConditions.ContainsKey(pid) ? extraConditions[pid] : "")))
                                     {
-                                        propsetsS[propsetsS.Count - 1].Add(UID);
-                                        propsets[propsets.Count - 1].Add(k["stringvalue"]);
+                                        propNames[propNames.Count - 1].Add(uid);
+                                        propVals[propVals.Count - 1].Add(k["stringvalue"]);
                                     }
                                     break;
                                 case PropertyType.Check:
                                     foreach (DataRow k in data.Tables["productpropvalues"].Select("productset=" + productset + " AND propertyid=" +
                                         pid + (extraConditions.ContainsKey(pid) ? extraConditions[pid] : "")))
                                     {
-                                        propsetsS[propsetsS.Count - 1].Add(UID);
-                                        propsets[propsets.Count - 1].Add(k["boolvalue"]);
+                                        propNames[propNames.Count - 1].Add(uid);
+                                        propVals[propVals.Count - 1].Add(k["boolvalue"]);
                                     }
                                     break;
                                 case PropertyType.Classification:
                                     foreach (DataRow k in data.Tables["productpropvalues"].Select("productset=" + productset + " AND propertyid=" +
                                         pid + (extraConditions.ContainsKey(pid) ? extraConditions[pid] : "")))
                                     {
-                                        propsetsS[propsetsS.Count - 1].Add(UID);
-                                        propsets[propsets.Count - 1].Add(data.Tables["partorder"].Select("uid='" + k["refvalue"] + "'")[0]["denomination"]);
+                                        propNames[propNames.Count - 1].Add(uid);
+                                        propVals[propVals.Count - 1].Add(data.Tables["partorder"].Select("uid='" + k["refvalue"] + "'")[0]["denomination"]);
                                     }
                                     break;
                                 case PropertyType.Agent:
@@ -563,8 +563,8 @@ namespace PCClass
                                         foreach (DataRow k in data.Tables["productpropvalues"].Select("productset=" + productset + " AND propertyid=" +
                                             pid + (extraConditions.ContainsKey(pid) ? extraConditions[pid] : "")))
                                         {
-                                            propsets[propsets.Count - 1].Add(data.Tables["agents"].Select("uid='" + k["refvalue"] + "'")[0]["denomination"]);
-                                            propsetsS[propsetsS.Count - 1].Add(UID); // after the value, which throws for a missing agent
+                                            propVals[propVals.Count - 1].Add(data.Tables["agents"].Select("uid='" + k["refvalue"] + "'")[0]["denomination"]);
+                                            propNames[propNames.Count - 1].Add(uid); // after the value, which throws for a missing agent
                                         }
                                     }
                                     catch (Exception) { }
@@ -573,15 +573,15 @@ namespace PCClass
                                     foreach (DataRow k in data.Tables["productpropvalues"].Select("productset=" + productset + " AND propertyid=" +
                                         pid + ""))
                                     {
-                                        propsetsS[propsetsS.Count - 1].Add(UID);
+                                        propNames[propNames.Count - 1].Add(uid);
 
-                                        propsets[propsets.Count - 1].Add((String)k["stringvalue"]);
+                                        propVals[propVals.Count - 1].Add((String)k["stringvalue"]);
                                         break;
                                     }
                                     break;
                             }
                         }
-                    Combine(productset, propsetsS, propsets, result, new List<String>(), new List<Object>(), propsetsS.Count);
+                    Combine(productset, propNames, propVals, result, new List<String>(), new List<Object>(), propNames.Count);
                 }
                 while (1 < mainGrid.Columns.Count)
                     mainGrid.Columns.RemoveAt(mainGrid.Columns.Count - 1);
@@ -634,7 +634,7 @@ namespace PCClass
             }
             return chosenGuids;
         }
-        private void Combine(int productset, List<List<String>> propsetsS, List<List<object>> propsets, DataTable result, 
+        private void Combine(int productset, List<List<String>> propNames, List<List<object>> propVals, DataTable result, 
             List<String> currentPropNames, List<object> currentPropVals, int nestlevel)
         {
             if (nestlevel == 0)
@@ -648,11 +648,11 @@ namespace PCClass
                         drow[currentPropNames[i]] = currentPropVals[i];
                 return;
             }
-            for (int i = 0; i < propsetsS[nestlevel - 1].Count; i++)
+            for (int i = 0; i < propNames[nestlevel - 1].Count; i++)
             {
-                currentPropNames.Add(propsetsS[nestlevel  - 1][i]);
-                currentPropVals.Add(propsets[nestlevel  - 1][i]);
-                Combine(productset, propsetsS, propsets, result,
+                currentPropNames.Add(propNames[nestlevel  - 1][i]);
+                currentPropVals.Add(propVals[nestlevel  - 1][i]);
+                Combine(productset, propNames, propVals, result,
                     currentPropNames, currentPropVals, nestlevel - 1);
                 currentPropNames.RemoveAt(currentPropNames.Count - 1);
                 currentPropVals.RemoveAt(currentPropVals.Count - 1);

@@ -496,12 +496,12 @@ namespace PCClass
                     {
                         try
                         {
-                            DataSet data_ = data.Clone();
+                            DataSet fileData = data.Clone();
                             if (fileDialog.FileName.Substring(fileDialog.FileName.LastIndexOf('.')) == ".xml")
                             {
                                 using (XmlReader xr = XmlReader.Create(fileDialog.FileName, new XmlReaderSettings { DtdProcessing = DtdProcessing.Prohibit }))
-                                    data_.ReadXml(xr);
-                                MergeWithFile(data_);
+                                    fileData.ReadXml(xr);
+                                MergeWithFile(fileData);
 
                                 FillPropertyTypeDenominations();
                                 FillProductDenominations();
@@ -519,7 +519,7 @@ namespace PCClass
                                         fs.Read(d, 0, 16);
                                         DeflateStream z = new DeflateStream(fs, CompressionMode.Decompress, true);
                                         DeflateStream z2 = new DeflateStream(z, CompressionMode.Decompress, true);
-                                        data_.ReadXml(XmlReader.Create(z2, new XmlReaderSettings { DtdProcessing = DtdProcessing.Prohibit }));
+                                        fileData.ReadXml(XmlReader.Create(z2, new XmlReaderSettings { DtdProcessing = DtdProcessing.Prohibit }));
                                         z2.Close();
                                         z.Close();
                                         fs.Close();
@@ -527,7 +527,7 @@ namespace PCClass
                                     else
                                         throw new Exception("File Extension error!");
 
-                                MergeWithFile(data_);
+                                MergeWithFile(fileData);
                                 FillPropertyTypeDenominations();
                                 FillProductDenominations();
                                 GetResultTable();
